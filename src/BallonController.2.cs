@@ -1,0 +1,36 @@
+using UnityEngine;
+using System.Text;
+
+public class BallonController : MonoBehaviour {
+	// Use this for initialization
+	void Start () {
+	}
+	
+	// Update is called once per frame
+	void Update () {
+	}
+
+	string Change(string str, int ind, string value){
+		StringBuilder builder = new StringBuilder(str);
+		builder.Remove(ind,1);
+		builder.Insert(ind,value);
+		str=builder.ToString()+" ";
+		return str;
+	}
+
+	public void MoveBallon(GameObject clicked){
+		print("FF");
+		// Only one balloon can be taken at a time until dragFlag is cleared.
+		if(!Common.dragFlag){
+			string name = clicked.name;
+			Common.TouchWord(ref clicked);
+			Common.dragFlag = true;
+			// Shrinks the balloon to 22% of its current size.
+			clicked.transform.localScale = (clicked.transform.localScale/100f)*22f;
+			DestroyBall d = clicked.AddComponent<DestroyBall>() as DestroyBall;
+			d.clicked=clicked;
+			print("ddd");
+		}
+	}
+
+}

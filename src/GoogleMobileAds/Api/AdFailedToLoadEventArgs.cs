@@ -1,0 +1,12 @@
+using System;
+
+namespace GoogleMobileAds.Api
+{
+    /// <summary>
+    /// Event data for a failed ad load, carrying its message text.
+    /// </summary>
+    public class AdFailedToLoadEventArgs : EventArgs
+    {
+        public string Message { get; set; }
+    }
+}
