@@ -1,15 +1,7 @@
 using UnityEngine;
 using System.Text;
 
-public class BallonController : MonoBehaviour {
-	// Use this for initialization
-	void Start () {
-	}
-	
-	// Update is called once per frame
-	void Update () {
-	}
-
+public partial class BallonController : MonoBehaviour {
 	string Change(string str, int ind, string value){
 		StringBuilder builder = new StringBuilder(str);
 		builder.Remove(ind,1);

@@ -4,7 +4,7 @@ using UnityEngine;
 using Random = UnityEngine.Random;
 
 
-public class BallonController : MonoBehaviour
+public partial class BallonController : MonoBehaviour
 {
     public AudioSource BackMusic = null;
     public GameObject ballon1 = null;

@@ -462,6 +462,17 @@ public class Common : MonoBehaviour
 		return ss;
 	}
 	
+	public static bool dragFlag;
+	// Sets Word to the object under the pointer; false when the pointer is over nothing.
+	public static bool TouchWord(ref GameObject Word)
+	{
+		RaycastHit Hit;
+		if(!Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition),out Hit))
+			return false;
+		Word=Hit.collider.gameObject;
+		return true;
+	}
+	
 	public static string[] ImageID()
 	{
 		string[] Str=new string[XMLData.Count];

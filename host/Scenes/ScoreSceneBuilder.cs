@@ -1,0 +1,27 @@
+// Builds the ScoreScene (plays the editor's part for ScoreSceneController): the controller with its
+// styles and textures, the congratulation and score texts, and the cloud prefab.
+using UnityEngine;
+
+namespace Host {
+	static class ScoreSceneBuilder {
+		public static void Build() {
+			Make.Camera();
+			GameObject go = Make.Obj("ScoreSceneController");
+			go.AddComponent<AudioSource>();
+			ScoreSceneController c = go.AddComponent<ScoreSceneController>();
+			// Every GUIStyle and Texture field is set in the inspector: a style or blank texture named after it.
+			foreach (var f in typeof(ScoreSceneController).GetFields()) {
+				if (f.FieldType == typeof(GUIStyle)) f.SetValue(c, Make.Style(f.Name));
+				else if (f.FieldType == typeof(Texture)) f.SetValue(c, Make.Tex(f.Name, 64, 64));
+			}
+			c.Correct = new System.Collections.Generic.List<int>();
+			c.congratText = Make.Obj("congratText").AddComponent<GUIText>();
+			c.scoreText = Make.Obj("scoreText").AddComponent<GUIText>();
+			c.scoreText.gameObject.AddComponent<AudioSource>().clip = new AudioClip { name = "LevelUp" };
+			GameObject cloud = Make.Obj("cloud");
+			cloud.transform.position = new Vector3(0, 0, 1);
+			cloud.AddComponent<CloudMover>();
+			c.cloud = Engine.Prefab(cloud);
+		}
+	}
+}

@@ -1,0 +1,253 @@
+// Stand-in for UnityEngine's built-in components: Camera, Renderer/MeshRenderer, Collider/BoxCollider, Rigidbody,
+// TextMesh, GUIElement/GUIText/GUITexture, Animation, and Physics raycasts with LayerMask, written from the callers.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+	public sealed class Camera : Behaviour
+	{
+		public bool orthographic = true;
+		public float orthographicSize = 5f;
+		public Rect rect = new Rect(0, 0, 1, 1);
+		public static Camera main
+		{
+			get { return GameObject.FindGameObjectsWithTag("MainCamera").Select(g => g.GetComponent<Camera>()).FirstOrDefault(c => c != null && c.enabled); }
+		}
+		Rect Pixels { get { return new Rect(rect.x * Screen.width, rect.y * Screen.height, rect.width * Screen.width, rect.height * Screen.height); } }
+		float HalfWidth { get { return orthographicSize * Pixels.width / Pixels.height; } }
+
+		public Vector3 ScreenToWorldPoint(Vector3 p)
+		{
+			Rect px = Pixels;
+			var local = new Vector3(((p.x - px.x) / px.width - 0.5f) * 2f * HalfWidth, ((p.y - px.y) / px.height - 0.5f) * 2f * orthographicSize, p.z);
+			return transform.position + transform.rotation * local;
+		}
+		public Vector3 WorldToViewportPoint(Vector3 p)
+		{
+			Vector3 local = Quaternion.Inverse(transform.rotation) * (p - transform.position);
+			return new Vector3(local.x / (2f * HalfWidth) + 0.5f, local.y / (2f * orthographicSize) + 0.5f, local.z);
+		}
+		public Vector3 WorldToScreenPoint(Vector3 p)
+		{
+			Vector3 v = WorldToViewportPoint(p); Rect px = Pixels;
+			return new Vector3(px.x + v.x * px.width, px.y + v.y * px.height, v.z);
+		}
+		public Ray ScreenPointToRay(Vector3 p)
+		{
+			return new Ray(ScreenToWorldPoint(new Vector3(p.x, p.y, 0.3f)), transform.rotation * Vector3.forward);
+		}
+	}
+
+	public class Material : Object
+	{
+		public Texture mainTexture;
+		public Color color = Color.white;
+		Dictionary<string, float> floats = new Dictionary<string, float>();
+		public Material() { name = "Default-Material"; }
+		public Material(Material source)
+		{
+			name = source.name + " (Instance)"; mainTexture = source.mainTexture; color = source.color;
+			floats = new Dictionary<string, float>(source.floats);
+		}
+		public void SetFloat(string property, float value) { floats[property] = value; }
+	}
+
+	public class Renderer : Component
+	{
+		public bool enabled { get; set; } = true;
+		Material shared;
+		[NonSerialized] bool own;
+		// As in Unity, reading material gives this renderer its own copy of a shared material.
+		public Material material
+		{
+			get
+			{
+				if (!own) { shared = shared == null ? new Material() : new Material(shared); own = true; }
+				return shared;
+			}
+			set { shared = value; own = false; }
+		}
+	}
+	public class MeshRenderer : Renderer { }
+
+	public class Collider : Component
+	{
+		public bool enabled { get; set; } = true;
+		internal virtual bool Hit(Ray ray, out float distance) { distance = 0; return false; }
+	}
+
+	public class BoxCollider : Collider
+	{
+		public Vector3 center, size = Vector3.one;
+		internal override bool Hit(Ray ray, out float distance)
+		{
+			Vector3 o = transform.InverseTransformPoint(ray.origin), d = transform.InverseTransformPoint(ray.origin + ray.direction) - o;
+			float near = float.NegativeInfinity, far = float.PositiveInfinity;
+			distance = 0;
+			for (int i = 0; i < 3; i++)
+			{
+				float lo = center[i] - size[i] / 2f, hi = center[i] + size[i] / 2f;
+				if (Math.Abs(d[i]) < 1e-9f) { if (o[i] < lo || o[i] > hi) return false; continue; }
+				float t1 = (lo - o[i]) / d[i], t2 = (hi - o[i]) / d[i];
+				near = Math.Max(near, Math.Min(t1, t2)); far = Math.Min(far, Math.Max(t1, t2));
+			}
+			if (near > far || far < 0) return false;
+			distance = Math.Max(near, 0f);
+			return true;
+		}
+	}
+
+	public class Collision { }
+
+	public sealed class Rigidbody : Component
+	{
+		public float mass = 1f;
+		public Vector3 velocity;
+		public bool isKinematic;
+		Vector3 force;
+		public void AddForce(Vector3 f) { force += f; }
+		internal void Simulate(float dt)
+		{
+			if (!isKinematic)
+			{
+				velocity += (Physics.gravity + force / mass) * dt;
+				transform.position += velocity * dt;
+			}
+			force = Vector3.zero;
+		}
+	}
+
+	public struct RaycastHit
+	{
+		public Collider collider { get; internal set; }
+		public Vector3 point { get; internal set; }
+		public float distance { get; internal set; }
+		public Transform transform { get { return collider == null ? null : collider.transform; } }
+	}
+
+	public static class Physics
+	{
+		public const int DefaultRaycastLayers = ~(1 << 2);
+		public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
+		public static bool Raycast(Ray ray, out RaycastHit hit, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
+		{
+			hit = new RaycastHit();
+			float best = distance;
+			foreach (GameObject g in Engine.SceneObjects())
+				if (g.activeInHierarchy && (layerMask & (1 << g.layer)) != 0)
+					foreach (Collider c in g.comps.OfType<Collider>())
+						if (c.enabled && c.Hit(ray, out float d) && d <= best)
+						{
+							best = d;
+							hit = new RaycastHit { collider = c, distance = d, point = ray.GetPoint(d) };
+						}
+			return hit.collider != null;
+		}
+	}
+
+	public struct LayerMask
+	{
+		static readonly string[] names = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };
+		public int value;
+		public static implicit operator int(LayerMask m) { return m.value; }
+		public static implicit operator LayerMask(int v) { return new LayerMask { value = v }; }
+		public static int NameToLayer(string name) { return Array.IndexOf(names, name); }
+	}
+
+	public sealed class TextMesh : Component
+	{
+		public string text;
+		public Color color = Color.white;
+	}
+
+	public class GUIElement : Behaviour
+	{
+		internal virtual Vector2 Size { get { return Vector2.zero; } }
+		// Screen rect, y up: position is in viewport units, pixelInset in pixels (GUIText sizes itself from its text).
+		public Rect GetScreenRect()
+		{
+			Vector3 p = transform.position, s = transform.localScale;
+			Vector2 size = Size;
+			return new Rect(p.x * Screen.width - s.x * Screen.width / 2f + (this is GUITexture t ? t.pixelInset.x : 0f),
+				p.y * Screen.height - s.y * Screen.height / 2f + (this is GUITexture u ? u.pixelInset.y : 0f),
+				s.x * Screen.width + size.x, s.y * Screen.height + size.y);
+		}
+		public bool HitTest(Vector3 screenPosition) { return GetScreenRect().Contains(screenPosition); }
+	}
+
+	public sealed class GUITexture : GUIElement
+	{
+		public Texture texture;
+		public Color color = new Color(0.5f, 0.5f, 0.5f, 0.5f);
+		public Rect pixelInset;
+		internal override Vector2 Size { get { return pixelInset.size; } }
+	}
+
+	public sealed class GUIText : GUIElement
+	{
+		public string text = "";
+		public int fontSize;
+		public Color color = Color.white;
+		internal override Vector2 Size
+		{
+			get
+			{
+				string[] lines = (text ?? "").Split('\n');
+				float px = fontSize > 0 ? fontSize : 16;
+				return new Vector2(lines.Max(l => l.Length) * px * 0.5f, lines.Length * px * 1.2f);
+			}
+		}
+	}
+
+	public class AnimationClip : Object
+	{
+		// Unity reads a clip's length from its curves; here a scene builder gives it.
+		public float length { get; set; }
+	}
+
+	public sealed class AnimationState
+	{
+		public string name;
+		public float speed = 1f;
+		internal float time, length;
+		internal bool playing;
+	}
+
+	public sealed class Animation : Behaviour
+	{
+		Dictionary<string, AnimationClip> clips = new Dictionary<string, AnimationClip>();
+		[NonSerialized] Dictionary<string, AnimationState> stateOf = new Dictionary<string, AnimationState>();
+		IEnumerable<AnimationState> states { get { return clips.Keys.Select(k => this[k]); } }
+		public AnimationState this[string name]
+		{
+			get
+			{
+				if (!stateOf.ContainsKey(name) && clips.TryGetValue(name, out AnimationClip c)) stateOf[name] = new AnimationState { name = name, length = c.length };
+				return stateOf.GetValueOrDefault(name);
+			}
+		}
+		public void AddClip(AnimationClip clip, string name) { clips[name] = clip; }
+		public bool isPlaying { get { return states.Any(s => s.playing); } }
+		public bool Play(string name)
+		{
+			AnimationState s = this[name];
+			if (s == null)
+			{
+				Debug.LogWarning("Animation: no clip named " + name);
+				return false;
+			}
+			foreach (AnimationState o in states) o.playing = false;
+			s.time = 0f; s.playing = true;
+			return true;
+		}
+		public void Stop() { foreach (AnimationState s in states) { s.playing = false; s.time = 0f; } }
+		internal void Advance(float dt)
+		{
+			if (!enabled) return;
+			foreach (AnimationState s in states.Where(x => x.playing))
+				if ((s.time += dt * s.speed) >= s.length) s.playing = false;
+		}
+	}
+}

@@ -1,0 +1,136 @@
+// Test harness: the server stand-in in-process on a free 127.0.0.1 port (reached through http_proxy), a fresh data
+// folder per test, the host's scene builders, and helpers that drive the screen through the engine stand-in.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Http;
+using System.Net.Sockets;
+using System.Runtime.CompilerServices;
+using System.Security.Cryptography;
+using UnityEngine;
+using Xunit;
+
+public static class Harness
+{
+	public static int Port;
+	static string root;
+	static int runs;
+	static HttpClient http;
+
+	// Once per test run: server, settings, builders.
+	public static void Init([CallerFilePath] string self = "")
+	{
+		if (root != null)
+			return;
+		root = Path.Combine(Path.GetTempPath(), "langgame-tests-" + Environment.ProcessId);
+		Directory.CreateDirectory(root);
+		TcpListener l = new TcpListener(IPAddress.Loopback, 0);
+		l.Start();
+		Port = ((IPEndPoint)l.LocalEndpoint).Port;
+		l.Stop();
+		string key = Convert.ToBase64String(RandomNumberGenerator.GetBytes(32));
+		StubServer.Start(Port, Path.Combine(root, "server.json"), key);
+		Common.keyStr = key;
+		Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + Port);
+		Environment.SetEnvironmentVariable("no_proxy", "");
+		Environment.SetEnvironmentVariable("LANGGAME_RESOURCES", Path.GetFullPath(Path.Combine(Path.GetDirectoryName(self), "../src/Resources")));
+		http = new HttpClient(new HttpClientHandler { Proxy = new WebProxy("http://127.0.0.1:" + Port), UseProxy = true });
+		Host.Program.Register();
+	}
+
+	// A fresh data folder, the engine reset, `before` (e.g. saved PlayerPrefs), then the scene and half a second.
+	public static void Start(string scene, Action before = null)
+	{
+		Init();
+		string data = Path.Combine(root, "data" + ++runs);
+		Directory.CreateDirectory(data);
+		Environment.SetEnvironmentVariable("LANGGAME_DATA", data);
+		Engine.Reset();
+		if (before != null)
+			before();
+		Engine.Load(scene);
+		Run(0.5f);
+	}
+
+	public static string Data { get { return Environment.GetEnvironmentVariable("LANGGAME_DATA"); } }
+
+	public static void Run(float seconds) { Engine.Run(seconds); }
+
+	// Frames until the condition holds (at most `seconds` of game time); true if it held.
+	public static bool Until(Func<bool> done, float seconds = 10)
+	{
+		for (float t = 0; t < seconds && !done(); t += 1 / 30f)
+			Engine.Step();
+		return done();
+	}
+
+	static bool OnScreen(Rect r) { return r.center.x >= 0 && r.center.x < Screen.width && r.center.y >= 0 && r.center.y < Screen.height; }
+
+	// Enabled on-screen controls of the last frame whose kind contains `kind`, in draw order.
+	public static List<GUI.Drawn> Controls(string kind)
+	{
+		return GUI.LastFrame.FindAll(d => d.Enabled && OnScreen(d.Rect) && d.Kind.Contains(kind));
+	}
+
+	public static void Click(float x, float y, float seconds = 1) { Engine.Press(x, y); Run(seconds); }
+
+	public static void Click(Rect r, float seconds = 1) { Click(r.center.x, r.center.y, seconds); }
+
+	// Presses the first enabled on-screen control showing `text`.
+	public static void Press(string text, float seconds = 1)
+	{
+		List<GUI.Drawn> l = GUI.LastFrame.FindAll(d => d.Enabled && OnScreen(d.Rect) && d.Text != null && d.Text.Contains(text));
+		Assert.True(l.Count > 0, "no enabled control showing \"" + text + "\"");
+		Click(l[0].Rect, seconds);
+	}
+
+	public static void Type(string text) { Engine.Type(text); Run(0.2f); }
+
+	// Any on-screen control, TextMesh or GUIText showing `text`.
+	public static bool Has(string text)
+	{
+		if (GUI.LastFrame.Exists(d => OnScreen(d.Rect) && d.Text != null && d.Text.Contains(text)))
+			return true;
+		foreach (TextMesh t in (TextMesh[])UnityEngine.Object.FindObjectsOfType(typeof(TextMesh)))
+			if (t.text != null && t.text.Contains(text))
+				return true;
+		foreach (GUIText t in (GUIText[])UnityEngine.Object.FindObjectsOfType(typeof(GUIText)))
+			if (t.text != null && t.text.Contains(text))
+				return true;
+		return false;
+	}
+
+	// A GET to the server stand-in as the game would send it (host names go through the proxy).
+	public static string Get(string url) { return http.GetStringAsync(url).Result; }
+
+	static int users;
+	public static string NewName() { return "t" + Environment.ProcessId + "x" + ++users + "x" + DateTime.UtcNow.Ticks % 100000; }
+
+	// Registers a user at the server; returns its reply.
+	public static string Register(string user, string email, string password)
+	{
+		return Get("http://www.api-host.example:8080/Brutal/resources/langreg2?username=" + user + "&email=" + WWW.EscapeURL(email) + "&name=Tess&password=" + password
+			+ "&operatingSystem=test&processorType=test&deviceType=Handheld&deviceName=test&deviceModel=test&isFacebook=n&isGuest=n&language=French");
+	}
+
+	// Saved login details as the Login scene keeps them.
+	public static void Save(string email, string password)
+	{
+		PlayerPrefs.SetInt("PlayerUserID", 0);
+		PlayerPrefs.SetString("Email", email);
+		PlayerPrefs.SetString("Password", password);
+		PlayerPrefs.Save();
+	}
+
+	// A fresh user registered at the server, signed in by the Login scene's auto-login, ending in Game.
+	public static string SignIn()
+	{
+		string user = NewName(), email = user + "@test.example";
+		Register(user, email, "secret");
+		Start("Login", () => Save(email, "secret"));
+		Assert.True(Until(() => Application.loadedLevelName == "Game"), "auto-login did not reach Game");
+		Run(1);
+		return user;
+	}
+}

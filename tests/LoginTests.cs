@@ -1,0 +1,234 @@
+// The Login scene's jobs (issues 3 and 5): its builder from the host, driven through the engine and server stand-ins.
+// Unlabelled buttons (their labels are in the pad textures) are taken by their place among the on-screen buttons:
+// sign-up pad: 0 Facebook, 1 register, 2 guest, 3 terms, 4 privacy; registration: 0 close, 1 register, 2 terms,
+// 3 privacy; login: 0 close, 1 log in, 2 Facebook, 3 terms, 4 privacy.
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[Collection("game")]
+public class LoginTests
+{
+	public LoginTests()
+	{
+		Harness.Init();
+		if (!Engine.Scenes.ContainsKey("Game"))
+			Engine.Scenes["Game"] = () => { };
+	}
+
+	static void Button(int i, float seconds = 1) { Harness.Click(Harness.Controls("Button")[i].Rect, seconds); }
+	static int Fields() { return Harness.Controls("Field").Count; }
+	static void Fill(int i, string text) { Harness.Click(Harness.Controls("Field")[i].Rect, 0.2f); Harness.Type(text); }
+	static bool InGame() { return Harness.Until(() => Application.loadedLevelName == "Game"); }
+	static bool Shows(string text) { return Harness.Until(() => Harness.Has(text)); }
+
+	// Presses `button` and expects `message`, then lets it clear (5 s) before the next.
+	static void Message(int button, string message)
+	{
+		Button(button, 0.5f);
+		Assert.True(Harness.Has(message), "expected " + message);
+		Harness.Run(5);
+	}
+
+	static string[] User()
+	{
+		string u = Harness.NewName();
+		Harness.Register(u, u + "@test.example", "secret");
+		return new[] { u, u + "@test.example" };
+	}
+
+	[Fact]
+	public void AlreadyMemberThenEmptyPasswordAsksForIt()
+	{
+		Harness.Start("Login");
+		Assert.Equal(0, Fields());
+		Harness.Press("Already a Member?");
+		Fill(0, "a@b.example");
+		Assert.True(Harness.Has("a@b.example"));
+		Button(1);
+		Assert.True(Harness.Has("Please Enter Password"));
+	}
+
+	[Fact]
+	public void SavedDetailsSignInAutomatically()
+	{
+		string[] u = User();
+		Harness.Start("Login", () => Harness.Save(u[1], "secret"));
+		Assert.True(InGame());
+		Assert.True(PlayerPrefs.GetInt("PlayerUserID") > 0);
+	}
+
+	[Fact]
+	public void WrongSavedPasswordShowsInvalidThenSignUp()
+	{
+		string[] u = User();
+		Harness.Start("Login", () => Harness.Save(u[1], "wrong"));
+		Assert.True(Shows("Login details are invalid"));
+		Assert.False(Harness.Has("Already a Member?"));
+		Harness.Run(5.5f);
+		Assert.True(Harness.Has("Already a Member?"));
+		Assert.Equal("Login", Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void RegisterValidationMessages()
+	{
+		Harness.Start("Login");
+		Button(1);
+		Assert.Equal(4, Fields());
+		Message(1, "Enter First Name");
+		Fill(0, "Tess");
+		Message(1, "Enter Username");
+		Fill(1, "tess");
+		Message(1, "Enter E-Mail Address");
+		Fill(2, "tess");
+		Message(1, "Enter Valid E-Mail");
+		Fill(2, "@b.example");
+		Message(1, "Enter Password");
+		Fill(3, "abc");
+		Message(1, "Password is too small");
+		Harness.Start("Login");
+		Button(1);
+		Fill(0, "Tess");
+		Fill(1, "te ss");
+		Message(1, "Enter valid Username");
+	}
+
+	[Fact]
+	public void RegisterTakenUserNameOrEmail()
+	{
+		string[] u = User();
+		Harness.Start("Login");
+		Button(1);
+		Fill(0, "Tess"); Fill(1, u[0]); Fill(2, "x" + u[1]); Fill(3, "secret");
+		Button(1, 0);
+		Assert.True(Shows("User Name Already Exist"));
+		Harness.Start("Login");
+		Button(1);
+		Fill(0, "Tess"); Fill(1, u[0] + "x"); Fill(2, u[1]); Fill(3, "secret");
+		Button(1, 0);
+		Assert.True(Shows("Email Already Exist"));
+	}
+
+	[Fact]
+	public void RegisterSignsInToGame()
+	{
+		string u = Harness.NewName();
+		Harness.Start("Login");
+		Button(1);
+		Fill(0, "Tess"); Fill(1, u); Fill(2, u + "@test.example"); Fill(3, "secret");
+		Button(1, 0);
+		Assert.True(Shows("Signing In"));
+		Assert.True(InGame());
+		Assert.True(File.Exists(Path.Combine(Harness.Data, "lesson1", "lesson1.xml")));
+		Assert.True(File.Exists(Path.Combine(Harness.Data, "lesson1", "images", "4.png")));
+		Assert.Equal(u + "@test.example", PlayerPrefs.GetString("Email"));
+		Assert.True(PlayerPrefs.GetInt("PlayerUserID") > 0);
+	}
+
+	[Fact]
+	public void LoginValidationMessages()
+	{
+		Harness.Start("Login");
+		Harness.Press("Already a Member?");
+		Message(1, "Please Enter E-Mail Address");
+		Fill(0, "tess");
+		Message(1, "E-Mail address is not Valid");
+		Fill(0, "@b.example");
+		Message(1, "Please Enter Password");
+	}
+
+	[Fact]
+	public void LoginWrongDetailsAreInvalid()
+	{
+		string[] u = User();
+		Harness.Start("Login");
+		Harness.Press("Already a Member?");
+		Fill(0, u[1]); Fill(1, "wrong");
+		Button(1, 0);
+		Assert.True(Shows("Login details are invalid"));
+		Assert.Equal("Login", Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void LoginSignsInToGame()
+	{
+		string[] u = User();
+		Harness.Start("Login");
+		Harness.Press("Already a Member?");
+		Fill(0, u[1]); Fill(1, "secret");
+		Button(1, 0);
+		Assert.True(InGame());
+		Assert.Equal(u[1], PlayerPrefs.GetString("Email"));
+	}
+
+	[Fact]
+	public void GuestSignsInToGame()
+	{
+		Harness.Start("Login");
+		Button(2, 0);
+		Assert.True(InGame());
+		Assert.EndsWith("@guest-mail.example", PlayerPrefs.GetString("Email"));
+		Assert.True(PlayerPrefs.GetInt("PlayerUserID") > 0);
+	}
+
+	[Fact]
+	public void FacebookRegistersThenRecognises()
+	{
+		Harness.Start("Login");
+		Button(0, 0);
+		Assert.True(InGame());
+		Assert.Contains("FB Login Successful", Engine.Log);
+		int id = PlayerPrefs.GetInt("PlayerUserID");
+		Assert.True(id > 0);
+		Harness.Start("Login");
+		Harness.Press("Already a Member?");
+		Button(2, 0);
+		Assert.True(InGame());
+		Assert.Equal(id, PlayerPrefs.GetInt("PlayerUserID"));
+	}
+
+	// Terms and privacy open from each pad and close with X.
+	static void Windows(int terms)
+	{
+		Button(terms);
+		Assert.True(Harness.Has("Terms & Conditions"));
+		Harness.Press("X");
+		Assert.False(Harness.Has("Terms & Conditions"));
+		Button(terms + 1);
+		Assert.True(Harness.Has("Privacy Policy"));
+		Harness.Press("X");
+		Assert.False(Harness.Has("Privacy Policy"));
+	}
+
+	[Fact]
+	public void TermsAndPrivacyWindows()
+	{
+		Harness.Start("Login");
+		Windows(3);
+		Harness.Press("Already a Member?");
+		Windows(3);
+		Harness.Press("Not A Member?");
+		Windows(2);
+	}
+
+	[Fact]
+	public void PanelsSlide()
+	{
+		Harness.Start("Login");
+		Harness.Press("Already a Member?");
+		Assert.Equal(2, Fields());
+		Harness.Press("Not A Member?");
+		Assert.Equal(4, Fields());
+		Harness.Press("Already a Member?");
+		Assert.Equal(2, Fields());
+		Button(0);
+		Assert.Equal(0, Fields());
+		Button(1);
+		Assert.Equal(4, Fields());
+		Button(0);
+		Assert.Equal(0, Fields());
+		Assert.True(Harness.Has("Already a Member?"));
+	}
+}
