@@ -11,7 +11,6 @@ namespace Host
 	public static class Program
 	{
 		static int printed;
-		static List<GUI.Drawn> seen;
 
 		// Every Host.<Scene>Builder with a static Build() becomes Engine.Scenes[<Scene>].
 		public static void Register()
@@ -82,7 +81,7 @@ namespace Host
 				case "drag": { float[] n = Nums(rest, 4); Engine.Drag(n[0], n[1], n[2], n[3]); break; }
 				case "press":
 				{
-					List<GUI.Drawn> list = seen ?? GUI.LastFrame;
+					List<GUI.Drawn> list = GUI.LastFrame;
 					int i = (int)Nums(rest, 1)[0];
 					if (i < 0 || i >= list.Count)
 						throw new ArgumentException("no control " + i + " (show lists them)");
@@ -101,12 +100,12 @@ namespace Host
 
 		static void Show()
 		{
-			seen = new List<GUI.Drawn>(GUI.LastFrame);
+			List<GUI.Drawn> seen = GUI.LastFrame;
 			Console.WriteLine("scene " + Application.loadedLevelName + ", controls:");
 			for (int i = 0; i < seen.Count; i++)
 			{
 				GUI.Drawn d = seen[i];
-				Console.WriteLine(i + " " + d.Kind + " " + R(d.Rect) + (string.IsNullOrEmpty(d.Text) ? "" : " \"" + d.Text.Replace("\n", "\\n") + "\"")
+				Console.WriteLine(i + " " + d.Kind + " " + R(d.Rect) + (string.IsNullOrEmpty(d.Text) ? "" : " \"" + Short(d.Text) + "\"")
 					+ (string.IsNullOrEmpty(d.Style) ? "" : " style=" + d.Style) + (string.IsNullOrEmpty(d.Texture) ? "" : " tex=" + d.Texture) + (d.Enabled ? "" : " disabled"));
 			}
 			Console.WriteLine("objects:");
@@ -129,6 +128,12 @@ namespace Host
 				if (s != "")
 					Console.WriteLine("  " + go.name + s);
 			}
+		}
+
+		static string Short(string s)
+		{
+			s = s.Replace("\n", "\\n");
+			return s.Length > 100 ? s.Substring(0, 97) + "..." : s;
 		}
 
 		// Screen rect (GUI pixels, origin top left) of a world box seen by the main camera.

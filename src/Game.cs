@@ -206,6 +206,7 @@ public class Game : MonoBehaviour
 		m_styleGameName.fontSize = Screen.width / 25;
 		DownloadingLesson.fontSize = Screen.width / 10;
 		l_boolSelectGame = true;
+		l_fSelectGame = 0;
 		LessonNumber = Common.CurrentLesson;
 		LevelCounter();
 		CountXPFactor();

@@ -384,7 +384,7 @@ public class Login : MonoBehaviour
         }
         else
         {
-            bool isValid = Regex.IsMatch(Mail, @"^([0-9a-zA-Z]([-\.\w]*[0-9a-zA-Z])*@([0-9a-zA-Z][-\w]*[0-9a-zA-Z]\.)+[a-zA-Z]{2,9})$");
+            bool isValid = Regex.IsMatch(Mail, @"^([0-9a-zA-Z]([-\.\w]*[0-9a-zA-Z])*@([0-9a-zA-Z]([-\w]*[0-9a-zA-Z])?\.)+[a-zA-Z]{2,9})$");
             if (!isValid)
             {
                 return 3;

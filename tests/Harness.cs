@@ -3,9 +3,9 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Http;
-using System.Net.Sockets;
 using System.Runtime.CompilerServices;
 using System.Security.Cryptography;
 using UnityEngine;
@@ -25,16 +25,14 @@ public static class Harness
 			return;
 		root = Path.Combine(Path.GetTempPath(), "langgame-tests-" + Environment.ProcessId);
 		Directory.CreateDirectory(root);
-		TcpListener l = new TcpListener(IPAddress.Loopback, 0);
-		l.Start();
-		Port = ((IPEndPoint)l.LocalEndpoint).Port;
-		l.Stop();
 		string key = Convert.ToBase64String(RandomNumberGenerator.GetBytes(32));
-		StubServer.Start(Port, Path.Combine(root, "server.json"), key);
+		Port = new Uri(StubServer.Start(0, Path.Combine(root, "server.json"), key).Urls.First()).Port;
 		Common.keyStr = key;
 		Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + Port);
 		Environment.SetEnvironmentVariable("no_proxy", "");
-		Environment.SetEnvironmentVariable("LANGGAME_RESOURCES", Path.GetFullPath(Path.Combine(Path.GetDirectoryName(self), "../src/Resources")));
+		string top = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(self), ".."));
+		Environment.SetEnvironmentVariable("LANGGAME_RESOURCES", Path.Combine(top, "src", "Resources"));
+		Environment.SetEnvironmentVariable("LANGGAME_FB_PROFILE", Path.Combine(top, "stubs", "Engine", "Plugins", "facebook-profile.json"));
 		http = new HttpClient(new HttpClientHandler { Proxy = new WebProxy("http://127.0.0.1:" + Port), UseProxy = true });
 		Host.Program.Register();
 	}
@@ -105,7 +103,7 @@ public static class Harness
 	public static string Get(string url) { return http.GetStringAsync(url).Result; }
 
 	static int users;
-	public static string NewName() { return "t" + Environment.ProcessId + "x" + ++users + "x" + DateTime.UtcNow.Ticks % 100000; }
+	public static string NewName() { return "u" + ++users + "x" + DateTime.UtcNow.Ticks / 10000 % 1000000; }
 
 	// Registers a user at the server; returns its reply.
 	public static string Register(string user, string email, string password)
@@ -126,7 +124,7 @@ public static class Harness
 	// A fresh user registered at the server, signed in by the Login scene's auto-login, ending in Game.
 	public static string SignIn()
 	{
-		string user = NewName(), email = user + "@test.example";
+		string user = NewName(), email = user + "@t.example";
 		Register(user, email, "secret");
 		Start("Login", () => Save(email, "secret"));
 		Assert.True(Until(() => Application.loadedLevelName == "Game"), "auto-login did not reach Game");

@@ -34,8 +34,8 @@ public class LoginTests
 	static string[] User()
 	{
 		string u = Harness.NewName();
-		Harness.Register(u, u + "@test.example", "secret");
-		return new[] { u, u + "@test.example" };
+		Harness.Register(u, u + "@t.example", "secret");
+		return new[] { u, u + "@t.example" };
 	}
 
 	[Fact]
@@ -117,13 +117,13 @@ public class LoginTests
 		string u = Harness.NewName();
 		Harness.Start("Login");
 		Button(1);
-		Fill(0, "Tess"); Fill(1, u); Fill(2, u + "@test.example"); Fill(3, "secret");
+		Fill(0, "Tess"); Fill(1, u); Fill(2, u + "@t.example"); Fill(3, "secret");
 		Button(1, 0);
 		Assert.True(Shows("Signing In"));
 		Assert.True(InGame());
 		Assert.True(File.Exists(Path.Combine(Harness.Data, "lesson1", "lesson1.xml")));
 		Assert.True(File.Exists(Path.Combine(Harness.Data, "lesson1", "images", "4.png")));
-		Assert.Equal(u + "@test.example", PlayerPrefs.GetString("Email"));
+		Assert.Equal(u + "@t.example", PlayerPrefs.GetString("Email"));
 		Assert.True(PlayerPrefs.GetInt("PlayerUserID") > 0);
 	}
 

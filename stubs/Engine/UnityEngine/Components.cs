@@ -159,13 +159,12 @@ namespace UnityEngine
 	public sealed class TextMesh : Component
 	{
 		public string text;
-		public Color color = Color.white;
 	}
 
 	public class GUIElement : Behaviour
 	{
 		internal virtual Vector2 Size { get { return Vector2.zero; } }
-		// Screen rect, y up: position is in viewport units, pixelInset in pixels (GUIText sizes itself from its text).
+		// Screen rect, y up: position is in viewport units, pixelInset in pixels (GUIText: about 8 x 19 pixels a letter).
 		public Rect GetScreenRect()
 		{
 			Vector3 p = transform.position, s = transform.localScale;
@@ -180,7 +179,6 @@ namespace UnityEngine
 	public sealed class GUITexture : GUIElement
 	{
 		public Texture texture;
-		public Color color = new Color(0.5f, 0.5f, 0.5f, 0.5f);
 		public Rect pixelInset;
 		internal override Vector2 Size { get { return pixelInset.size; } }
 	}
@@ -188,15 +186,13 @@ namespace UnityEngine
 	public sealed class GUIText : GUIElement
 	{
 		public string text = "";
-		public int fontSize;
 		public Color color = Color.white;
 		internal override Vector2 Size
 		{
 			get
 			{
 				string[] lines = (text ?? "").Split('\n');
-				float px = fontSize > 0 ? fontSize : 16;
-				return new Vector2(lines.Max(l => l.Length) * px * 0.5f, lines.Length * px * 1.2f);
+				return new Vector2(lines.Max(l => l.Length) * 8f, lines.Length * 19f);
 			}
 		}
 	}

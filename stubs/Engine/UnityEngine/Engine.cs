@@ -219,6 +219,7 @@ namespace UnityEngine
 			Input.Clear();
 			AudioListener.volume = 1f;
 			PlayerPrefs.Reload();
+			GUI.Reset();
 		}
 	}
 

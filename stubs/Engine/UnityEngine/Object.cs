@@ -81,7 +81,7 @@ namespace UnityEngine
 					if (ft == typeof(string)) f.SetValue(o, "");
 					else if (ft.IsArray) f.SetValue(o, Array.CreateInstance(ft.GetElementType(), 0));
 					else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(o, Activator.CreateInstance(ft));
-					else if (ft.IsClass && ft.IsSerializable && ft.Assembly == typeof(Object).Assembly && !typeof(Object).IsAssignableFrom(ft) && depth < 7)
+					else if (ft.IsClass && ft.IsDefined(typeof(SerializableAttribute), false) && ft.Assembly == typeof(Object).Assembly && !typeof(Object).IsAssignableFrom(ft) && depth < 7)
 					{
 						object v = Activator.CreateInstance(ft);
 						Defaults(v, depth + 1);
@@ -315,10 +315,10 @@ namespace UnityEngine
 		{
 			if (done || endOfFrame != wait is WaitForEndOfFrame) return false;
 			if (endOfFrame) return true;
+			if (Time.frameCount < readyFrame) return false;
 			if (wait is WaitForSeconds) return Time.time >= resumeAt;
 			if (wait is WWW w) return w.isDone;
-			if (wait is Coroutine c) return c.done;
-			return Time.frameCount >= readyFrame;
+			return !(wait is Coroutine c) || c.done;
 		}
 
 		internal void Resume()
