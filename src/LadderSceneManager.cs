@@ -189,7 +189,7 @@ IEnumerator MovePrimary()
 		PrimaryObject.transform.position = V;
 		yield return new WaitForSeconds(Time.deltaTime);
 		
-		if(Mathf.Abs(V.y-SecondaryObjectPosition.y) <= 0.1f)
+		if(N * (SecondaryObjectPosition.y - V.y) <= 0.1f)
 			break;
 	}
 	PrimaryObject.transform.position = SecondaryObjectPosition;
@@ -208,7 +208,7 @@ IEnumerator MoveSecondary()
 		SecondaryObject.transform.position = V;
 		yield return new WaitForSeconds(Time.deltaTime);
 		
-		if(Mathf.Abs(V.y-PrimaryObjectPosition.y) <= 0.1f)
+		if(N * (PrimaryObjectPosition.y - V.y) <= 0.1f)
 			break;
 	}
 	SecondaryObject.transform.position = PrimaryObjectPosition;

@@ -26,7 +26,7 @@ public class MasterScene : MonoBehaviour {
 		// Use this for initialization
 		void Start () {
 		// The lesson must be loaded before LoadCurrent reads its word and ID arrays.
-		Common.ReadXML(PlayerPrefs.GetString("LessonNum"));
+		Common.ReadXML(PlayerPrefs.GetString("LessonNum", "1"));
 		LoadCurrent();
 			
 		}

@@ -24,7 +24,7 @@ public class SceneManager : MonoBehaviour {
 		public AudioClip[] Clip;
 		// Use this for initialization
 		void Start () {
-			Common.ReadXML(PlayerPrefs.GetString("LessonNum"));
+			Common.ReadXML(PlayerPrefs.GetString("LessonNum", "1"));
 			// The row count comes from XMLData, so each array below needs at least that many
 			// entries.
 			numRows = Common.XMLData.Count;

@@ -165,7 +165,7 @@ public class WizardSceneManager : MonoBehaviour {
 			V.x += N * 0.1f;
 			PrimaryObject.transform.position = V;
 			yield return new WaitForSeconds(Time.deltaTime);
-		} while (Mathf.Abs(V.x-SecondaryObjectPosition.x) > 0.1f);
+		} while (N * (SecondaryObjectPosition.x - V.x) > 0.1f);
 		PrimaryObject.transform.position = SecondaryObjectPosition;
 		FinishMoving();
 	}
@@ -182,7 +182,7 @@ public class WizardSceneManager : MonoBehaviour {
 			V.x += N * 0.1f;
 			SecondaryObject.transform.position = V;
 			yield return new WaitForSeconds(Time.deltaTime);
-		} while (Mathf.Abs(V.x-PrimaryObjectPosition.x) > 0.1f);
+		} while (N * (PrimaryObjectPosition.x - V.x) > 0.1f);
 		SecondaryObject.transform.position = PrimaryObjectPosition;
 		FinishMoving();
 	}

@@ -25,6 +25,7 @@ public static class Harness
 			return;
 		root = Path.Combine(Path.GetTempPath(), "langgame-tests-" + Environment.ProcessId);
 		Directory.CreateDirectory(root);
+		AppDomain.CurrentDomain.ProcessExit += (s, e) => { try { Directory.Delete(root, true); } catch (IOException) { } };
 		string key = Convert.ToBase64String(RandomNumberGenerator.GetBytes(32));
 		Port = new Uri(StubServer.Start(0, Path.Combine(root, "server.json"), key).Urls.First()).Port;
 		Common.keyStr = key;
@@ -100,7 +101,7 @@ public static class Harness
 	}
 
 	// A GET to the server stand-in as the game would send it (host names go through the proxy).
-	public static string Get(string url) { return http.GetStringAsync(url).Result; }
+	public static string Get(string url) { Init(); return http.GetStringAsync(url).Result; }
 
 	static int users;
 	public static string NewName() { return "u" + ++users + "x" + DateTime.UtcNow.Ticks / 10000 % 1000000; }

@@ -10,13 +10,6 @@ using Xunit;
 [Collection("game")]
 public class LoginTests
 {
-	public LoginTests()
-	{
-		Harness.Init();
-		if (!Engine.Scenes.ContainsKey("Game"))
-			Engine.Scenes["Game"] = () => { };
-	}
-
 	static void Button(int i, float seconds = 1) { Harness.Click(Harness.Controls("Button")[i].Rect, seconds); }
 	static int Fields() { return Harness.Controls("Field").Count; }
 	static void Fill(int i, string text) { Harness.Click(Harness.Controls("Field")[i].Rect, 0.2f); Harness.Type(text); }
@@ -174,12 +167,12 @@ public class LoginTests
 	}
 
 	[Fact]
-	public void FacebookRegistersThenRecognises()
+	public void FacebookSignsInAndIsRecognised()
 	{
 		Harness.Start("Login");
 		Button(0, 0);
 		Assert.True(InGame());
-		Assert.Contains("FB Login Successful", Engine.Log);
+		Assert.Contains("FB API Data : Ann", Engine.Log);
 		int id = PlayerPrefs.GetInt("PlayerUserID");
 		Assert.True(id > 0);
 		Harness.Start("Login");

@@ -13,6 +13,7 @@ namespace Host
 			l.loading = Make.Obj("Loading").AddComponent<GUIText>();
 			l.loading.text = "LOADING";
 			l.loading.transform.position = new Vector3(0.4f, 0.5f, 0);
+			l.loading.transform.localScale = Vector3.zero;
 			GameObject cloud = Make.Obj("cloud");
 			cloud.transform.position = new Vector3(0, 0, 1);
 			cloud.transform.localScale = new Vector3(1.5f, 0.8f, 1);

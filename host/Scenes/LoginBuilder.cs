@@ -17,7 +17,6 @@ namespace Host
 			l.NewLogo = Make.Tex("NewLogo");
 			l.SignUpTex = Make.Tex("SignUpPad");
 			l.CloseButton = Make.Tex("CloseButton");
-			l.LoginScreen = Make.Tex("LoginScreen");
 			l.privacytext = Terms.privacytext;
 		}
 	}

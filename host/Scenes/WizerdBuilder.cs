@@ -31,6 +31,7 @@ namespace Host
 		{
 			GUIText t = Make.Obj(name).AddComponent<GUIText>();
 			t.transform.position = new Vector3(x, y, 0);
+			t.transform.localScale = Vector3.zero;
 			return t;
 		}
 
