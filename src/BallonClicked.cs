@@ -64,6 +64,6 @@ public class BallonClicked : MonoBehaviour
     }
     private bool CheckWord(string Name)
    {
-       return Common.CheckWord(Name);
+       return Common.CheckWord(Name.Replace("\n", " "));
    }
 }

@@ -709,7 +709,7 @@ public class Game : MonoBehaviour
 		{
 			return 1;
 		}
-		bool IsValid = Regex.IsMatch(Mail, @"^([0-9a-zA-Z]([-\.\w]*[0-9a-zA-Z])*@([0-9a-zA-Z][-\w]*[0-9a-zA-Z]\.)+[a-zA-Z]{2,9})$");
+		bool IsValid = Regex.IsMatch(Mail, @"^([0-9a-zA-Z]([-\.\w]*[0-9a-zA-Z])*@([0-9a-zA-Z]([-\w]*[0-9a-zA-Z])?\.)+[a-zA-Z]{2,9})$");
 		if (!IsValid)
 		{
 			return 2;

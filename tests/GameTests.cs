@@ -198,6 +198,9 @@ public class GameTests
 		Fill(0, "!");
 		Tap("m_styleTitleText", 0.5f);
 		Assert.True(Harness.Has("Enter Valid E-Mail"));
+		Fill(0, new string('\b', 40));
+		Tap("m_styleTitleText", 0.5f);
+		Assert.True(Harness.Has("Enter Email Address"));
 	}
 
 	[Fact]

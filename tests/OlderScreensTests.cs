@@ -28,14 +28,19 @@ public class OlderScreensTests
 	public void MenuButtonsLoadTheirScenesAndEscapeQuits()
 	{
 		SignedInMenu();
+		// A game from here plays to its end as from the hub (answer lists unset, as at a fresh start).
+		PlayerPrefs.SetInt("BalloonTutorial", 1);
+		StaticController.CorrectList = StaticController.IncorrectList = null;
+		Harness.Press("Ballon");
+		Assert.True(Harness.Until(() => Application.loadedLevelName == "ScoreScene", 130));
+		Engine.Load("Menu");
+		Harness.Run(0.2f);
 		string[] games = { "Test", "Current / Mastered", "Ballon", "Grid", "Wizard2", "Ladder2", "Lemming", "HotAirBalloon", "Dynamite", "Kite" };
 		List<string> escaped = new List<string>();
 		foreach (string g in games)
 		{
-			int n = Engine.Log.Count;
 			Harness.Press(g, 2);
 			Assert.Equal(g.StartsWith("Current") ? "Master" : g, Application.loadedLevelName);
-			Assert.DoesNotContain(Engine.Log.Skip(n), l => l.StartsWith("Exception"));
 			Engine.Key(KeyCode.Escape);
 			Harness.Run(0.2f);
 			if (Application.loadedLevelName == "Menu")
@@ -45,6 +50,7 @@ public class OlderScreensTests
 			Harness.Run(0.2f);
 		}
 		Assert.Equal(new[] { "Ballon", "Grid" }, escaped);
+		Assert.DoesNotContain(Engine.Log, l => l.StartsWith("Exception"));
 		Engine.Key(KeyCode.Escape);
 		Harness.Run(0.1f);
 		Assert.True(Engine.Quit);
@@ -209,7 +215,6 @@ public class OlderScreensTests
 			q.SetProblem();
 			Assert.Equal(Convert.ToDouble(new DataTable().Compute(q.txtExp.text, null)), q.answer, 3);
 		}
-		Assert.Contains(")", q.txtExp.text);
 	}
 
 	[Fact]

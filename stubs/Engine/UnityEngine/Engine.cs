@@ -206,7 +206,7 @@ namespace UnityEngine
 		}
 
 		public static void Type(string text) { GUI.QueueText(text); }
-		public static void Key(KeyCode key) { Input.keysQueued.Add(key); }
+		public static void Key(KeyCode key) { Input.keysQueued.Add(key); if (key == KeyCode.Backspace) GUI.QueueText("\b"); }
 
 		public static void Reset()
 		{

@@ -131,7 +131,7 @@ namespace UnityEngine
 			if (Hit(d)) { focusName = d.Name; focusIndex = d.Name == null ? frame.Count - 1 : -1; }
 			if (d.Enabled && typed.Length > 0 && (d.Name != null ? d.Name == focusName : focusIndex == frame.Count - 1))
 			{
-				text += typed;
+				foreach (char c in typed) text = c != '\b' ? text + c : text.Substring(0, System.Math.Max(0, text.Length - 1));
 				typed = "";
 				if (maxLength > 0 && text.Length > maxLength) text = text.Substring(0, maxLength);
 				d.Text = mask == '\0' ? text : new string(mask, text.Length);

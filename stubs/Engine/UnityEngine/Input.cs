@@ -6,7 +6,7 @@ using System.Linq;
 namespace UnityEngine
 {
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-	public enum KeyCode { None = 0, Escape = 27, Space = 32 }
+	public enum KeyCode { None = 0, Backspace = 8, Escape = 27, Space = 32 }
 
 	public struct Touch
 	{
