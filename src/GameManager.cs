@@ -313,9 +313,6 @@ public class GameManager : MonoBehaviour
 		ID = RandQuest;
 		questText.text = IsEnglish ? Common.XMLData[RandQuest].French : Common.XMLData[RandQuest].English;
 		EngWord = IsEnglish ? Common.XMLData[RandQuest].English : Common.XMLData[RandQuest].French;
-		// Spaces are stripped because tiles hold letters only, so the joined tile text of a
-		// multi-word answer has no spaces either.
-		EngWord = EngWord.Replace(" ",string.Empty);
 		questText.renderer.enabled = false;
 		Vector3 startPoint = new Vector3(-(questWord.spanWord.Length/2)*0.35f,1,3);
 		#region Load Tiles
@@ -522,8 +519,8 @@ public class GameManager : MonoBehaviour
 			checkAns += questLetters[i].qChar;
 		}
 		print(checkAns +"      :       " + EngWord);
-		// The order of the tiles alone decides the answer; tile text is joined with no separator.
-		if(checkAns == EngWord)
+		// The order of the tiles alone decides the answer; tiles hold letters only, so the answer's spaces are dropped.
+		if(checkAns == EngWord.Replace(" ",string.Empty))
 		{
 			return true;
 		}

@@ -357,7 +357,7 @@ void CheckData()
 		}
 		for(int i=0; i<4; i++)
 		{
-			Common.CorrectAns(MyDataset1[i].GetComponentInChildren<TextMesh>().text);
+			Common.CorrectAns(MyDataset1[i].GetComponentInChildren<TextMesh>().text.Replace("\n", ""));
 		}
 		NewPuzzle();
 	}
