@@ -340,6 +340,7 @@ public class GameManager : MonoBehaviour
 		{
 			string spanWord = Words[i];
 			charList.AddRange(spanWord);
+			List<int> charAt = new List<int>(); for(int c=0;c<spanWord.Length;c++) charAt.Add(c);
 			int fc = questLetters.Count;
 			for(int j=0;j<spanWord.Length;j++)
 			{
@@ -364,19 +365,19 @@ public class GameManager : MonoBehaviour
 				RandomWord = charList[indexC] + string.Empty;
 				if(joinVal == 1)
 				{
-					// The merge is kept only when the next letter also matches spanWord at that
-					// index; otherwise the tile holds a single letter.
-					if(charList[indexC+1] == spanWord[indexC+1])
+					// The merge is kept only when the next letter follows this one in spanWord;
+					// otherwise the tile holds a single letter.
+					if(charAt[indexC+1] == charAt[indexC]+1)
 						RandomWord += charList[indexC+1];
 					else
 						joinVal = 0;
 				}
 				QuestLetter questLetter = new QuestLetter(RandomWord,quadLetter.transform);
 				questLetters.Add(questLetter);
-				charList.RemoveAt(indexC);
+				charList.RemoveAt(indexC); charAt.RemoveAt(indexC);
 				if(joinVal == 1)
 				{
-					charList.RemoveAt(indexC);
+					charList.RemoveAt(indexC); charAt.RemoveAt(indexC);
 					// A merged tile consumes two letters, so j skips one to keep the tile count in
 					// step with the letters used.
 					j++;

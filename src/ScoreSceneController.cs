@@ -281,7 +281,7 @@ public class ScoreSceneController : MonoBehaviour {
 		}
 		
 		foreach (WordClass element in words) {
-			if (!Common.MastWord.Contains(element)) {
+			if (!Common.MastWord.Exists(w => w.Lesson == element.Lesson && w.Word == element.Word)) {
 				Common.XPPoint += 50;
 			}
 		}
@@ -1058,9 +1058,7 @@ public class ScoreSceneController : MonoBehaviour {
 		styleLevelUpText.fontSize = Screen.width/20;
 		styleLevelUpText.wordWrap = true;
 		l_Rect = Common.Rectangle(0.39f, 0.37f, 0.56f, 0.08f);
-		// The unlocked lesson number is shown two above the new level, for example Level 3 shows
-		// Lesson 5.
-		GUI.Label(l_Rect, "You Unlock Lesson " + (Common.Level + 2).ToString(), styleLevelUpText);
+		GUI.Label(l_Rect, "You Unlock Lesson " + Common.Level.ToString(), styleLevelUpText);
 		
 		l_Rect = Common.Rectangle(0, 0.63f, 0.9f, 0.15f);
 		l_Rect.x = (Screen.width/2) - l_Rect.width/2f;
@@ -1353,8 +1351,8 @@ public class ScoreSceneController : MonoBehaviour {
 		print (l_intHigh + "\t" + l_intAverage + "\t" + l_intTotal);
 
 		// The play count is incremented before the average is recomputed. For example, with an
-		// average of 10 over 2 plays and a score of 40: the count becomes 3, the sum is 10*3+40 =
-		// 70 and the new average is 70/3 = 23, using integer division.
+		// average of 10 over 2 plays and a score of 40: the count becomes 3, the sum is 10*2+40 =
+		// 60 and the new average is 60/3 = 20, using integer division.
 		l_intTotal += 1;
 
 		if (StaticController.score > l_intHigh) {
@@ -1368,7 +1366,7 @@ public class ScoreSceneController : MonoBehaviour {
 			l_strNewHigh = string.Empty;
 		}
 
-		int l_intTotalScore = (l_intAverage * l_intTotal) + StaticController.score;
+		int l_intTotalScore = (l_intAverage * (l_intTotal - 1)) + StaticController.score;
 
 		l_array [2] = l_intTotal;
 		// Integer division, so the stored average is truncated. The count is at least 1 here, so

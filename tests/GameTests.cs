@@ -216,8 +216,12 @@ public class GameTests
 		Assert.Equal(new[] { "1", "1", "1", "0" }, Harness.Controls("Label").FindAll(d => d.Style == "m_styleMasterTab").ConvertAll(d => d.Text));
 		Tap("m_styleYourSkill", 2);
 		Assert.True(Harness.Has("Your BPI") && Harness.Has(" 80") && Harness.Has(" 20"));
+		// The global figures take in every test's plays, so they are read from the server's own answer.
+		string scores = Harness.Get("http://www.lessonserver.example:8080/Brutal/resources/langscores?idenc=" + Common.Getidenc() + "&language=French");
 		Harness.Press("Global BPI");
-		Assert.True(Harness.Has(" 60") && Harness.Has(" 15") && !Harness.Has(" 80"));
+		foreach (string key in new[] { "gwordrecall", "glpi" })
+			Assert.True(Harness.Has(" " + scores.Split("\"" + key + "\":\"")[1].Split('-')[0]), key);
+		Assert.False(Harness.Has(" 80"));
 		Harness.Press("Your BPI");
 		Assert.True(Harness.Has(" 80"));
 	}

@@ -37,53 +37,57 @@ public class GamesBallonGridDynamiteTests
 		Assert.Equal(score, StaticController.score);
 	}
 
+	static bool Spelled(TextMesh t) { return !Common.CheckWord(t.text.Replace("\n", " ")); }
+
+	// Taps rising balloons: every rightly spelled one (CORRECT, 10 points) until one of them was a wrapped phrase, and
+	// one misspelled (INCORRECT, -10 points and 10 s).
 	[Fact]
 	public void BallonRightWrappedPhraseWrongSpellingAndEnd()
 	{
 		BallonController c = Enter<BallonController>("Balloon", "Ballon");
-		int right = 0;
+		int score = 0;
 		bool wrapped = false, wrong = false;
 		while (!wrapped || !wrong)
 		{
 			TextMesh t = null;
-			Assert.True(Harness.Until(() => (t = System.Array.Find((TextMesh[])Object.FindObjectsOfType(typeof(TextMesh)), x => x.name == "Word" && x.text != "" && x.transform.position.y < 4)) != null, 20));
-			bool spelled = !Common.CheckWord(t.text.Replace("\n", " ")), phrase = t.text.Contains("\n");
-			if (!spelled && wrong)
-			{
-				Harness.Run(0.5f);
-				continue;
-			}
+			Assert.True(Harness.Until(() => (t = System.Array.Find((TextMesh[])Object.FindObjectsOfType(typeof(TextMesh)),
+				x => x.name == "Word" && x.text != "" && x.transform.position.y < 4 && (!wrong || Spelled(x)))) != null, 20), Application.loadedLevelName + " speed " + StaticController.ballonSpeed + " ts " + Time.timeScale + " timer " + c.timer + " cd " + Countdown().value + " " + string.Join(";", System.Array.ConvertAll((TextMesh[])Object.FindObjectsOfType(typeof(TextMesh)), x => x.name + ":" + x.text + "@" + x.transform.position.y)) + " " + Time.time + " " + score + " " + wrapped + wrong + string.Join("|", Engine.Log.FindAll(l => l.StartsWith("Correct") || l.StartsWith("Incorrect"))));
+			bool right = Spelled(t);
 			float left = Countdown().value;
 			Tap(t.transform.parent);
-			Assert.Equal(spelled ? "CORRECT" : "INCORRECT", c.resultText.text);
-			right += spelled ? 1 : 0;
-			wrapped |= spelled && phrase;
-			wrong |= !spelled;
-			Assert.True(c.CorrectScore == right && (spelled || Countdown().value < left - 9));
+			score = Mathf.Max(0, score + (right ? 10 : -10));
+			wrapped |= right && t.text.Contains("\n");
+			wrong |= !right;
+			Assert.Equal(right ? "CORRECT" : "INCORRECT", c.resultText.text);
+			Assert.True(c.scoreText.text == score.ToString() && (right || Countdown().value < left - 9));
 		}
-		End(10 * right);
+		End(score);
 	}
 
-	static GUI.Drawn Tile(int id) { return Harness.Controls("Button").Find(d => d.Texture == id.ToString()); }
-	static string Id(string french) { return Common.XMLData.Find(d => d.French == french).ID; }
+	// The picture of a word (its texture is named by the word's id) or, with other, a picture of neither word.
+	static Rect Tile(string word, string other = null)
+	{
+		string a = Common.XMLData.Find(d => d.French == word).ID, b = other == null ? null : Common.XMLData.Find(d => d.French == other).ID;
+		return Harness.Controls("Button").Find(d => d.Style.StartsWith("Grid") && (b == null ? d.Texture == a : d.Texture != a && d.Texture != b)).Rect;
+	}
 
 	[Fact]
 	public void GridRightPairWrongPairRoundReloadsAndEnd()
 	{
-		Enter<GridController>("Grid", "Grid");
-		List<GUI.Drawn> words = Harness.Controls("Button").FindAll(d => d.Style.StartsWith("Bubble"));
-		Assert.Equal(3, words.Count);
-		Harness.Click(Harness.Controls("Button").Find(d => d.Texture == Id(words[0].Text)).Rect, 0.2f);
-		Harness.Press(words[0].Text);
-		Assert.True(Harness.Has("CORRECT!") && Harness.Has("10"));
+		GridController g = Enter<GridController>("Grid", "Grid");
+		List<string> w = Harness.Controls("Button").FindAll(d => d.Style.StartsWith("Bubble")).ConvertAll(d => d.Text);
+		Assert.Equal(3, w.Count);
+		Harness.Click(Tile(w[0]), 0.2f);
+		Harness.Press(w[0]);
+		Assert.True(Harness.Has("CORRECT!") && g.scoreText.text == "10");
 		float left = Countdown().value;
-		Harness.Click(Harness.Controls("Button").Find(d => d.Style.StartsWith("Grid") && d.Texture != Id(words[0].Text) && d.Texture != Id(words[1].Text)).Rect, 0.2f);
-		Harness.Press(words[1].Text);
-		Assert.True(Harness.Has("INCORRECT!") && Countdown().value < left - 9);
-		Harness.Click(Harness.Controls("Button").Find(d => d.Texture == Id(words[2].Text)).Rect, 0.2f);
-		Harness.Press(words[2].Text);
-		Assert.True(Harness.Until(() => Countdown() != null && Harness.Controls("Button").Find(d => d.Text == words[0].Text) == null));
-		Assert.Equal("Grid", Application.loadedLevelName);
+		Harness.Click(Tile(w[1], w[0]), 0.2f);
+		Harness.Press(w[1]);
+		Assert.True(Harness.Has("INCORRECT!") && g.scoreText.text == "10" && Countdown().value < left - 9);
+		Harness.Click(Tile(w[2]), 0.2f);
+		Harness.Press(w[2]);
+		Assert.True(Harness.Until(() => g == null));
+		Harness.Run(0.5f);
 		Assert.Equal("20", ((GridController)Object.FindObjectOfType(typeof(GridController))).scoreText.text);
 		End(20);
 	}

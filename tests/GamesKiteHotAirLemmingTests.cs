@@ -28,7 +28,7 @@ public class GamesKiteHotAirLemmingTests
 		Harness.Click(Harness.Controls("Button").Find(d => d.Style == icon).Rect);
 		Assert.Equal(scene, Application.loadedLevelName);
 		Assert.Equal(0f, Time.timeScale);
-		Harness.Click(240, 400); Harness.Run(3); File.WriteAllLines("/tmp/g8log-" + scene + ".txt", Engine.Log);
+		Harness.Click(240, 400);
 		Assert.Equal(1f, Time.timeScale);
 		return (T)Object.FindObjectOfType(typeof(T));
 	}
@@ -39,7 +39,6 @@ public class GamesKiteHotAirLemmingTests
 
 	static void End(int score)
 	{
-		Harness.Until(() => Application.loadedLevelName == "ScoreScene", 150); File.WriteAllLines("/tmp/g8log-end.txt", Engine.Log);
 		Assert.True(Harness.Until(() => Application.loadedLevelName == "ScoreScene", 150));
 		Assert.Equal(score, StaticController.score);
 	}
@@ -73,7 +72,6 @@ public class GamesKiteHotAirLemmingTests
 		float left = Countdown().value;
 		Tap(p[0]);
 		Tap(p[1]);
-		File.WriteAllLines("/tmp/g8log-k2.txt", Engine.Log); File.AppendAllText("/tmp/g8log-k2.txt", k.txtTrail.text + k.txtTile.text + " " + Countdown().value + " " + left);
 		Assert.True(k.txtTrail.text == "2" && k.txtTile.text == "1" && Countdown().value < left - 9);
 		End(k.score);
 	}
@@ -84,7 +82,6 @@ public class GamesKiteHotAirLemmingTests
 		HotAirBalloon h = Enter<HotAirBalloon>("HotAirBalloon", "HotAirBalloon", 24);
 		Assert.True(Harness.Until(() => h.canClick));
 		Assert.Equal(3, h.words.Count);
-		int n = Engine.Log.Count;
 		Tap(h.curWord.transform);
 		Assert.Equal("sound: " + Common.IDByName(h.qAnswer.engWord), Engine.Log.FindLast(l => l.StartsWith("sound:")));
 		Tap(h.words.Find(w => w.name == h.qAnswer.engWord).transform);
@@ -120,28 +117,33 @@ public class GamesKiteHotAirLemmingTests
 		Assert.True(Harness.Until(() => g.PrimaryObject == null));
 	}
 
+	// A wrong swap first, then words spelled until one was a phrase; the lemming's fall ends the game.
 	[Fact]
-	public void LemmingWrongSwapSpelledWordAndFall()
+	public void LemmingWrongSwapSpelledWordsAndFall()
 	{
 		GameManager g = Enter<GameManager>("Lemmings", "Lemming", 20);
-		Assert.True(Harness.Until(() => g.questText.renderer.enabled));
-		string word = Common.XMLData.Find(d => d.English == g.questText.text).French;
-		string target = word.Replace(" ", "");
-		List<QuestLetter> l = g.questLetters;
-		QuestLetter[] bad = null;
-		foreach (QuestLetter a in l)
-			foreach (QuestLetter b in l)
-				if (bad == null && a.qTr.tag == b.qTr.tag && a.qChar != b.qChar && string.Concat(l.ConvertAll(q => q == a ? b.qChar : q == b ? a.qChar : q.qChar)) != target)
-					bad = new[] { a, b };
-		Swap(g, bad[0].qTr, bad[1].qTr);
-		List<QuestLetter> want = Spell(new List<QuestLetter>(l), l, 0, target);
-		Assert.True(g.score == 0 && want != null);
-		for (int i = 0; i < want.Count; i++)
-			if (l[i] != want[i])
-				Swap(g, want[i].qTr, l[i].qTr);
-		Harness.Run(3); File.WriteAllLines("/tmp/g8log-l2.txt", Engine.Log);
-		Assert.True(Harness.Until(() => g.score == 100, 4));
-		Assert.Equal(3, g.cliffRoute.cliffs.Count);
-		End(100);
+		string word = "";
+		for (int n = 1; !word.Contains(" "); n++)
+		{
+			Assert.True(Harness.Until(() => g.questText.renderer.enabled));
+			word = Common.XMLData.Find(d => d.English == g.questText.text).French;
+			string target = word.Replace(" ", "");
+			List<QuestLetter> l = g.questLetters;
+			QuestLetter[] bad = null;
+			foreach (QuestLetter a in l)
+				foreach (QuestLetter b in l)
+					if (n == 1 && bad == null && a.qTr.tag == b.qTr.tag && a.qChar != b.qChar && string.Concat(l.ConvertAll(q => q == a ? b.qChar : q == b ? a.qChar : q.qChar)) != target)
+						bad = new[] { a, b };
+			if (bad != null)
+				Swap(g, bad[0].qTr, bad[1].qTr);
+			List<QuestLetter> want = Spell(new List<QuestLetter>(l), l, 0, target);
+			Assert.True(g.score == 100 * (n - 1) && want != null);
+			for (int i = 0; i < want.Count; i++)
+				if (l[i] != want[i])
+					Swap(g, want[i].qTr, l[i].qTr);
+			Assert.True(Harness.Until(() => g.score == 100 * n, 4) && (n > 1 || g.cliffRoute.cliffs.Count == 3));
+		}
+		Assert.True(Harness.Until(() => g.cliffRoute.lemming.transform.position.y < -2, 80));
+		End(g.score);
 	}
 }

@@ -15,7 +15,6 @@ namespace Host
 			Dynamite d = gc.AddComponent<Dynamite>();
 			d.BackMusic = BallonBuilder.Music(gc, "DynamiteMusic");
 			d.hitLayer = 1 << 8;
-			d.lifeStars = new GUITexture[0];
 			d.txtmeshScore = BallonBuilder.Text("Score", null, new Vector3(0.5f, 4.5f, -1));
 			d.txtScore = BallonBuilder.GuiText("ScoreText", 0.75f, 0.9f, "0");
 			d.txtTile = BallonBuilder.GuiText("Hits", 0.1f, 0.1f, "0");

@@ -19,6 +19,7 @@ namespace Host
 			h.hitLayer = 1 << 8;
 			h.questOrder = new List<int> { 3, 4, 5, 6 };
 			h.txtmeshScore = BallonBuilder.Text("Score", null, new Vector3(0.8f, 2.3f, -1));
+			h.txtmeshScore.text = "0";
 			h.txtTile = BallonBuilder.GuiText("Hits", 0.1f, 0.03f, "0");
 			h.txtTrail = BallonBuilder.GuiText("Tries", 0.3f, 0.03f, "0");
 			h.ticker = BallonBuilder.Quad("Ticker", null, new Vector3(0, 0, 2), new Vector3(0.3f, 0.3f, 0.3f), false);

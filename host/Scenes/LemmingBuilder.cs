@@ -18,6 +18,7 @@ namespace Host
 			GameManager g = cam.AddComponent<GameManager>();
 			g.BackMusic = BallonBuilder.Music(cam, "LemmingMusic");
 			g.txtmeshScore = BallonBuilder.Text("Score", null, new Vector3(0.8f, 2.3f, -1));
+			g.txtmeshScore.text = "0";
 			g.questText = BallonBuilder.Text("QuestText", null, new Vector3(0, 1.6f, 3));
 			GameObject l = BallonBuilder.Quad("Letter", null, Vector3.zero, Vector3.one, true);
 			l.GetComponent<BoxCollider>().size = new Vector3(12, 12, 1);

@@ -2,17 +2,23 @@
 // styles and textures, the congratulation and score texts, and the cloud prefab.
 using UnityEngine;
 
-namespace Host {
-	static class ScoreSceneBuilder {
-		public static void Build() {
+namespace Host
+{
+	static class ScoreSceneBuilder
+	{
+		public static void Build()
+		{
 			Make.Camera();
 			GameObject go = Make.Obj("ScoreSceneController");
 			go.AddComponent<AudioSource>();
 			ScoreSceneController c = go.AddComponent<ScoreSceneController>();
 			// Every GUIStyle and Texture field is set in the inspector: a style or blank texture named after it.
-			foreach (var f in typeof(ScoreSceneController).GetFields()) {
-				if (f.FieldType == typeof(GUIStyle)) f.SetValue(c, Make.Style(f.Name));
-				else if (f.FieldType == typeof(Texture)) f.SetValue(c, Make.Tex(f.Name, 64, 64));
+			foreach (var f in typeof(ScoreSceneController).GetFields())
+			{
+				if (f.FieldType == typeof(GUIStyle))
+					f.SetValue(c, Make.Style(f.Name));
+				else if (f.FieldType == typeof(Texture))
+					f.SetValue(c, Make.Tex(f.Name));
 			}
 			c.Correct = new System.Collections.Generic.List<int>();
 			c.congratText = Make.Obj("congratText").AddComponent<GUIText>();
