@@ -2,8 +2,7 @@
 // before WordStore's), the rising word prefab (TextMesh, Rigidbody lifted by KitePrefab, "_word-col" collider on layer 8
 // = hitLayer, "_word-back" with the word_sel animation), the "Word" parent, a ceiling and side walls the words pile up
 // against, hit/try texts at "0", the help quad, WordStore, AudioStore, the control panel and the countdown (NewKite).
-// Shared parts come from BallonBuilder; Contact below serves Lemming too.
-using System;
+// Shared parts come from BallonBuilder.
 using UnityEngine;
 
 namespace Host
@@ -27,7 +26,6 @@ namespace Host
 			w.AddComponent<TextMesh>().text = "";
 			w.AddComponent<Rigidbody>();
 			w.AddComponent<KitePrefab>().massCrate = 0;
-			w.AddComponent<Contact>();
 			GameObject col = Make.Obj("_word-col", w);
 			col.layer = 8;
 			col.AddComponent<BoxCollider>().size = new Vector3(0.9f, 0.34f, 1);
@@ -46,44 +44,12 @@ namespace Host
 		}
 
 		// A fixed box collider at z 3 (the play field's depth), w x h world units.
-		internal static GameObject Wall(string name, float x, float y, float w, float h)
+		static void Wall(string name, float x, float y, float w, float h)
 		{
 			GameObject go = Make.Obj(name);
 			go.transform.position = new Vector3(x, y, 3);
 			go.transform.localScale = new Vector3(w, h, 1);
 			go.AddComponent<BoxCollider>();
-			return go;
-		}
-	}
-
-	// Stands in for the physics engine's contacts, which the engine stand-in leaves out: each fixed step this body's
-	// enabled box colliders are pushed out of every other enabled box they overlap (world axes, rotation ignored) along
-	// the shallower of x and y, and the body's speed into that box stops; a body already moving out is left to the other.
-	class Contact : MonoBehaviour
-	{
-		void FixedUpdate()
-		{
-			BoxCollider[] mine = GetComponentsInChildren<BoxCollider>();
-			Vector3 v = rigidbody.velocity;
-			foreach (BoxCollider a in mine)
-				foreach (BoxCollider b in FindObjectsOfType(typeof(BoxCollider)))
-				{
-					if (!a.enabled || !b.enabled || Array.IndexOf(mine, b) >= 0)
-						continue;
-					Vector3 pa = a.transform.TransformPoint(a.center), pb = b.transform.TransformPoint(b.center);
-					Vector3 sa = Vector3.Scale(a.size, a.transform.lossyScale), sb = Vector3.Scale(b.size, b.transform.lossyScale);
-					float[] o = new float[3];
-					for (int i = 0; i < 3; i++)
-						o[i] = (Math.Abs(sa[i]) + Math.Abs(sb[i])) / 2 - Math.Abs(pa[i] - pb[i]);
-					if (o[0] <= 0 || o[1] <= 0 || o[2] <= 0)
-						continue;
-					Vector3 d = o[0] < o[1] ? new Vector3(pa.x < pb.x ? -o[0] : o[0], 0, 0) : new Vector3(0, pa.y <= pb.y ? -o[1] : o[1], 0);
-					if (d.x * v.x > 0 || d.y * v.y > 0)
-						continue;
-					transform.position += d;
-					Vector3 w = rigidbody.velocity;
-					rigidbody.velocity = new Vector3(d.x != 0 ? 0 : w.x, d.y != 0 ? 0 : w.y, w.z);
-				}
 		}
 	}
 }

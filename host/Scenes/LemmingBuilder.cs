@@ -1,9 +1,9 @@
 // The Lemming scene as the editor would have built it: GameManager and its AudioSource on the main camera (which
 // receives CliffRoute's GameOver and the Buttons' ButtonClick), the letter prefab (TextMesh, collider sized to the tile
-// scale the script gives), questText, CliffRoute with the walking lemming (lemmingPlayer frames, Rigidbody, Contact from
-// KiteBuilder so it stands on the cliffs), two cliffs under it and three cliff prefabs, a backdrop collider behind
-// everything (a tile dropped off the tiles lands on it and goes back), the help quad, the control panel and the
-// countdown (GameMan). Shared parts come from BallonBuilder.
+// scale the script gives), questText, CliffRoute (speed 0: still until the first word adds a cliff) with the walking
+// lemming (lemmingPlayer frames, Rigidbody, so it stands on the cliffs), two cliffs under it
+// and three cliff prefabs, a backdrop collider behind everything (a tile dropped off the tiles lands on it and goes
+// back), the help quad, the control panel and the countdown (GameMan). Shared parts come from BallonBuilder.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -28,7 +28,6 @@ namespace Host
 			r.speed = 0;
 			r.lemming = BallonBuilder.Quad("Lemming", null, new Vector3(-0.5f, -0.9f, 5), new Vector3(0.25f, 0.3f, 0.25f), true);
 			r.lemming.AddComponent<Rigidbody>();
-			r.lemming.AddComponent<Contact>();
 			r.lemming.AddComponent<lemmingPlayer>().framSteps = new Texture2D[] { Make.Tex("step0"), Make.Tex("step1"), Make.Tex("step2"), Make.Tex("jump") };
 			r.cliffPrefab = new GameObject[3];
 			r.cliffs = new List<Transform>();

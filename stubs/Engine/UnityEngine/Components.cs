@@ -114,8 +114,34 @@ namespace UnityEngine
 			{
 				velocity += (Physics.gravity + force / mass) * dt;
 				transform.position += velocity * dt;
+				Collide();
 			}
 			force = Vector3.zero;
+		}
+		// Contacts: each enabled box collider of this body is pushed out of every other enabled box it overlaps (world
+		// axes, rotation ignored) along the shallower of x and y, and the speed into that box stops; a body already
+		// moving out is left as it is.
+		void Collide()
+		{
+			BoxCollider[] mine = GetComponentsInChildren<BoxCollider>();
+			foreach (BoxCollider a in mine)
+				foreach (BoxCollider b in FindObjectsOfType(typeof(BoxCollider)))
+				{
+					if (!a.enabled || !b.enabled || Array.IndexOf(mine, b) >= 0)
+						continue;
+					Vector3 pa = a.transform.TransformPoint(a.center), pb = b.transform.TransformPoint(b.center);
+					Vector3 sa = Vector3.Scale(a.size, a.transform.lossyScale), sb = Vector3.Scale(b.size, b.transform.lossyScale);
+					float[] o = new float[3];
+					for (int i = 0; i < 3; i++)
+						o[i] = (Math.Abs(sa[i]) + Math.Abs(sb[i])) / 2 - Math.Abs(pa[i] - pb[i]);
+					if (o[0] <= 0 || o[1] <= 0 || o[2] <= 0)
+						continue;
+					Vector3 d = o[0] < o[1] ? new Vector3(pa.x < pb.x ? -o[0] : o[0], 0, 0) : new Vector3(0, pa.y <= pb.y ? -o[1] : o[1], 0);
+					if (d.x * velocity.x > 0 || d.y * velocity.y > 0)
+						continue;
+					transform.position += d;
+					velocity = new Vector3(d.x != 0 ? 0 : velocity.x, d.y != 0 ? 0 : velocity.y, velocity.z);
+				}
 		}
 	}
 
