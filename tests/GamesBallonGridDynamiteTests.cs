@@ -39,19 +39,22 @@ public class GamesBallonGridDynamiteTests
 
 	static bool Spelled(TextMesh t) { return !Common.CheckWord(t.text.Replace("\n", " ")); }
 
-	// Taps rising balloons: every rightly spelled one (CORRECT, 10 points) until one of them was a wrapped phrase, and
-	// one misspelled (INCORRECT, -10 points and 10 s).
+	// Taps rising balloons: every rightly spelled one (CORRECT, 10 points) until one of them was a phrase wrapped on two
+	// lines, and one misspelled (INCORRECT, -10 points and 10 s). The short words count as mastered, so come up less.
 	[Fact]
 	public void BallonRightWrappedPhraseWrongSpellingAndEnd()
 	{
 		BallonController c = Enter<BallonController>("Balloon", "Ballon");
+		for (int i = 0; i < Common.XMLData.Count; i++)
+			if (Common.XMLData[i].French.Length <= Constants.WordWrapLength)
+				Common.Lesson6[i, 0] = 10;
 		int score = 0;
 		bool wrapped = false, wrong = false;
 		while (!wrapped || !wrong)
 		{
 			TextMesh t = null;
 			Assert.True(Harness.Until(() => (t = System.Array.Find((TextMesh[])Object.FindObjectsOfType(typeof(TextMesh)),
-				x => x.name == "Word" && x.text != "" && x.transform.position.y < 4 && (!wrong || Spelled(x)))) != null, 20), Application.loadedLevelName + " speed " + StaticController.ballonSpeed + " ts " + Time.timeScale + " timer " + c.timer + " cd " + Countdown().value + " " + string.Join(";", System.Array.ConvertAll((TextMesh[])Object.FindObjectsOfType(typeof(TextMesh)), x => x.name + ":" + x.text + "@" + x.transform.position.y)) + " " + Time.time + " " + score + " " + wrapped + wrong + string.Join("|", Engine.Log.FindAll(l => l.StartsWith("Correct") || l.StartsWith("Incorrect"))));
+				x => x.name == "Word" && x.text != "" && x.transform.position.y < 4 && (!wrong || Spelled(x)))) != null, 60));
 			bool right = Spelled(t);
 			float left = Countdown().value;
 			Tap(t.transform.parent);

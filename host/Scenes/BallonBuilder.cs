@@ -34,7 +34,6 @@ namespace Host
 			c.ballon1 = b[0]; c.ballon2 = b[1]; c.ballon3 = b[2]; c.ballon4 = b[3];
 			c.scoreText = Text("Score", null, new Vector3(0.5f, 4.5f, -1));
 			c.resultText = GuiText("Result", 0.5f, 0.75f);
-			c.timerText = GuiText("Timer", 0.9f, 0.95f);
 			c.tutorial = Tutorial("BalloonTutorial");
 			Panel();
 			Countdown(120).BController = c;

@@ -17,7 +17,6 @@ namespace Host
 			c.styleBubble = Make.Styles("Bubble", 3);
 			foreach (GUIStyle s in c.styleBubble)
 				s.fontSize = 24;
-			c.stl = Make.Style("stl");
 			c.scoreText = BallonBuilder.Text("Score", null, new Vector3(0.5f, 4.5f, -1));
 			c.congrats = BallonBuilder.GuiText("Congrats", 0.5f, 0.6f);
 			c.levelComplete = BallonBuilder.GuiText("LevelComplete", 0.5f, 0.5f);

@@ -190,10 +190,11 @@ namespace UnityEngine
 	public class GUIElement : Behaviour
 	{
 		internal virtual Vector2 Size { get { return Vector2.zero; } }
-		// Screen rect, y up: position is in viewport units, pixelInset in pixels (GUIText: about 8 x 19 pixels a letter).
+		// Screen rect, y up: position is in viewport units, a GUITexture's scale a share of the screen and pixelInset in
+		// pixels; a GUIText's size comes from its text alone (about 8 x 19 pixels a letter).
 		public Rect GetScreenRect()
 		{
-			Vector3 p = transform.position, s = transform.localScale;
+			Vector3 p = transform.position, s = this is GUITexture ? transform.localScale : Vector3.zero;
 			Vector2 size = Size;
 			return new Rect(p.x * Screen.width - s.x * Screen.width / 2f + (this is GUITexture t ? t.pixelInset.x : 0f),
 				p.y * Screen.height - s.y * Screen.height / 2f + (this is GUITexture u ? u.pixelInset.y : 0f),
