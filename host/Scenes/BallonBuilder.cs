@@ -78,12 +78,11 @@ namespace Host
 			return t;
 		}
 
-		// A GUIText at a viewport position (zero scale: a GUIText covers only its text).
+		// A GUIText at a viewport position.
 		internal static GUIText GuiText(string name, float x, float y, string text = "")
 		{
 			GameObject go = Make.Obj(name);
 			go.transform.position = new Vector3(x, y, 0);
-			go.transform.localScale = Vector3.zero;
 			GUIText t = go.AddComponent<GUIText>();
 			t.text = text;
 			return t;
