@@ -6,9 +6,11 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
+using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Security.Cryptography;
 using UnityEngine;
+using iGUI;
 using Xunit;
 
 public static class Harness
@@ -46,6 +48,10 @@ public static class Harness
 		Directory.CreateDirectory(data);
 		Environment.SetEnvironmentVariable("LANGGAME_DATA", data);
 		Engine.Reset();
+		// Game keeps its window state in statics; a fresh app starts with them at their first values.
+		foreach (string f in new[] { "l_boolBuy", "l_boolLessons" })
+			typeof(Game).GetField(f, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+		typeof(Game).GetField("ShowFirstLine", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, true);
 		if (before != null)
 			before();
 		Engine.Load(scene);
@@ -86,6 +92,35 @@ public static class Harness
 
 	public static void Type(string text) { Engine.Type(text); Run(0.2f); }
 
+	public static void Fill(int field, string text) { Click(Controls("Field")[field].Rect, 0.2f); Type(text); }
+
+	// The first enabled on-screen button drawn with style or texture `name`, else such a texture; null if none.
+	public static GUI.Drawn Find(string name)
+	{
+		return Controls("Button").Find(d => d.Style == name || d.Texture == name) ?? Controls("Texture").Find(d => d.Texture == name);
+	}
+
+	public static void Tap(string name, float seconds = 1)
+	{
+		GUI.Drawn d = Find(name);
+		Assert.True(d != null, "no " + name);
+		Click(d.Rect, seconds);
+	}
+
+	// A world object's place in GUI pixels, and a press there.
+	public static Vector2 At(Transform t) { Vector3 p = Camera.main.WorldToScreenPoint(t.position); return new Vector2(p.x, Screen.height - p.y); }
+
+	public static void Tap(Transform t) { Vector2 p = At(t); Click(p.x, p.y, 0.2f); }
+
+	// Drags `a` onto `b`, then frames until `settled`.
+	public static void Drag(Transform a, Transform b, Func<bool> settled)
+	{
+		Vector2 p = At(a), q = At(b);
+		Engine.Drag(p.x, p.y, q.x, q.y);
+		Run(0.5f);
+		Assert.True(Until(settled));
+	}
+
 	// Any on-screen control, TextMesh or GUIText showing `text`.
 	public static bool Has(string text)
 	{
@@ -122,14 +157,74 @@ public static class Harness
 		PlayerPrefs.Save();
 	}
 
-	// A fresh user registered at the server, signed in by the Login scene's auto-login, ending in Game.
-	public static string SignIn()
+	// A fresh user registered at the server with password "secret"; returns the e-mail (its user name before the @).
+	public static string NewUser()
 	{
-		string user = NewName(), email = user + "@t.example";
-		Register(user, email, "secret");
+		string user = NewName();
+		Register(user, user + "@t.example", "secret");
+		return user + "@t.example";
+	}
+
+	// Signed in by the Login scene's auto-login with saved details (a fresh user's unless given), ending in Game;
+	// returns the e-mail.
+	public static string SignIn(string email = null)
+	{
+		email = email ?? NewUser();
 		Start("Login", () => Save(email, "secret"));
 		Assert.True(Until(() => Application.loadedLevelName == "Game"), "auto-login did not reach Game");
 		Run(1);
-		return user;
+		return email;
+	}
+
+	// Signed in as a new user, past the hub's three tutorial pages; returns the e-mail.
+	public static string Hub()
+	{
+		string email = SignIn();
+		Assert.True(Until(() => Find("Tutorial1") != null));
+		for (int i = 1; i <= 3; i++)
+			Tap("Tutorial" + i, 0.2f);
+		return email;
+	}
+
+	// A hub menu entry by its label (whose button covers the left half), opening the menu first if it is closed.
+	public static void Menu(string entry)
+	{
+		if (!Has("Logout"))
+			Tap("m_styleMenuButton");
+		Rect l = Controls("Label").Find(d => d.Text == entry).Rect;
+		Click(l.x + 20, l.center.y, 2);
+	}
+
+	// Signed in at `level` (tutorial seen), `lesson` downloaded from the hub's lesson list (scrolled by a drag so that
+	// lesson 6 shows; the download makes it the current lesson), the game's icon pressed in the hub and its first-run
+	// help (which `pauses` the game) closed by a tap.
+	public static T Enter<T>(string icon, string scene, int level, int lesson, bool pauses = false) where T : UnityEngine.Object
+	{
+		SignIn();
+		PlayerPrefs.SetInt("Tutorial", 1);
+		Common.XPPoint = (level - 1) * Constants.XPLevel;
+		Engine.Load("Game");
+		Run(1);
+		Menu("Lessons");
+		Engine.Drag(240, 700, 240, 500);
+		Run(1);
+		Press("Lesson - " + lesson);
+		Assert.True(Until(() => Find("m_styleMenuButton") != null, 20));
+		Menu("Games");
+		Tap(icon);
+		Assert.Equal(scene, Application.loadedLevelName);
+		Assert.True(!pauses || Time.timeScale == 0, "the help does not pause");
+		Click(240, 700, 2);
+		Assert.Equal(1f, Time.timeScale);
+		return (T)UnityEngine.Object.FindObjectOfType(typeof(T));
+	}
+
+	public static iGUICountdown Countdown() { return (iGUICountdown)UnityEngine.Object.FindObjectOfType(typeof(iGUICountdown)); }
+
+	// A game's end: ScoreScene loaded with the score.
+	public static void End(int score)
+	{
+		Assert.True(Until(() => Application.loadedLevelName == "ScoreScene", 150));
+		Assert.Equal(score, StaticController.score);
 	}
 }

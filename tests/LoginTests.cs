@@ -12,55 +12,32 @@ public class LoginTests
 {
 	static void Button(int i, float seconds = 1) { Harness.Click(Harness.Controls("Button")[i].Rect, seconds); }
 	static int Fields() { return Harness.Controls("Field").Count; }
-	static void Fill(int i, string text) { Harness.Click(Harness.Controls("Field")[i].Rect, 0.2f); Harness.Type(text); }
 	static bool InGame() { return Harness.Until(() => Application.loadedLevelName == "Game"); }
 	static bool Shows(string text) { return Harness.Until(() => Harness.Has(text)); }
 
-	// Presses `button` and expects `message`, then lets it clear (5 s) before the next.
+	// Presses `button` and expects `message`, then lets it clear (after 5 s) before the next.
 	static void Message(int button, string message)
 	{
 		Button(button, 0.5f);
 		Assert.True(Harness.Has(message), "expected " + message);
-		Harness.Run(5);
-	}
-
-	static string[] User()
-	{
-		string u = Harness.NewName();
-		Harness.Register(u, u + "@t.example", "secret");
-		return new[] { u, u + "@t.example" };
-	}
-
-	[Fact]
-	public void AlreadyMemberThenEmptyPasswordAsksForIt()
-	{
-		Harness.Start("Login");
-		Assert.Equal(0, Fields());
-		Harness.Press("Already a Member?");
-		Fill(0, "a@b.example");
-		Assert.True(Harness.Has("a@b.example"));
-		Button(1);
-		Assert.True(Harness.Has("Please Enter Password"));
+		Assert.True(Harness.Until(() => !Harness.Has(message), 6));
 	}
 
 	[Fact]
 	public void SavedDetailsSignInAutomatically()
 	{
-		string[] u = User();
-		Harness.Start("Login", () => Harness.Save(u[1], "secret"));
-		Assert.True(InGame());
+		Harness.SignIn();
 		Assert.True(PlayerPrefs.GetInt("PlayerUserID") > 0);
 	}
 
 	[Fact]
 	public void WrongSavedPasswordShowsInvalidThenSignUp()
 	{
-		string[] u = User();
-		Harness.Start("Login", () => Harness.Save(u[1], "wrong"));
+		string email = Harness.NewUser();
+		Harness.Start("Login", () => Harness.Save(email, "wrong"));
 		Assert.True(Shows("Login details are invalid"));
 		Assert.False(Harness.Has("Already a Member?"));
-		Harness.Run(5.5f);
-		Assert.True(Harness.Has("Already a Member?"));
+		Assert.True(Harness.Until(() => Harness.Has("Already a Member?"), 6));
 		Assert.Equal("Login", Application.loadedLevelName);
 	}
 
@@ -71,35 +48,35 @@ public class LoginTests
 		Button(1);
 		Assert.Equal(4, Fields());
 		Message(1, "Enter First Name");
-		Fill(0, "Tess");
+		Harness.Fill(0, "Tess");
 		Message(1, "Enter Username");
-		Fill(1, "tess");
+		Harness.Fill(1, "tess");
 		Message(1, "Enter E-Mail Address");
-		Fill(2, "tess");
+		Harness.Fill(2, "tess");
 		Message(1, "Enter Valid E-Mail");
-		Fill(2, "@b.example");
+		Harness.Fill(2, "@b.example");
 		Message(1, "Enter Password");
-		Fill(3, "abc");
+		Harness.Fill(3, "abc");
 		Message(1, "Password is too small");
 		Harness.Start("Login");
 		Button(1);
-		Fill(0, "Tess");
-		Fill(1, "te ss");
+		Harness.Fill(0, "Tess");
+		Harness.Fill(1, "te ss");
 		Message(1, "Enter valid Username");
 	}
 
 	[Fact]
 	public void RegisterTakenUserNameOrEmail()
 	{
-		string[] u = User();
+		string email = Harness.NewUser(), user = email.Split('@')[0];
 		Harness.Start("Login");
 		Button(1);
-		Fill(0, "Tess"); Fill(1, u[0]); Fill(2, "x" + u[1]); Fill(3, "secret");
+		Harness.Fill(0, "Tess"); Harness.Fill(1, user); Harness.Fill(2, "x" + email); Harness.Fill(3, "secret");
 		Button(1, 0);
 		Assert.True(Shows("User Name Already Exist"));
 		Harness.Start("Login");
 		Button(1);
-		Fill(0, "Tess"); Fill(1, u[0] + "x"); Fill(2, u[1]); Fill(3, "secret");
+		Harness.Fill(0, "Tess"); Harness.Fill(1, user + "x"); Harness.Fill(2, email); Harness.Fill(3, "secret");
 		Button(1, 0);
 		Assert.True(Shows("Email Already Exist"));
 	}
@@ -110,7 +87,7 @@ public class LoginTests
 		string u = Harness.NewName();
 		Harness.Start("Login");
 		Button(1);
-		Fill(0, "Tess"); Fill(1, u); Fill(2, u + "@t.example"); Fill(3, "secret");
+		Harness.Fill(0, "Tess"); Harness.Fill(1, u); Harness.Fill(2, u + "@t.example"); Harness.Fill(3, "secret");
 		Button(1, 0);
 		Assert.True(Shows("Signing In"));
 		Assert.True(InGame());
@@ -126,19 +103,19 @@ public class LoginTests
 		Harness.Start("Login");
 		Harness.Press("Already a Member?");
 		Message(1, "Please Enter E-Mail Address");
-		Fill(0, "tess");
+		Harness.Fill(0, "tess");
 		Message(1, "E-Mail address is not Valid");
-		Fill(0, "@b.example");
+		Harness.Fill(0, "@b.example");
 		Message(1, "Please Enter Password");
 	}
 
 	[Fact]
 	public void LoginWrongDetailsAreInvalid()
 	{
-		string[] u = User();
+		string email = Harness.NewUser();
 		Harness.Start("Login");
 		Harness.Press("Already a Member?");
-		Fill(0, u[1]); Fill(1, "wrong");
+		Harness.Fill(0, email); Harness.Fill(1, "wrong");
 		Button(1, 0);
 		Assert.True(Shows("Login details are invalid"));
 		Assert.Equal("Login", Application.loadedLevelName);
@@ -147,13 +124,13 @@ public class LoginTests
 	[Fact]
 	public void LoginSignsInToGame()
 	{
-		string[] u = User();
+		string email = Harness.NewUser();
 		Harness.Start("Login");
 		Harness.Press("Already a Member?");
-		Fill(0, u[1]); Fill(1, "secret");
+		Harness.Fill(0, email); Harness.Fill(1, "secret");
 		Button(1, 0);
 		Assert.True(InGame());
-		Assert.Equal(u[1], PlayerPrefs.GetString("Email"));
+		Assert.Equal(email, PlayerPrefs.GetString("Email"));
 	}
 
 	[Fact]

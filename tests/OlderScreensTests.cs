@@ -128,7 +128,8 @@ public class OlderScreensTests
 	public void AutoDownloaderSavesLessons4To6()
 	{
 		Harness.Start("AutoDownloader");
-		Harness.Run(8);
+		Assert.True(Harness.Until(() => Engine.Log.Contains("Image File!")));
+		Harness.Run(1);
 		for (int n = 4; n <= 6; n++)
 		{
 			int words = Words(Harness.Data + "/lesson" + n + ".xml");

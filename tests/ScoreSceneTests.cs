@@ -1,36 +1,11 @@
 // ScoreScene's jobs (issue 10), each after games chosen in the hub of a fresh sign-in (lesson 1, unpaid). Buttons
-// without text are taken by their style name (see ScoreSceneBuilder).
-using System.Reflection;
+// without text are taken by their style or texture name (see ScoreSceneBuilder).
 using UnityEngine;
 using Xunit;
 
 [Collection("game")]
 public class ScoreSceneTests
 {
-	public ScoreSceneTests()
-	{
-		Harness.Init();
-		// Game keeps its window state in statics; a fresh app starts with them closed.
-		foreach (string f in new[] { "l_boolBuy", "l_boolLessons" })
-			typeof(Game).GetField(f, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
-	}
-
-	static void Tap(string style, float seconds = 1)
-	{
-		GUI.Drawn d = Harness.Controls("Button").Find(c => c.Style == style);
-		Assert.True(d != null, "no " + style);
-		Harness.Click(d.Rect, seconds);
-	}
-
-	// Signed in as a new user, past the tutorial, in the hub.
-	static void Hub()
-	{
-		Harness.SignIn();
-		Assert.True(Harness.Until(() => Harness.Controls("Button").Exists(d => d.Style == "Tutorial1")));
-		for (int i = 1; i <= 3; i++)
-			Tap("Tutorial" + i, 0.2f);
-	}
-
 	// Wizard chosen in the hub (which resets the answers), the answers given ("!word" wrong) and the result
 	// reported as the games report it, then the score screen.
 	static void Play(int score, params string[] answers)
@@ -40,7 +15,7 @@ public class ScoreSceneTests
 			Engine.Load("Game");
 			Harness.Run(1);
 		}
-		Tap("Wizard", 0.2f);
+		Harness.Tap("Wizard", 0.2f);
 		foreach (string a in answers)
 			if (a[0] == '!') Common.IncorrectAns(a.Substring(1)); else Common.CorrectAns(a);
 		StaticController.LoadScoreScene(true, "Wizerd", "Perception", score, Common.GameName.Wizzard);
@@ -59,8 +34,8 @@ public class ScoreSceneTests
 	[Fact]
 	public void ScoreScreenShowsScoreHighScoreAndStats()
 	{
-		Hub();
-		Tap("Wizard");
+		Harness.Hub();
+		Harness.Tap("Wizard");
 		Harness.Click(240, 400);
 		Assert.True(Harness.Until(() => Application.loadedLevelName == "ScoreScene", 70), "Wizard did not end");
 		Harness.Run(1);
@@ -77,12 +52,10 @@ public class ScoreSceneTests
 	[Fact]
 	public void ScoreGoesToTheServerAndComesBackOnSignIn()
 	{
-		Hub();
-		string email = Common.Email;
+		string email = Harness.Hub();
 		Play(40, "one", "one", "!two");
 		Assert.True(Harness.Until(() => Engine.Log.Contains("{\"result\":\"ok\"}")));
-		Harness.Start("Login", () => Harness.Save(email, "secret"));
-		Assert.True(Harness.Until(() => Application.loadedLevelName == "Game"));
+		Harness.SignIn(email);
 		Assert.Equal(9, Common.XPPoint);
 		Assert.Equal(new[] { 2, 0, 0, 1 }, new[] { Common.Lesson1[0, 0], Common.Lesson1[0, 1], Common.Lesson1[1, 0], Common.Lesson1[1, 1] });
 		Assert.Equal(new[] { 40, 40, 1 }, Common.Game8);
@@ -91,32 +64,32 @@ public class ScoreSceneTests
 	[Fact]
 	public void ScoreCardThenLessonListsThenHub()
 	{
-		Hub();
+		Harness.Hub();
 		Play(40, "one", "one", "!one", "two", "!three");
-		Tap("Continue");
+		Harness.Tap("Continue");
 		Assert.True(Harness.Has("\tone") && Harness.Has("2/3") && Harness.Has("1/1") && Harness.Has("0/1") && !Harness.Has("\tfour"));
 		Harness.Press("\tone");
 		Assert.Equal("sound: 4", Engine.Log[^1]);
-		Tap("m_styleNextButton");
+		Harness.Tap("m_styleNextButton");
 		Assert.True(Harness.Has("Unmastered") && Harness.Has("\tfour"));
 		Harness.Press("\ttwo");
 		Assert.Equal("sound: 5", Engine.Log[^1]);
 		Harness.Press("Mastered");
 		Assert.False(Harness.Has("\tfour"));
-		Tap("m_styleBackButton");
+		Harness.Tap("m_styleBackButton");
 		Assert.True(Harness.Has("2/3"));
-		Tap("m_styleClose", 2);
+		Harness.Tap("m_styleClose", 2);
 		Assert.Equal("Game", Application.loadedLevelName);
 	}
 
 	[Fact]
 	public void AchievementsAndLevelUpGiveTheirXPOnce()
 	{
-		Hub();
+		Harness.Hub();
 		Play(100, Times(10, "one"));
 		Assert.True(Harness.Has("First word mastered"));
 		Assert.Equal(1 + 40 + 50 + 50, Common.XPPoint);
-		Tap("Skip");
+		Harness.Tap("Skip");
 		Assert.True(Harness.Has("CONGRATULATIONS") && !Harness.Has("First word mastered"));
 		Play(100, Times(10, "one"));
 		Assert.False(Harness.Has("First word mastered"));
@@ -124,20 +97,20 @@ public class ScoreSceneTests
 		Play(100, Times(10, "two", "three", "four"));
 		Assert.Equal(181 + 120 + 150, Common.XPPoint);
 		Assert.True(Harness.Has("You Unlock Lesson 2") && Harness.Has("Level 2"));
-		Tap("Skip");
+		Harness.Tap("Skip");
 		Assert.False(Harness.Has("You Unlock Lesson"));
 	}
 
 	[Fact]
 	public void ShareSignsInToFacebookThenPosts()
 	{
-		Hub();
+		Harness.Hub();
 		Play(60);
 		FB.IsLoggedIn = false;
-		Tap("AddToFacebook");
+		Harness.Tap("AddToFacebook");
 		Assert.Contains("FB Login Successful", Engine.Log);
 		Assert.Single(Engine.Log, l => l.StartsWith("FB feed post") && l.Contains("I got 60"));
-		Tap("AddToFacebook");
+		Harness.Tap("AddToFacebook");
 		Assert.Equal(2, Engine.Log.FindAll(l => l.StartsWith("FB feed post") && l.Contains("I got 60")).Count);
 		Assert.Single(Engine.Log, l => l == "FB Login Call");
 	}

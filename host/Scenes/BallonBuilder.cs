@@ -89,18 +89,18 @@ namespace Host
 		}
 
 		// The full-screen help picture, in front of the play field; tapping it is the help button again. Starts hidden.
-		internal static GameObject Tutorial(string name)
+		internal static GameObject Tutorial(string name, string controller = "GameController")
 		{
 			GameObject go = Quad(name, null, new Vector3(0, 0, -1), new Vector3(6, 10, 1), true);
 			Button h = go.AddComponent<Button>();
 			h.ID = "Help";
-			h.GameController = "GameController";
+			h.GameController = controller;
 			go.SetActive(false);
 			return go;
 		}
 
-		// The control panel (ControlPanel pins it to the top left): play/pause, help and music Buttons for GameController.
-		internal static void Panel()
+		// The control panel (ControlPanel pins it to the top left): play/pause, help and music Buttons for the controller.
+		internal static void Panel(string controller = "GameController")
 		{
 			GameObject p = Make.Obj("ControlPanel");
 			p.transform.position = new Vector3(0, 0, -2);
@@ -113,7 +113,7 @@ namespace Host
 				GameObject go = Quad(i == 0 ? "ControlPlay" : "Control" + ids[i], p, new Vector3(i / 3f - 1 / 3f, 0, 0), new Vector3(0.3f, 1, 1), true);
 				Button bt = go.AddComponent<Button>();
 				bt.ID = ids[i];
-				bt.GameController = "GameController";
+				bt.GameController = controller;
 				bt.Mat1 = go.renderer.material;
 				bt.Mat2 = new Material { mainTexture = Make.Tex(off[i]) };
 			}

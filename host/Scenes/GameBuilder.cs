@@ -3,7 +3,6 @@
 // and texture field named after itself; the ten game icon styles (Wizard .. Hot Air Balloon, More Games, Unlock) and
 // the six menu entries MenuButtonEvent handles, with their icons.
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 
 namespace Host
@@ -15,11 +14,7 @@ namespace Host
 			GameObject cam = Make.Camera();
 			cam.AddComponent<AudioSource>();
 			Game g = cam.AddComponent<Game>();
-			foreach (FieldInfo f in typeof(Game).GetFields())
-				if (f.FieldType == typeof(GUIStyle))
-					f.SetValue(g, Make.Style(f.Name));
-				else if (f.FieldType == typeof(Texture))
-					f.SetValue(g, Make.Tex(f.Name));
+			Make.Named(g);
 			g.BackMusic = Make.Obj("BackMusic", cam).AddComponent<AudioSource>();
 			g.m_liststyleGameIcon = new List<GUIStyle>();
 			foreach (string s in new string[] { "Wizard", "Balloon", "Ladder", "Kite", "Dynamite", "Grid", "Lemmings", "HotAirBalloon", "MoreGames", "Unlock" })

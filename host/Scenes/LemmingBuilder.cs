@@ -38,11 +38,8 @@ namespace Host
 					r.cliffs.Add(Cliff("Cliff" + (i + 1), r.gameObject, i * 1.2f - 0.6f).transform);
 			}
 			BallonBuilder.Quad("Backdrop", null, new Vector3(0, 0, 10), new Vector3(10, 10, 1), true);
-			g.HelpQuad = BallonBuilder.Tutorial("LemmingTutorial");
-			g.HelpQuad.GetComponent<Button>().GameController = "Main Camera";
-			BallonBuilder.Panel();
-			foreach (Button b in Object.FindObjectsOfType(typeof(Button)))
-				b.GameController = "Main Camera";
+			g.HelpQuad = BallonBuilder.Tutorial("LemmingTutorial", "Main Camera");
+			BallonBuilder.Panel("Main Camera");
 			BallonBuilder.Countdown(120).GameMan = g;
 		}
 

@@ -10,10 +10,7 @@ namespace Host
 		{
 			Make.Camera();
 			LoadingMenu l = Make.Obj("LoadingMenu").AddComponent<LoadingMenu>();
-			l.loading = Make.Obj("Loading").AddComponent<GUIText>();
-			l.loading.text = "LOADING";
-			l.loading.transform.position = new Vector3(0.4f, 0.5f, 0);
-			l.loading.transform.localScale = Vector3.zero;
+			l.loading = BallonBuilder.GuiText("Loading", 0.4f, 0.5f, "LOADING");
 			GameObject cloud = Make.Obj("cloud");
 			cloud.transform.position = new Vector3(0, 0, 1);
 			cloud.transform.localScale = new Vector3(1.5f, 0.8f, 1);

@@ -22,7 +22,6 @@ namespace Host
 			go.tag = "MainCamera";
 			go.transform.position = new Vector3(0, 0, -10);
 			UnityEngine.Camera cam = go.AddComponent<UnityEngine.Camera>();
-			cam.orthographic = true;
 			cam.orthographicSize = size;
 			return go;
 		}
@@ -55,6 +54,16 @@ namespace Host
 			for (int i = 0; i < n; i++)
 				a[i] = Style(prefix + i);
 			return a;
+		}
+
+		// Every GUIStyle and Texture field of a script set as in the inspector: a style or blank texture named after it.
+		public static void Named(Component c)
+		{
+			foreach (System.Reflection.FieldInfo f in c.GetType().GetFields())
+				if (f.FieldType == typeof(GUIStyle))
+					f.SetValue(c, Style(f.Name));
+				else if (f.FieldType == typeof(Texture))
+					f.SetValue(c, Tex(f.Name));
 		}
 	}
 }

@@ -12,14 +12,7 @@ namespace Host
 			GameObject go = Make.Obj("ScoreSceneController");
 			go.AddComponent<AudioSource>();
 			ScoreSceneController c = go.AddComponent<ScoreSceneController>();
-			// Every GUIStyle and Texture field is set in the inspector: a style or blank texture named after it.
-			foreach (var f in typeof(ScoreSceneController).GetFields())
-			{
-				if (f.FieldType == typeof(GUIStyle))
-					f.SetValue(c, Make.Style(f.Name));
-				else if (f.FieldType == typeof(Texture))
-					f.SetValue(c, Make.Tex(f.Name));
-			}
+			Make.Named(c);
 			c.Correct = new System.Collections.Generic.List<int>();
 			c.congratText = Make.Obj("congratText").AddComponent<GUIText>();
 			c.scoreText = Make.Obj("scoreText").AddComponent<GUIText>();

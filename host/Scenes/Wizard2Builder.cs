@@ -75,8 +75,7 @@ namespace Host
 		// What both games share: music, the three buttons, the help overlay (hidden), the score text, the solved sound.
 		internal static void Common(GameObject sm, float scoreY, out AudioSource music, out GameObject play, out GameObject sound, out GameObject help, out GameObject helpQuad, out TextMesh score)
 		{
-			music = Make.Obj("BackMusic", sm).AddComponent<AudioSource>();
-			music.clip = new AudioClip { name = "BackMusic" };
+			music = BallonBuilder.Music(sm, "BackMusic");
 			play = Control("ControlPlay", "Play", new Vector3(-2.4f, 4.4f, 0), new Vector3(0.8f, 0.8f, 1), "PauseIcon", "PlayIcon");
 			sound = Control("ControlSound", "MusicOn", new Vector3(-1.5f, 4.4f, 0), new Vector3(0.8f, 0.8f, 1), "SoundOnIcon", "SoundOffIcon");
 			help = Control("ControlHelp", "Help", new Vector3(2.4f, 4.4f, 0), new Vector3(0.8f, 0.8f, 1), "HelpIcon", "HelpIcon");

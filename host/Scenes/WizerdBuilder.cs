@@ -22,17 +22,9 @@ namespace Host
 	{
 		public static void Texts(out GUIText score, out GUIText congrats, out GUIText complete)
 		{
-			score = Text("ScoreText", 0.8f, 0.97f);
-			congrats = Text("Congrats", 0.3f, 0.6f);
-			complete = Text("LevelComplete", 0.3f, 0.5f);
-		}
-
-		static GUIText Text(string name, float x, float y)
-		{
-			GUIText t = Make.Obj(name).AddComponent<GUIText>();
-			t.transform.position = new Vector3(x, y, 0);
-			t.transform.localScale = Vector3.zero;
-			return t;
+			score = BallonBuilder.GuiText("ScoreText", 0.8f, 0.97f);
+			congrats = BallonBuilder.GuiText("Congrats", 0.3f, 0.6f);
+			complete = BallonBuilder.GuiText("LevelComplete", 0.3f, 0.5f);
 		}
 
 		// A full-screen picture, shown while the tutorial button is toggled on.

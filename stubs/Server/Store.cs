@@ -10,7 +10,6 @@ class User
 	public string Email { get; set; }
 	public string Password { get; set; }
 	public bool IsFacebook { get; set; }
-	public bool IsGuest { get; set; }
 	public string Choices { get; set; } = "yy";
 	public int Xp { get; set; } = 1;
 	// Paid-until date. Store purchases cannot be verified here, so nothing ever moves it.
@@ -27,7 +26,6 @@ class Play
 	public string Lesson { get; set; }
 	public int Xp { get; set; }
 	public string Results { get; set; }
-	public DateTime Time { get; set; }
 }
 
 class Store

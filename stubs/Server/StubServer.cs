@@ -72,7 +72,7 @@ public static class StubServer
 			if (u != null)
 				return "{\"result\":\"email\"}";
 			u = new User { Id = store.Users.Count == 0 ? 1 : store.Users.Max(x => x.Id) + 1, Username = q("username"), Name = q("name"),
-				Email = q("email"), Password = q("password"), IsFacebook = q("isFacebook") == "y", IsGuest = q("isGuest") == "y" };
+				Email = q("email"), Password = q("password"), IsFacebook = q("isFacebook") == "y" };
 			store.Users.Add(u);
 			store.Save();
 			return "{\"id\":\"" + u.Id + "\"}";
@@ -115,7 +115,7 @@ public static class StubServer
 		{
 			User u = Who(q);
 			Play p = new Play { User = u.Id, Language = q("language"), Category = q("category"), GameId = int.Parse(q("gameid")), Score = int.Parse(q("score")),
-				Lesson = q("lesson"), Xp = int.Parse(q("xp")), Results = q("results"), Time = DateTime.UtcNow };
+				Lesson = q("lesson"), Xp = int.Parse(q("xp")), Results = q("results") };
 			store.Plays.Add(p);
 			u.Xp = p.Xp;
 			store.Save();
@@ -124,12 +124,13 @@ public static class StubServer
 		Api("/service/resources/langpremium", q => Obj(new List<(string, object)> { ("paid", Who(q).Paid) }));
 
 		IResult Lesson(int n, int m) => n == m && lessons.TryGetValue(n, out string[][] w) ? Results.Text(LessonXml(w), "text/xml; charset=utf-8") : Results.NotFound();
-		bool Word(int n, int id) => lessons.TryGetValue(n, out string[][] w) && id >= 3 && id < w.Length + 3;
+		// A word's picture or sound: ids run from 3 in each lesson.
+		IResult Word(int n, int id, byte[] body, string type) => lessons.TryGetValue(n, out string[][] w) && id >= 3 && id < w.Length + 3 ? Results.Bytes(body, type) : Results.NotFound();
 		app.MapGet("/imgsvr/lang/audio/{n:int}/lesson{m:int}.xml", (int n, int m) => Lesson(n, m));
 		app.MapGet("/imgsvr/lang/languages/french/lesson{n:int}.xml", (int n) => Lesson(n, n));
-		app.MapGet("/imgsvr/lang/images/{n:int}/{id:int}.png", (int n, int id) => Word(n, id) ? Results.Bytes(png, "image/png") : Results.NotFound());
-		app.MapGet("/imgsvr/lang/audio/{n:int}/{id:int}.mp3", (int n, int id) => Word(n, id) ? Results.Bytes(mp3, "audio/mpeg") : Results.NotFound());
-		app.MapGet("/imgsvr/lang/languages/french/audio/{n:int}/{id:int}.mp3", (int n, int id) => Word(n, id) ? Results.Bytes(mp3, "audio/mpeg") : Results.NotFound());
+		app.MapGet("/imgsvr/lang/images/{n:int}/{id:int}.png", (int n, int id) => Word(n, id, png, "image/png"));
+		foreach (string audio in new[] { "audio", "languages/french/audio" })
+			app.MapGet("/imgsvr/lang/" + audio + "/{n:int}/{id:int}.mp3", (int n, int id) => Word(n, id, mp3, "audio/mpeg"));
 		app.Start();
 		return app;
 	}

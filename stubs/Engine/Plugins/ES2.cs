@@ -5,13 +5,6 @@ using UnityEngine;
 
 public static class ES2
 {
-	public static Texture2D LoadImage(string path)
-	{
-		if (!File.Exists(path)) return null;
-		Texture2D tex = new Texture2D(0, 0) { name = Path.GetFileNameWithoutExtension(path) };
-		tex.LoadImage(File.ReadAllBytes(path));
-		return tex;
-	}
-
+	public static Texture2D LoadImage(string path) { return File.Exists(path) ? Texture2D.FromFile(path) : null; }
 	public static AudioClip LoadAudio(string path) { return File.Exists(path) ? AudioClip.FromFile(path) : null; }
 }

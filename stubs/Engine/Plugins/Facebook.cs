@@ -33,10 +33,8 @@ public static class FB
 	public static void Login(string scope, Action<FBResult> callback)
 	{
 		string path = Environment.GetEnvironmentVariable("LANGGAME_FB_PROFILE"), rel = "stubs/Engine/Plugins/facebook-profile.json";
-		foreach (string start in new[] { Directory.GetCurrentDirectory(), AppContext.BaseDirectory })
-			for (DirectoryInfo d = new DirectoryInfo(start); string.IsNullOrEmpty(path) && d != null; d = d.Parent)
-				if (File.Exists(Path.Combine(d.FullName, rel))) path = Path.Combine(d.FullName, rel);
-		try { profile = JsonNode.Parse(File.ReadAllText(string.IsNullOrEmpty(path) ? rel : path)).AsObject(); }
+		if (string.IsNullOrEmpty(path)) path = Engine.Up(rel, File.Exists) ?? rel;
+		try { profile = JsonNode.Parse(File.ReadAllText(path)).AsObject(); }
 		catch (Exception e) { callback(new FBResult(null, "login failed: cannot read the profile: " + e.Message)); return; }
 		IsLoggedIn = true;
 		callback(new FBResult("{\"user_id\":\"" + profile["id"] + "\"}", null));

@@ -28,19 +28,20 @@ namespace UnityEngine
 			return true;
 		}
 		public byte[] EncodeToPNG() { return png; }
+		internal static Texture2D FromFile(string file)
+		{
+			var tex = new Texture2D(0, 0) { name = Path.GetFileNameWithoutExtension(file) };
+			tex.LoadImage(File.ReadAllBytes(file));
+			return tex;
+		}
 	}
 
-	public sealed class Font : Object
-	{
-		public Font() { }
-		public Font(string name) { this.name = name; }
-	}
+	public sealed class Font : Object { }
 
 	public sealed class TextAsset : Object
 	{
 		internal byte[] data;
 		public string text { get { return Encoding.UTF8.GetString(data); } }
-		public byte[] bytes { get { return data; } }
 		public override string ToString() { return text; }
 	}
 
@@ -67,10 +68,10 @@ namespace UnityEngine
 	{
 		static readonly Dictionary<Type, string[]> extensions = new Dictionary<Type, string[]>
 		{
-			{ typeof(TextAsset), new[] { ".txt", ".xml", ".bytes", ".json", ".csv" } },
+			{ typeof(TextAsset), new[] { ".txt", ".xml", ".bytes" } },
 			{ typeof(Texture2D), new[] { ".png" } },
 			{ typeof(AudioClip), new[] { ".wav", ".mp3", ".ogg" } },
-			{ typeof(Font), new[] { ".ttf", ".otf" } },
+			{ typeof(Font), new[] { ".ttf" } },
 		};
 		static readonly Dictionary<string, Object> loaded = new Dictionary<string, Object>();
 
@@ -95,10 +96,8 @@ namespace UnityEngine
 			string name = Path.GetFileNameWithoutExtension(file);
 			if (type == typeof(TextAsset)) return new TextAsset { name = name, data = File.ReadAllBytes(file) };
 			if (type == typeof(AudioClip)) return AudioClip.FromFile(file);
-			if (type == typeof(Font)) return new Font(name);
-			var tex = new Texture2D(0, 0) { name = name };
-			tex.LoadImage(File.ReadAllBytes(file));
-			return tex;
+			if (type == typeof(Font)) return new Font { name = name };
+			return Texture2D.FromFile(file);
 		}
 
 		public static void UnloadUnusedAssets() { loaded.Clear(); }

@@ -8,7 +8,6 @@ namespace UnityEngine
 {
 	public sealed class Camera : Behaviour
 	{
-		public bool orthographic = true;
 		public float orthographicSize = 5f;
 		public Rect rect = new Rect(0, 0, 1, 1);
 		public static Camera main
@@ -43,12 +42,11 @@ namespace UnityEngine
 	public class Material : Object
 	{
 		public Texture mainTexture;
-		public Color color = Color.white;
 		Dictionary<string, float> floats = new Dictionary<string, float>();
 		public Material() { name = "Default-Material"; }
 		public Material(Material source)
 		{
-			name = source.name + " (Instance)"; mainTexture = source.mainTexture; color = source.color;
+			name = source.name + " (Instance)"; mainTexture = source.mainTexture;
 			floats = new Dictionary<string, float>(source.floats);
 		}
 		public void SetFloat(string property, float value) { floats[property] = value; }
@@ -124,8 +122,9 @@ namespace UnityEngine
 		void Collide()
 		{
 			BoxCollider[] mine = GetComponentsInChildren<BoxCollider>();
+			Object[] all = FindObjectsOfType(typeof(BoxCollider));
 			foreach (BoxCollider a in mine)
-				foreach (BoxCollider b in FindObjectsOfType(typeof(BoxCollider)))
+				foreach (BoxCollider b in all)
 				{
 					if (!a.enabled || !b.enabled || Array.IndexOf(mine, b) >= 0)
 						continue;
@@ -149,7 +148,6 @@ namespace UnityEngine
 	{
 		public Collider collider { get; internal set; }
 		public Vector3 point { get; internal set; }
-		public float distance { get; internal set; }
 		public Transform transform { get { return collider == null ? null : collider.transform; } }
 	}
 
@@ -167,7 +165,7 @@ namespace UnityEngine
 						if (c.enabled && c.Hit(ray, out float d) && d <= best)
 						{
 							best = d;
-							hit = new RaycastHit { collider = c, distance = d, point = ray.GetPoint(d) };
+							hit = new RaycastHit { collider = c, point = ray.GetPoint(d) };
 						}
 			return hit.collider != null;
 		}
@@ -175,7 +173,7 @@ namespace UnityEngine
 
 	public struct LayerMask
 	{
-		static readonly string[] names = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };
+		static readonly string[] names = { "Default", "TransparentFX", "Ignore Raycast" };
 		public int value;
 		public static implicit operator int(LayerMask m) { return m.value; }
 		public static implicit operator LayerMask(int v) { return new LayerMask { value = v }; }
@@ -189,37 +187,35 @@ namespace UnityEngine
 
 	public class GUIElement : Behaviour
 	{
-		internal virtual Vector2 Size { get { return Vector2.zero; } }
+		internal virtual Rect Inset { get { return new Rect(); } }
 		// Screen rect, y up: position is in viewport units, a GUITexture's scale a share of the screen and pixelInset in
 		// pixels; a GUIText's size comes from its text alone (about 8 x 19 pixels a letter).
 		public Rect GetScreenRect()
 		{
 			Vector3 p = transform.position, s = this is GUITexture ? transform.localScale : Vector3.zero;
-			Vector2 size = Size;
-			return new Rect(p.x * Screen.width - s.x * Screen.width / 2f + (this is GUITexture t ? t.pixelInset.x : 0f),
-				p.y * Screen.height - s.y * Screen.height / 2f + (this is GUITexture u ? u.pixelInset.y : 0f),
-				s.x * Screen.width + size.x, s.y * Screen.height + size.y);
+			Rect i = Inset;
+			return new Rect(p.x * Screen.width - s.x * Screen.width / 2f + i.x, p.y * Screen.height - s.y * Screen.height / 2f + i.y,
+				s.x * Screen.width + i.width, s.y * Screen.height + i.height);
 		}
-		public bool HitTest(Vector3 screenPosition) { return GetScreenRect().Contains(screenPosition); }
 	}
 
 	public sealed class GUITexture : GUIElement
 	{
 		public Texture texture;
 		public Rect pixelInset;
-		internal override Vector2 Size { get { return pixelInset.size; } }
+		internal override Rect Inset { get { return pixelInset; } }
 	}
 
 	public sealed class GUIText : GUIElement
 	{
 		public string text = "";
 		public Color color = Color.white;
-		internal override Vector2 Size
+		internal override Rect Inset
 		{
 			get
 			{
 				string[] lines = (text ?? "").Split('\n');
-				return new Vector2(lines.Max(l => l.Length) * 8f, lines.Length * 19f);
+				return new Rect(0, 0, lines.Max(l => l.Length) * 8f, lines.Length * 19f);
 			}
 		}
 	}
@@ -232,7 +228,6 @@ namespace UnityEngine
 
 	public sealed class AnimationState
 	{
-		public string name;
 		public float speed = 1f;
 		internal float time, length;
 		internal bool playing;
@@ -247,7 +242,7 @@ namespace UnityEngine
 		{
 			get
 			{
-				if (!stateOf.ContainsKey(name) && clips.TryGetValue(name, out AnimationClip c)) stateOf[name] = new AnimationState { name = name, length = c.length };
+				if (!stateOf.ContainsKey(name) && clips.TryGetValue(name, out AnimationClip c)) stateOf[name] = new AnimationState { length = c.length };
 				return stateOf.GetValueOrDefault(name);
 			}
 		}

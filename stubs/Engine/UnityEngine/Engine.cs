@@ -36,11 +36,16 @@ namespace UnityEngine
 			{
 				string p = Environment.GetEnvironmentVariable("LANGGAME_RESOURCES");
 				if (!string.IsNullOrEmpty(p)) return p;
-				foreach (string start in new[] { Directory.GetCurrentDirectory(), AppContext.BaseDirectory })
-					for (var d = new DirectoryInfo(start); d != null; d = d.Parent)
-						if (Directory.Exists(Path.Combine(d.FullName, "src", "Resources"))) return Path.Combine(d.FullName, "src", "Resources");
-				return Path.GetFullPath("Resources");
+				return Up(Path.Combine("src", "Resources"), Directory.Exists) ?? Path.GetFullPath("Resources");
 			}
+		}
+		// The first path rel that exists walking up from the working folder, then from the program's folder; null if none.
+		internal static string Up(string rel, Func<string, bool> exists)
+		{
+			foreach (string start in new[] { Directory.GetCurrentDirectory(), AppContext.BaseDirectory })
+				for (var d = new DirectoryInfo(start); d != null; d = d.Parent)
+					if (exists(Path.Combine(d.FullName, rel))) return Path.Combine(d.FullName, rel);
+			return null;
 		}
 
 		public static GameObject Prefab(GameObject go)
@@ -53,11 +58,7 @@ namespace UnityEngine
 		static IEnumerable<MonoBehaviour> Behaviours() { return SceneObjects().SelectMany(g => g.comps.OfType<MonoBehaviour>()).ToArray(); }
 
 		// Awake/OnEnable for a newly made hierarchy (deferred while a scene is being built).
-		internal static void Wake(GameObject root)
-		{
-			if (loading) return;
-			foreach (Behaviour b in root.GetComponentsInChildren<Behaviour>(true)) b.Refresh();
-		}
+		internal static void Wake(GameObject root) { if (!loading) root.Refresh(); }
 
 		static Dictionary<(Type, string), MethodInfo[]> methods = new Dictionary<(Type, string), MethodInfo[]>();
 		// Calls a message on a script (any access), choosing the overload that takes the argument; returns whether
@@ -124,8 +125,6 @@ namespace UnityEngine
 			if (o is Transform) { Debug.LogError("A Transform cannot be destroyed"); return; }
 			foreach (Behaviour b in comps.OfType<Behaviour>())
 				if (b.enabledCalled) { b.enabledCalled = false; if (b is MonoBehaviour m) Call(m, "OnDisable"); }
-			foreach (MonoBehaviour m in comps.OfType<MonoBehaviour>())
-				if (m.awoken) Call(m, "OnDestroy");
 			foreach (Component x in comps) { x.destroyed = true; x.gameObject.comps.RemoveAll(k => k.destroyed); }
 			foreach (GameObject x in gos) x.destroyed = true;
 			objects.RemoveAll(x => x.destroyed);
@@ -147,12 +146,12 @@ namespace UnityEngine
 			catch (Exception e) { LogException(e); }
 			finally { loading = false; }
 			bool first = Application.loadedLevelName == "";
+			int level = Scenes.Keys.ToList().IndexOf(scene);
 			Application.loadedLevelName = scene;
-			Application.loadedLevel = Scenes.Keys.ToList().IndexOf(scene);
 			foreach (GameObject g in SceneObjects()) Wake(g);
 			if (!first)
 				foreach (MonoBehaviour m in Behaviours())
-					if (m.Live) Call(m, "OnLevelWasLoaded", true, Application.loadedLevel);
+					if (m.Live) Call(m, "OnLevelWasLoaded", true, level);
 		}
 
 		public static void Step()
@@ -169,14 +168,12 @@ namespace UnityEngine
 			for (fixedTime += Time.deltaTime; fixedTime >= Time.fixedDeltaTime - 1e-5f; fixedTime -= Time.fixedDeltaTime)
 			{
 				Send("FixedUpdate");
-				foreach (GameObject g in SceneObjects())
-					if (g.activeInHierarchy) g.GetComponent<Rigidbody>()?.Simulate(Time.fixedDeltaTime);
+				foreach (Rigidbody r in Object.FindObjectsOfType(typeof(Rigidbody))) r.Simulate(Time.fixedDeltaTime);
 			}
 			Input.SendMouseEvents();
 			Send("Update");
 			RunCoroutines(false);
 			foreach (Animation a in Object.FindObjectsOfType(typeof(Animation))) a.Advance(Time.deltaTime);
-			Send("LateUpdate");
 			FlushDestroys();
 			GUI.BeginFrame();
 			Send("OnGUI");
@@ -215,7 +212,7 @@ namespace UnityEngine
 			objects.Clear(); coroutines.Clear(); destroyQueue.Clear(); Log.Clear();
 			pendingLevel = null; Quit = false; fixedTime = 0f;
 			Time.time = Time.realtimeSinceStartup = 0f; Time.frameCount = 0; Time.timeScale = 1f;
-			Application.loadedLevelName = ""; Application.loadedLevel = -1;
+			Application.loadedLevelName = "";
 			Input.Clear();
 			AudioListener.volume = 1f;
 			PlayerPrefs.Reload();
@@ -233,12 +230,11 @@ namespace UnityEngine
 		public static int frameCount { get; internal set; }
 	}
 
-	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+	public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork }
 
 	public static class Application
 	{
 		public static string loadedLevelName { get; internal set; } = "";
-		public static int loadedLevel { get; internal set; } = -1;
 		public static string persistentDataPath { get { return Engine.DataPath.Replace('\\', '/'); } }
 		// Reachable when requests have a way out: the http_proxy setting (how the game reaches its server here) or a network.
 		public static NetworkReachability internetReachability
@@ -267,7 +263,7 @@ namespace UnityEngine
 		public static void LogError(object message) { Log("Error: " + message); }
 	}
 
-	public enum DeviceType { Unknown, Handheld, Console, Desktop }
+	public enum DeviceType { Desktop }
 
 	public static class SystemInfo
 	{

@@ -115,7 +115,7 @@ namespace UnityEngine
 		public static void Box(Rect position, string text) { Box(position, text, skin.box); }
 		public static void Box(Rect position, string text, GUIStyle style) { Control("Box", position, text, style, false); }
 		public static void DrawTexture(Rect position, Texture image) { Add("Texture", position, null, null, image, false); }
-		public static void DrawTextureWithTexCoords(Rect position, Texture image, Rect texCoords) { Add("Texture", position, null, null, image, false); }
+		public static void DrawTextureWithTexCoords(Rect position, Texture image, Rect texCoords) { DrawTexture(position, image); }
 
 		public static string TextField(Rect position, string text, int maxLength, GUIStyle style) { return Field("TextField", position, text, '\0', maxLength, style); }
 		public static string PasswordField(Rect position, string password, char maskChar, int maxLength, GUIStyle style)

@@ -43,14 +43,11 @@ namespace UnityEngine
 		public Font font;
 		public GUIStyle box = new GUIStyle { name = "box" }, button = new GUIStyle { name = "button" }, label = new GUIStyle { name = "label" },
 			window = new GUIStyle { name = "window" };
-		public GUIStyle[] customStyles = new GUIStyle[0];
 
 		public GUIStyle FindStyle(string styleName)
 		{
 			foreach (GUIStyle s in new[] { box, button, label, window })
 				if (s.name == styleName) return s;
-			foreach (GUIStyle s in customStyles)
-				if (s != null && s.name == styleName) return s;
 			return null;
 		}
 	}

@@ -6,7 +6,7 @@ using System.Linq;
 namespace UnityEngine
 {
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-	public enum KeyCode { None = 0, Backspace = 8, Escape = 27, Space = 32 }
+	public enum KeyCode { Backspace = 8, Escape = 27, Space = 32 }
 
 	public struct Touch
 	{
@@ -48,14 +48,12 @@ namespace UnityEngine
 		public static Vector3 mousePosition { get { return mouse; } }
 		static bool Phase(int button, TouchPhase p) { return button == 0 && current.Length > 0 && current[0].phase == p; }
 		public static bool GetMouseButtonDown(int button) { return Phase(button, TouchPhase.Began); }
-		public static bool GetMouseButtonUp(int button) { return Phase(button, TouchPhase.Ended); }
-		public static bool GetMouseButton(int button) { return button == 0 && current.Length > 0; }
 		public static bool GetKeyDown(KeyCode key) { return keys.Contains(key); }
 
 		// The object under the pointer: a GUITexture/GUIText first, else the nearest collider the main camera's ray hits.
 		static GameObject Under(Vector2 p)
 		{
-			GUIElement gui = Object.FindObjectsOfType(typeof(GUIElement)).Cast<GUIElement>().Where(e => e.enabled && e.HitTest(p))
+			GUIElement gui = Object.FindObjectsOfType(typeof(GUIElement)).Cast<GUIElement>().Where(e => e.enabled && e.GetScreenRect().Contains(p))
 				.OrderByDescending(e => e.transform.position.z).FirstOrDefault();
 			if (gui != null) return gui.gameObject;
 			Camera cam = Camera.main;
@@ -70,9 +68,10 @@ namespace UnityEngine
 
 		internal static void SendMouseEvents()
 		{
+			bool up = Phase(0, TouchPhase.Ended);
 			if (GetMouseButtonDown(0) && (mouseTarget = Under(mouse)) != null) Send(mouseTarget, "OnMouseDown");
-			else if (GetMouseButton(0) && !GetMouseButtonUp(0) && mouseTarget) Send(mouseTarget, "OnMouseDrag");
-			if (GetMouseButtonUp(0) && mouseTarget)
+			else if (current.Length > 0 && !up && mouseTarget) Send(mouseTarget, "OnMouseDrag");
+			if (up && mouseTarget)
 			{
 				GameObject target = mouseTarget;
 				mouseTarget = null;

@@ -24,10 +24,7 @@ namespace UnityEngine
 		public override bool Equals(object o) { return o is Object u ? this == u : o == null && destroyed; }
 		public override int GetHashCode() { return base.GetHashCode(); }
 
-		public static Object Instantiate(Object original) { return Clone(original, null, Quaternion.identity); }
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Clone(original, position, rotation); }
-
-		static Object Clone(Object original, Vector3? position, Quaternion rotation)
+		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
 		{
 			GameObject root = original as GameObject ?? (original as Component)?.gameObject;
 			if (root == null) throw new ArgumentException("The Object you want to instantiate is null.");
@@ -48,8 +45,7 @@ namespace UnityEngine
 				if (pair.Key is Component src && !(src is Transform))
 					CopyFields(src, (Component)pair.Value, map);
 			GameObject copy = (GameObject)map[root];
-			if (position != null) { copy.transform.position = position.Value; copy.transform.rotation = rotation; }
-			else { copy.transform.position = root.transform.position; copy.transform.rotation = root.transform.rotation; }
+			copy.transform.position = position; copy.transform.rotation = rotation;
 			Engine.Wake(copy);
 			return map[original];
 		}
@@ -66,7 +62,7 @@ namespace UnityEngine
 
 		static bool Serialized(FieldInfo f)
 		{
-			return !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute)) && (f.IsPublic || f.IsDefined(typeof(SerializeField)));
+			return !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute)) && f.IsPublic;
 		}
 
 		// As for a script made in a scene, serialized fields left null get empty values: "", empty arrays and lists,
@@ -139,7 +135,6 @@ namespace UnityEngine
 		public int layer;
 		public Transform transform { get; private set; }
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name)
 		{
 			this.name = name;
@@ -155,10 +150,10 @@ namespace UnityEngine
 		{
 			if (selfActive == value) return;
 			selfActive = value;
-			foreach (Transform t in transform.GetComponentsInChildren<Transform>(true))
-				foreach (Component c in t.gameObject.comps.ToArray())
-					if (c is Behaviour b) b.Refresh();
+			Refresh();
 		}
+		// Brings every behaviour of the hierarchy up to date with its state (Behaviour.Refresh).
+		internal void Refresh() { foreach (Behaviour b in GetComponentsInChildren<Behaviour>(true)) b.Refresh(); }
 
 		internal Component Attach(Component c)
 		{
@@ -294,15 +289,14 @@ namespace UnityEngine
 		}
 	}
 
-	public class YieldInstruction { }
-	public sealed class WaitForEndOfFrame : YieldInstruction { }
-	public sealed class WaitForSeconds : YieldInstruction
+	public sealed class WaitForEndOfFrame { }
+	public sealed class WaitForSeconds
 	{
 		internal float seconds;
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
 
-	public sealed class Coroutine : YieldInstruction
+	public sealed class Coroutine
 	{
 		internal MonoBehaviour owner;
 		internal IEnumerator routine;
@@ -377,7 +371,7 @@ namespace UnityEngine
 				position = p; rotation = r;
 				Vector3 ps = par == null ? Vector3.one : par.lossyScale;
 				lscale = new Vector3(Div(s.x, ps.x), Div(s.y, ps.y), Div(s.z, ps.z));
-				foreach (Component c in gameObject.GetComponentsInChildren<Behaviour>(true)) ((Behaviour)c).Refresh();
+				gameObject.Refresh();
 			}
 		}
 		internal void Attach(Transform p)
@@ -399,7 +393,6 @@ namespace UnityEngine
 	}
 
 	[AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
-	[AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public sealed class RequireComponent : Attribute
 	{

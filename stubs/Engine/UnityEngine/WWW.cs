@@ -17,7 +17,6 @@ namespace UnityEngine
 		readonly int frame;
 		byte[] body = new byte[0];
 
-		public string url { get; private set; }
 		public bool isDone { get; private set; }
 		public string error { get; private set; }
 		public float progress { get { return isDone ? 1f : 0f; } }
@@ -26,7 +25,6 @@ namespace UnityEngine
 
 		public WWW(string url)
 		{
-			this.url = url;
 			frame = Time.frameCount;
 			string proxy = Environment.GetEnvironmentVariable("http_proxy") ?? "";
 			if (!clients.TryGetValue(proxy, out HttpClient client))
