@@ -44,6 +44,7 @@ public partial class BallonController : MonoBehaviour
     void Start()
     {
         Common.ReadXML(PlayerPrefs.GetString("LessonNum", "1"));
+        StaticController.ballonSpeed = 2.5f;
         if (Common.Music == "y")
         {
             BackMusic.Play();
@@ -84,12 +85,12 @@ public partial class BallonController : MonoBehaviour
         alfa -= speed * Time.deltaTime;
         if (alfa < 0) { alfa = 0; }
         if (Input.GetKeyDown(KeyCode.Escape))
-        { Application.LoadLevel("Menu"); }
+        { Time.timeScale = 1.0f; Application.LoadLevel("Menu"); }
 
         timer -= Time.deltaTime;
-        // Raises balloon speed when the whole-second countdown is a multiple of 30. Truncating
-        // drops the fraction.
-        if ((int)timer % 30 == 0)
+        // Raises balloon speed once as the whole-second countdown reaches a multiple of 30;
+        // flooring the timer marks that mark as done.
+        if ((int)timer % 30 == 0 && timer > (int)timer)
         {
             StaticController.ballonSpeed += 1.1f;
             timer = (int)timer;

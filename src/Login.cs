@@ -849,7 +849,7 @@ public class Login : MonoBehaviour
             }
             else
             {
-                FB.API("/me?fields=first_name,email,link", Facebook.HttpMethod.GET, Callback);
+                FB.API("/me?fields=first_name,email,last_name", Facebook.HttpMethod.GET, Callback);
             }
         }
 
@@ -1071,7 +1071,7 @@ public class Login : MonoBehaviour
             }
             else
             {
-                FB.API("/me?fields=first_name,email,link", Facebook.HttpMethod.GET, Callback);
+                FB.API("/me?fields=first_name,email,last_name", Facebook.HttpMethod.GET, Callback);
             }
         }
         btnSignup.y = rectSignup.y + rectSignup.height * 0.4f;

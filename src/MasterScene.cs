@@ -156,8 +156,8 @@ public class MasterScene : MonoBehaviour {
 			
 			numRows = Num.Length;
 			for(int i=0;i < numRows; i++){
-				// Words never answered read 0. Example key for lesson 2, ID 7: "Correct_L2_ID7".
-				Num[i] = PlayerPrefs.GetInt("Correct_L" + Common.CurrentLesson + "_ID" + ID[i],0);
+				// Words never answered read 0.
+				Num[i] = Common.CompleteCounter(i);
 			}
 			
 			S = "Current";
@@ -165,14 +165,14 @@ public class MasterScene : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Reuses ID from LoadCurrent, which Start runs first. It counts first, then fills the
-	/// fixed-size arrays; only exactly 10 counts as mastered.
+	/// It counts first, then fills the fixed-size arrays; 10 or more counts as mastered, as on the
+	/// score screen.
 	/// </summary>
 	private void LoadMaster()
 	{
 		int N = 0;
 		for(int i=0; i < Common.XMLData.Count;i++){			
-			if(PlayerPrefs.GetInt("Correct_L" + Common.CurrentLesson + "_ID" + ID[i],0) == 10){
+			if(Common.CompleteCounter(i) >= 10){
 				N++;
 			}
 		}
@@ -184,7 +184,7 @@ public class MasterScene : MonoBehaviour {
 			Num = new int[N];
 			N = 0;
 			for(int i=0; i < Common.XMLData.Count;i++){			
-			if(PlayerPrefs.GetInt("Correct_L" + Common.CurrentLesson + "_ID" + ID[i],0) == 10){
+			if(Common.CompleteCounter(i) >= 10){
 				LessonEng[N] = Common.XMLData[i].English;
 				LessonFrench[N] = Common.XMLData[i].French;
 				Num[N] = 10;

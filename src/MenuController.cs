@@ -58,8 +58,11 @@ public class MenuController : MonoBehaviour {
 			for(int j=0; j< 2;j++){
 				// i*2+j reads gameLevel in rows of two. Each name must match a scene name.
 				if (GUI.Button(Rectangle(.05f+j*.5f,.25f+i*.2f,.4f,.1f),gameLevel[i*2+j])) {
-					// GridScore starts at 0 and the answer lists empty for every game launched from here.
+					// GridScore starts at 0, Grid at the hub's 120 s, and the answer lists and achievements
+					// empty for every game launched from here.
 					PlayerPrefs.SetInt("GridScore",0);
+					Common.GridTime = 120;
+					Common.AchievementName = string.Empty;
 					StaticController.CorrectList = new System.Collections.Generic.List<int>();
 					StaticController.IncorrectList = new System.Collections.Generic.List<int>();
 					Application.LoadLevel(gameLevel[i*2+j]);

@@ -1079,6 +1079,7 @@ public class ScoreSceneController : MonoBehaviour {
 		l_Rect = Common.Rectangle(0.58f, 0.9f, 0.3f, 0.047f);
 		
 		if (GUI.Button(l_Rect, "", ShareFB)) {
+			CallFBLogin();
 		}
 		
 		l_Rect = Common.Rectangle(0, 0.85f, 0.95f, 0.005f);
@@ -1165,6 +1166,7 @@ public class ScoreSceneController : MonoBehaviour {
 		l_Rect = Common.Rectangle(0.58f, 0.9f, 0.3f, 0.047f);
 		
 		if (GUI.Button(l_Rect, "", ShareFB)) {
+			CallFBLogin();
 		}
 		
 		l_Rect = Common.Rectangle(0, 0.85f, 0.95f, 0.005f);

@@ -37,6 +37,23 @@ public class GamesBallonGridDynamiteTests
 		Harness.End(score);
 	}
 
+	// A game starts at the level-1 speed whatever an earlier one left, and the speed rises once at a 30-second mark
+	// even while the help holds the timer on it; Escape from the help leaves the Menu's games running.
+	[Fact]
+	public void BallonSpeedStartsAtLevelOneAndRisesOnceAMark()
+	{
+		StaticController.ballonSpeed = 9;
+		BallonController c = Harness.Enter<BallonController>("Balloon", "Ballon", 17, 6);
+		Assert.Equal(2.5f, StaticController.ballonSpeed);
+		Harness.Tap(GameObject.Find("ControlHelp").transform);
+		c.timer = 90.5f;
+		Harness.Run(1);
+		Assert.Equal(3.6f, StaticController.ballonSpeed, 3);
+		Engine.Key(KeyCode.Escape);
+		Harness.Run(0.2f);
+		Assert.True(Application.loadedLevelName == "Menu" && Time.timeScale == 1);
+	}
+
 	// The picture of a word (its texture is named by the word's id) or, with other, a picture of neither word.
 	static Rect Tile(string word, string other = null)
 	{

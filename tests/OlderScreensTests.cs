@@ -28,11 +28,15 @@ public class OlderScreensTests
 	public void MenuButtonsLoadTheirScenesAndEscapeQuits()
 	{
 		SignedInMenu();
-		// A game from here plays to its end as from the hub (answer lists unset, as at a fresh start).
+		// A game from here plays to its end as from the hub (answer lists and achievements unset, as at a fresh start),
+		// and its score screen opens no empty achievement panel.
 		PlayerPrefs.SetInt("BalloonTutorial", 1);
 		StaticController.CorrectList = StaticController.IncorrectList = null;
+		Common.AchievementName = null;
 		Harness.Press("Ballon");
 		Assert.True(Harness.Until(() => Application.loadedLevelName == "ScoreScene", 130));
+		Harness.Run(2);
+		Assert.False(Harness.Has("You Achieved below Achievements"));
 		Engine.Load("Menu");
 		Harness.Run(0.2f);
 		string[] games = { "Test", "Current / Mastered", "Ballon", "Grid", "Wizard2", "Ladder2", "Lemming", "HotAirBalloon", "Dynamite", "Kite" };
@@ -56,6 +60,16 @@ public class OlderScreensTests
 		Assert.True(Engine.Quit);
 	}
 
+	// Grid from here runs the hub's 120 s (a fresh app's GridTime is 0).
+	[Fact]
+	public void MenuGridRunsItsFullTime()
+	{
+		SignedInMenu();
+		Common.GridTime = 0;
+		Harness.Press("Grid", 5);
+		Assert.True(Application.loadedLevelName == "Grid" && Harness.Countdown().value > 100);
+	}
+
 	[Fact]
 	public void TestListsTheWordsAndATapPlaysOne()
 	{
@@ -73,10 +87,12 @@ public class OlderScreensTests
 	public void MasterShowsCountsAndSwitchesToMastered()
 	{
 		SignedInMenu();
-		PlayerPrefs.SetInt("Correct_L1_ID4", 3);
-		PlayerPrefs.SetInt("Correct_L1_ID5", 10);
+		// The score screen's counts (right less wrong answers); 10 or more is mastered.
+		Common.Lesson1[0, 0] = 3;
+		Common.Lesson1[1, 0] = 12;
+		Common.Lesson1[1, 1] = 1;
 		Harness.Press("Current / Mastered");
-		Assert.Equal(new[] { "one", "un", "3", "two", "deux", "10" }, Texts("Label").Take(6));
+		Assert.Equal(new[] { "one", "un", "3", "two", "deux", "11" }, Texts("Label").Take(6));
 		Harness.Press("Current");
 		Assert.Equal(new[] { "two", "deux", "10" }, Texts("Label"));
 		Harness.Press("Master");
