@@ -1,7 +1,8 @@
 // The Dynamite scene as the editor would have built it: Dynamite on GameController (made first, so its Start reads the
 // lesson before WordStore's), the word prefab (tagged "word" on layer 8 with a button child, the hitLayer), the target
-// word, the continue message, the ticker, score texts, the help quad, the Coil with its fuse and explosion prefab,
-// WordStore, AudioStore, the control panel and the iGUI countdown (iGUICode_Grid with Dyn).
+// word, the continue message (below the screen until its clips bring it up), the ticker, score texts, the help quad,
+// the Coil with its fuse and explosion prefab, WordStore, AudioStore, the control panel and the iGUI countdown
+// (iGUICode_Grid with Dyn).
 using UnityEngine;
 
 namespace Host
@@ -23,8 +24,11 @@ namespace Host
 			w.tag = "word";
 			d.wordPrefab = Engine.Prefab(w);
 			d.curWord = BallonBuilder.Text("CurWord", null, new Vector3(0, 2.2f, 3));
-			d.msgWord = Word("Continue", new Vector3(0, -1.6f, 3), new Vector3(4, 0.5f, 0.2f), "continue_appear", "continue_disappear");
+			// The continue message waits below the screen; its clips slide it up to y -1.6 and back down.
+			d.msgWord = Word("Continue", new Vector3(0, -7, 3), new Vector3(4, 0.5f, 0.2f));
 			d.msgWord.GetComponent<TextMesh>().text = "Tap here to continue";
+			d.msgWord.animation.AddClip(new AnimationClip { length = 0.5f, curves = (go, t) => go.transform.position = new Vector3(0, Mathf.Lerp(-7, -1.6f, t / 0.5f), 3) }, "continue_appear");
+			d.msgWord.animation.AddClip(new AnimationClip { length = 0.5f, curves = (go, t) => go.transform.position = new Vector3(0, Mathf.Lerp(-1.6f, -7, t / 0.5f), 3) }, "continue_disappear");
 			d.ticker = BallonBuilder.Quad("Ticker", null, new Vector3(0, 0, 2), new Vector3(0.5f, 0.5f, 1), false);
 			d.ticker.renderer.enabled = false;
 			d.HelpQuad = BallonBuilder.Tutorial("DynamiteTutorial");
@@ -55,7 +59,7 @@ namespace Host
 			return go;
 		}
 
-		// An Animation with the named clips of the given length (the curves themselves are not played here).
+		// An Animation with the named clips of the given length (curves that change nothing).
 		static void Clips(GameObject go, float length, params string[] names)
 		{
 			Animation a = go.AddComponent<Animation>();

@@ -33,7 +33,8 @@ namespace Host
 			back.AddComponent<Animation>().AddClip(new AnimationClip { length = 0.3f }, "word_sel");
 			k.wordPrefab = Engine.Prefab(w);
 			Make.Obj("Word");
-			Wall("Ceiling", 0, 3.5f, 4, 2);
+			// The ceiling's underside at y 2 keeps the piled words below the control panel.
+			Wall("Ceiling", 0, 3, 4, 2);
 			Wall("WallLeft", -2.5f, 0, 2, 8);
 			Wall("WallRight", 2.5f, 0, 2, 8);
 			k.HelpQuad = BallonBuilder.Tutorial("KiteTutorial");

@@ -222,8 +222,10 @@ namespace UnityEngine
 
 	public class AnimationClip : Object
 	{
-		// Unity reads a clip's length from its curves; here a scene builder gives it.
+		// Unity reads a clip's length from its curves; here a scene builder gives it, and what the curves set on the
+		// animated object at a time in the clip (each frame while it plays, the last at its length).
 		public float length { get; set; }
+		public Action<GameObject, float> curves;
 	}
 
 	public sealed class AnimationState
@@ -231,6 +233,7 @@ namespace UnityEngine
 		public float speed = 1f;
 		internal float time, length;
 		internal bool playing;
+		internal Action<GameObject, float> curves;
 	}
 
 	public sealed class Animation : Behaviour
@@ -242,7 +245,7 @@ namespace UnityEngine
 		{
 			get
 			{
-				if (!stateOf.ContainsKey(name) && clips.TryGetValue(name, out AnimationClip c)) stateOf[name] = new AnimationState { length = c.length };
+				if (!stateOf.ContainsKey(name) && clips.TryGetValue(name, out AnimationClip c)) stateOf[name] = new AnimationState { length = c.length, curves = c.curves };
 				return stateOf.GetValueOrDefault(name);
 			}
 		}
@@ -265,7 +268,10 @@ namespace UnityEngine
 		{
 			if (!enabled) return;
 			foreach (AnimationState s in states.Where(x => x.playing))
+			{
 				if ((s.time += dt * s.speed) >= s.length) s.playing = false;
+				if (s.curves != null) s.curves(gameObject, Mathf.Min(s.time, s.length));
+			}
 		}
 	}
 }
