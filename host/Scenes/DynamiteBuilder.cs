@@ -27,8 +27,8 @@ namespace Host
 			// The continue message waits below the screen; its clips slide it up to y -1.6 and back down.
 			d.msgWord = Word("Continue", new Vector3(0, -7, 3), new Vector3(4, 0.5f, 0.2f));
 			d.msgWord.GetComponent<TextMesh>().text = "Tap here to continue";
-			d.msgWord.animation.AddClip(new AnimationClip { length = 0.5f, curves = (go, t) => go.transform.position = new Vector3(0, Mathf.Lerp(-7, -1.6f, t / 0.5f), 3) }, "continue_appear");
-			d.msgWord.animation.AddClip(new AnimationClip { length = 0.5f, curves = (go, t) => go.transform.position = new Vector3(0, Mathf.Lerp(-1.6f, -7, t / 0.5f), 3) }, "continue_disappear");
+			d.msgWord.animation.AddClip(Slide(-7, -1.6f), "continue_appear");
+			d.msgWord.animation.AddClip(Slide(-1.6f, -7), "continue_disappear");
 			d.ticker = BallonBuilder.Quad("Ticker", null, new Vector3(0, 0, 2), new Vector3(0.5f, 0.5f, 1), false);
 			d.ticker.renderer.enabled = false;
 			d.HelpQuad = BallonBuilder.Tutorial("DynamiteTutorial");
@@ -57,6 +57,12 @@ namespace Host
 			Clips(go, 0.5f, clips);
 			BallonBuilder.Quad("Button", go, new Vector3(0, 0, 0.1f), size, false);
 			return go;
+		}
+
+		// A half-second clip that moves its object at x 0, z 3 from y `from` to y `to`.
+		static AnimationClip Slide(float from, float to)
+		{
+			return new AnimationClip { length = 0.5f, curves = (go, t) => go.transform.position = new Vector3(0, Mathf.Lerp(from, to, t / 0.5f), 3) };
 		}
 
 		// An Animation with the named clips of the given length (curves that change nothing).

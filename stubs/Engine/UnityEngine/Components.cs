@@ -231,9 +231,9 @@ namespace UnityEngine
 	public sealed class AnimationState
 	{
 		public float speed = 1f;
-		internal float time, length;
+		internal float time;
 		internal bool playing;
-		internal Action<GameObject, float> curves;
+		internal AnimationClip clip;
 	}
 
 	public sealed class Animation : Behaviour
@@ -245,7 +245,7 @@ namespace UnityEngine
 		{
 			get
 			{
-				if (!stateOf.ContainsKey(name) && clips.TryGetValue(name, out AnimationClip c)) stateOf[name] = new AnimationState { length = c.length, curves = c.curves };
+				if (!stateOf.ContainsKey(name) && clips.TryGetValue(name, out AnimationClip c)) stateOf[name] = new AnimationState { clip = c };
 				return stateOf.GetValueOrDefault(name);
 			}
 		}
@@ -269,8 +269,8 @@ namespace UnityEngine
 			if (!enabled) return;
 			foreach (AnimationState s in states.Where(x => x.playing))
 			{
-				if ((s.time += dt * s.speed) >= s.length) s.playing = false;
-				if (s.curves != null) s.curves(gameObject, Mathf.Min(s.time, s.length));
+				if ((s.time += dt * s.speed) >= s.clip.length) s.playing = false;
+				if (s.clip.curves != null) s.clip.curves(gameObject, Mathf.Min(s.time, s.clip.length));
 			}
 		}
 	}
