@@ -47,6 +47,8 @@ public class GUIScale : MonoBehaviour
 
         foreach (GUITexture guiTex in guiTexs)
         {
+            if (guiTex == null)
+                continue;
             guiTex.pixelInset = new Rect(resolutionRatio.x * guiTex.pixelInset.x,
                 resolutionRatio.y * guiTex.pixelInset.y,
                 resolutionRatio.x * guiTex.pixelInset.width,

@@ -85,7 +85,7 @@ public class MasterScene : MonoBehaviour {
 				scrollPosition.y += frameVelocity * Time.deltaTime;
 				scrollPosition.x += frameVelocity * Time.deltaTime;
 				
-				if(t >= inertiaDuration)
+				if(t >= 1)
 				{
 					scrollVelocity = 0;
 				}
@@ -111,7 +111,7 @@ public class MasterScene : MonoBehaviour {
 		int index = (int)(y/rowSize.y);
 
 		// Adjust for bounds
-		index = Mathf.Min(index, numRows);
+		index = Mathf.Min(index, numRows - 1);
 		
 		return index;
 	}

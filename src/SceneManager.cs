@@ -86,7 +86,7 @@ public class SceneManager : MonoBehaviour {
 				scrollPosition.y += frameVelocity * Time.deltaTime;
 				scrollPosition.x += frameVelocity * Time.deltaTime;
 				
-				if(t >= inertiaDuration)
+				if(t >= 1)
 				{
 					scrollVelocity = 0;
 				}
@@ -110,7 +110,7 @@ public class SceneManager : MonoBehaviour {
 		int index = (int)(y/rowSize.y);
 
 		// Adjust for bounds
-		index = Mathf.Min(index, numRows);
+		index = Mathf.Min(index, numRows - 1);
 		
 		return index;
 	}

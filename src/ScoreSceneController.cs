@@ -589,12 +589,12 @@ public class ScoreSceneController : MonoBehaviour {
 			selected = -1;
 			if (scrollVelocity != 0.0f) {
 				// t runs from 0 at release. The velocity fades linearly to zero over
-				// inertiaDuration (0.75 s), and the fling stops once t reaches that value.
+				// inertiaDuration (0.75 s), and the fling stops once t reaches 1.
 				float t = (Time.time - timeTouchPhaseEnded) / inertiaDuration;
 				float frameVelocity = Mathf.Lerp(scrollVelocity , 0 , t);
 				scrollPosition.y += frameVelocity * Time.deltaTime;
 				scrollPosition.x += frameVelocity * Time.deltaTime; 
-				if (t >= inertiaDuration)
+				if (t >= 1)
 					scrollVelocity = 0.0f;
 			}
 		}
@@ -602,7 +602,7 @@ public class ScoreSceneController : MonoBehaviour {
 	
 	/// <summary>
 	/// Converts the touch's bottom-up y to a top-down row using the scroll offset and rowSize.y.
-	/// The result is capped at the row count, so it can equal the count, one past the last row.
+	/// The result is capped at the last row.
 	/// </summary>
 	int TouchToRowIndex (Vector2 touchPos) {
 		float realPosition = Screen.height - touchPos.y;
@@ -610,9 +610,9 @@ public class ScoreSceneController : MonoBehaviour {
 		int row = (int)(realPosition / rowSize.y);
 
 		if (l_boolMaster) {
-			row = Mathf.Min(row, LessRows);
+			row = Mathf.Min(row, LessRows - 1);
 		} else {
-			row = Mathf.Min(row, numRows);
+			row = Mathf.Min(row, numRows - 1);
 		}
 
 		return row;

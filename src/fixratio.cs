@@ -7,9 +7,9 @@ public class fixratio : MonoBehaviour {
 	{
 		float targetaspect = 1.6f;
 		float windowaspect = (float)Screen.height/(float)Screen.width;
-		// Ratio is height over width. Example: an 800x1200 screen gives 1.5 / 1.6 = 0.9375, so the
-		// view is that tall and centred vertically.
-		float scaleheight = windowaspect / targetaspect;
+		// Ratio is height over width. Example: an 800x1200 screen gives 1.6 / 1.5 = 1.067, so the
+		// view is 1 / 1.067 = 0.9375 as wide and centred horizontally.
+		float scaleheight = targetaspect / windowaspect;
 		
 		Camera camera = GetComponent<Camera>();
 		

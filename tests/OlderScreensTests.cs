@@ -271,7 +271,7 @@ public class OlderScreensTests
 	public void GUIScaleResetScaleScalesInsetsOnce()
 	{
 		Harness.Start("Stage");
-		GUITexture tex = Add<GUITexture>("Tex");
+		GUITexture gone = Add<GUITexture>("Gone"), tex = Add<GUITexture>("Tex");
 		tex.pixelInset = new Rect(10, 20, 30, 40);
 		GUIScale s = Add<GUIScale>("GUIScale");
 		s.guiTexs = new GUITexture[0];
@@ -281,6 +281,22 @@ public class OlderScreensTests
 		Assert.Equal(new Vector2(480, 800), s.baseResolution);
 		s.resetScale();
 		Assert.Equal(new Rect(20, 40, 60, 80), tex.pixelInset);
+		// A texture destroyed since it was collected is skipped; the rest still scale.
+		UnityEngine.Object.Destroy(gone.gameObject);
+		Harness.Run(0.1f);
+		s.baseResolution = new Vector2(240, 400);
+		s.resetScale();
+		Assert.Equal(new Rect(40, 80, 120, 160), tex.pixelInset);
+	}
+
+	// The portrait 480 x 800 screen is taller than 1.6, so the view is letterboxed to 1.6 and centred.
+	[Fact]
+	public void FixratioLetterboxesTheScreenTo1Point6()
+	{
+		Harness.Start("Stage");
+		Camera.main.gameObject.AddComponent<fixratio>();
+		Harness.Run(0.1f);
+		Assert.Equal(new[] { 0f, 0.02f, 1f, 0.96f }, new[] { Camera.main.rect.x, Camera.main.rect.y, Camera.main.rect.width, Camera.main.rect.height }.Select(v => (float)Math.Round(v, 3)));
 	}
 
 	[Fact]

@@ -202,7 +202,10 @@ namespace UnityEngine
 	public sealed class GUITexture : GUIElement
 	{
 		public Texture texture;
-		public Rect pixelInset;
+		Rect inset;
+		// As in Unity, a destroyed GUITexture's inset can be neither read nor set.
+		public Rect pixelInset { get { Live(); return inset; } set { Live(); inset = value; } }
+		void Live() { if (destroyed) throw new InvalidOperationException("The object of type 'GUITexture' has been destroyed but you are still trying to access it."); }
 		internal override Rect Inset { get { return pixelInset; } }
 	}
 
