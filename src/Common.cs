@@ -70,6 +70,7 @@ public class Common : MonoBehaviour
 		XMLData=new List<DataClass>();
 		StreamReader SR=new StreamReader(Application.persistentDataPath+@"/lesson"+LesNum+"/lesson"+LesNum+".xml");
 		string All=SR.ReadToEnd();
+		SR.Close();
 		print(All);
 		XmlDocument doc=new XmlDocument();
 		doc.XmlResolver=null;
@@ -625,7 +626,7 @@ public class Common : MonoBehaviour
 			{
 				WWW XMLFile=new WWW(XMLURL);
 				yield return XMLFile;
-				if(!File.Exists(SaveAt))
+				if(!File.Exists(SaveAt) && XMLFile.error==null)
 				{
 					File.WriteAllBytes(SaveAt,XMLFile.bytes);
 				}
@@ -634,6 +635,7 @@ public class Common : MonoBehaviour
 
 			ll=new StreamReader(SaveAt);
 			llstr=ll.ReadToEnd();
+			ll.Close();
 			
 			XmlDocument doc=new XmlDocument();
 			doc.XmlResolver=null;
@@ -925,7 +927,8 @@ public class Common : MonoBehaviour
 			{
 				WWW pack=new WWW(URL);
 				yield return pack;
-				File.WriteAllBytes(SaveAtAddress, pack.bytes);
+				if(pack.error==null)
+					File.WriteAllBytes(SaveAtAddress, pack.bytes);
 				print (SaveAtAddress);
 			}
 			N++;
@@ -1402,6 +1405,7 @@ public class Common : MonoBehaviour
 					{
 						StreamReader SR=new StreamReader(Application.persistentDataPath+@"/lesson"+LessonNum+"/lesson"+LessonNum+".xml");
 						string All=SR.ReadToEnd();
+						SR.Close();
 						XmlDocument doc=new XmlDocument();
 						doc.XmlResolver=null;
 						doc.LoadXml(All);

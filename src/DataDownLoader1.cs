@@ -42,11 +42,11 @@ public class DataDownLoader1 : MonoBehaviour {
 		if(UrlList.Count>0)
 		{
 			// Progress is DownloadedFiles / UrlList.Count * 100; for example, 6 of 12 gives 50.
-			// The menu loads only when the two counts are equal.
+			// The menu loads once the downloaded count reaches the list size.
 			float value = DownloadedFiles*1.0f;
 			float percentage= (value/UrlList.Count)*100;
 			progressBar1.value=percentage;
-			if(progressBar1.value==100)
+			if(progressBar1.value>=100)
 			{
 				Application.LoadLevel("Menu");
 			}
@@ -89,10 +89,12 @@ public class DataDownLoader1 : MonoBehaviour {
 			string SaveAt = FilePath+"/lesson"+LessonList[i]+".xml";
 			WWW XmlDataPack = new WWW(XMLURL);
 			yield return XmlDataPack;
-			File.WriteAllBytes(SaveAt,XmlDataPack.bytes);
+			if(XmlDataPack.error==null)
+				File.WriteAllBytes(SaveAt,XmlDataPack.bytes);
 
 			StreamReader Xmlfiles = new StreamReader(SaveAt);
 			string Xmlstrfile = Xmlfiles.ReadToEnd(); 
+			Xmlfiles.Close();
 	
 			XmlDocument doc = new XmlDocument();
 			// A null resolver stops the document from pulling in external DTDs or entities.
@@ -131,12 +133,14 @@ public class DataDownLoader1 : MonoBehaviour {
 	{
 		WWW XmlDataPack = new WWW(XMLURL);
 		yield return XmlDataPack;
-		File.WriteAllBytes(SaveAt,XmlDataPack.bytes);
+		if(XmlDataPack.error==null)
+			File.WriteAllBytes(SaveAt,XmlDataPack.bytes);
 		// Waits two seconds after writing before reading the same file back.
 		yield return new WaitForSeconds(2f);
 		
 			StreamReader Xmlfiles = new StreamReader(Application.persistentDataPath+"/lesson"+LesNum+"/lesson"+LesNum+".xml");
 			string Xmlstrfile = Xmlfiles.ReadToEnd(); 
+			Xmlfiles.Close();
 
 			XmlDocument doc = new XmlDocument();
 			doc.XmlResolver = null;
@@ -170,10 +174,8 @@ public class DataDownLoader1 : MonoBehaviour {
 	
 	IEnumerator DownLoadFile()
 	{
-		for(int i=0;i<UrlList.Count;i++)
-		{
-			StartCoroutine(MyTestDownloader(UrlList[i],FileSaveList[i]));
-		}
+		// One downloader walks the whole queued list, as for a list of lessons.
+		StartCoroutine(MyTestDownloader("",""));
 		yield return 0;
 	}
 	 
@@ -189,9 +191,10 @@ public class DataDownLoader1 : MonoBehaviour {
 				
 			WWW pack = new WWW(URL);
 			yield return pack;
-			File.WriteAllBytes(SaveAtAddress, pack.bytes); 
+			if (pack.error == null)
+				File.WriteAllBytes(SaveAtAddress, pack.bytes); 
 
-			// Each saved file moves the progress bar that Update computes.
+			// Each finished request moves the progress bar that Update computes; a failed one saves nothing.
 			DownloadedFiles++;
 			debugText.text += "\nDownload Complete: "+SaveAtAddress;
 			N=N+1;
@@ -204,7 +207,8 @@ public class DataDownLoader1 : MonoBehaviour {
     {
         if (MyPack.isDone)
         {
-			File.WriteAllBytes(SaveTo, MyPack.bytes); 
+			if (MyPack.error == null)
+				File.WriteAllBytes(SaveTo, MyPack.bytes); 
 			yield return new WaitForSeconds(1f);
 			debugText.text+="\nDownload Complete: "+SaveTo;
 			DownloadedFiles++;

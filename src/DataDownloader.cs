@@ -111,7 +111,14 @@ public class DataDownloader : MonoBehaviour {
 	/// The parameter is the XML file path; every id element at any depth becomes one file name.
 	/// </summary>
 	string[] GetFileName(string directory){
-		XDocument xml = XDocument.Load(directory);
+		XDocument xml;
+		try {
+			xml = XDocument.Load(directory);
+		}
+		catch (System.Exception) {
+			// A lesson file that is missing or saved incomplete gives no names.
+			return new string[0];
+		}
 		IEnumerable<XElement> result = xml.Descendants("id");
 		int count=0;
 		// Descendants is lazy, so it is walked once to size the array and again to fill it.
@@ -145,14 +152,16 @@ public class DataDownloader : MonoBehaviour {
 		Debug.Log(fileName+" "+url+" "+deviceDirectory);
 		yield return 0;
 		//Save File
-		File.WriteAllBytes(fileDeviceSavePath, www.bytes);
+		if (www.isDone && www.error == null)
+			File.WriteAllBytes(fileDeviceSavePath, www.bytes);
 	}
 	
 	IEnumerator ProgressCompletion(WWW Packet, string fileDeviceSavePath)
 	{
 		if (Packet.progress==1){
 			Debug.Log(Packet.progress);
-			File.WriteAllBytes(fileDeviceSavePath, Packet.bytes);
+			if (Packet.error == null)
+				File.WriteAllBytes(fileDeviceSavePath, Packet.bytes);
 			yield return 0;
 		}
 		else if(Packet.progress<1) {

@@ -19,6 +19,7 @@ public class DatabaseController : MonoBehaviour {
 	private void LoadXMlFile(string LesNum){
 		StreamReader reader = new StreamReader(Application.persistentDataPath+"/lesson"+LesNum+"/lesson"+LesNum+".xml");
 		string txtStream = reader.ReadToEnd();
+		reader.Close();
 		XmlDocument doc = new XmlDocument();
 		// External entities and DTDs are not resolved while parsing the lesson file.
 		doc.XmlResolver = null;

@@ -119,6 +119,24 @@ public class GameTests
 		Assert.True(Harness.Has("Unmastered") && Harness.Has("\tMonday") && Harness.Has("\tlundi"));
 	}
 
+	// A download cut off midway saves no empty picture, and a lesson file that fails is not saved, so both are fetched again.
+	[Fact]
+	public void ACutOffLessonDownloadSavesNoBrokenFiles()
+	{
+		Harness.Hub();
+		Common.XPPoint = 600;
+		Harness.Tap("MenuLessons");
+		Harness.Press("Lesson - 2", 0);
+		string images = Path.Combine(Harness.Data, "lesson2", "images");
+		Assert.True(Harness.Until(() => Directory.Exists(images) && Directory.GetFiles(images).Length >= 5));
+		Harness.Offline();
+		Assert.True(Harness.Until(() => !Harness.Has("Downloading Lesson")));
+		Assert.InRange(Directory.GetFiles(images).Length, 5, 13);
+		Assert.All(Directory.GetFiles(images), f => Assert.True(new FileInfo(f).Length > 0));
+		Harness.Press("Lesson - 3");
+		Assert.False(File.Exists(Path.Combine(Harness.Data, "lesson3", "lesson3.xml")));
+	}
+
 	[Fact]
 	public void EditProfileValidatesAndSavesOnTheServer()
 	{

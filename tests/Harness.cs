@@ -47,6 +47,7 @@ public static class Harness
 		string data = Path.Combine(root, "data" + ++runs);
 		Directory.CreateDirectory(data);
 		Environment.SetEnvironmentVariable("LANGGAME_DATA", data);
+		Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + Port);
 		Engine.Reset();
 		// Game keeps its window state in statics; a fresh app starts with them at their first values.
 		foreach (string f in new[] { "l_boolBuy", "l_boolLessons" })
@@ -57,6 +58,9 @@ public static class Harness
 		Engine.Load(scene);
 		Run(0.5f);
 	}
+
+	// Cuts the game off the network until the next Start: its requests go to a closed port.
+	public static void Offline() { Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:1"); }
 
 	public static string Data { get { return Environment.GetEnvironmentVariable("LANGGAME_DATA"); } }
 

@@ -140,6 +140,24 @@ public class OlderScreensTests
 		Assert.Equal("Menu", Application.loadedLevelName);
 	}
 
+	// DownloadLesson by name: a lesson file or picture that fails is not saved; each picture is fetched once.
+	[Fact]
+	public void DataDownloaderFetchesALessonByName()
+	{
+		Harness.Start("DataDownloader");
+		GameObject.Find("Downloader").SendMessage("DownloadLesson", "7");
+		GameObject.Find("Downloader").SendMessage("DownloadLesson", "4");
+		Harness.Run(1);
+		Harness.Offline();
+		Assert.True(Now("Menu"));
+		Assert.False(File.Exists(Harness.Data + "/lesson7/lesson7.xml"));
+		Assert.Empty(Directory.GetFiles(Harness.Data + "/lesson4/images"));
+		Harness.Start("DataDownloader");
+		GameObject.Find("Downloader").SendMessage("DownloadLesson", "4");
+		Assert.True(Now("Menu"));
+		Assert.Equal(Words(Harness.Data + "/lesson4/lesson4.xml"), Directory.GetFiles(Harness.Data + "/lesson4/images").Length);
+	}
+
 	[Fact]
 	public void AutoDownloaderSavesLessons4To6()
 	{
@@ -152,6 +170,16 @@ public class OlderScreensTests
 			Assert.True(words > 3);
 			Assert.All(new[] { "/audios/", "/images/" }, d => Assert.Equal(words, Directory.GetFiles(Harness.Data + d + n).Count(f => new FileInfo(f).Length > 0)));
 		}
+	}
+
+	// A lesson file left incomplete by an earlier run does not stop the other lessons' files.
+	[Fact]
+	public void AutoDownloaderGetsPastAnIncompleteLesson()
+	{
+		Harness.Start("AutoDownloader", () => File.WriteAllText(Harness.Data + "/lesson4.xml", "<lesson><word><id>3</id>"));
+		Assert.True(Harness.Until(() => Engine.Log.Contains("Image File!")));
+		Harness.Run(1);
+		Assert.Equal(Words(Harness.Data + "/lesson6.xml"), Directory.GetFiles(Harness.Data + "/images/6").Length);
 	}
 
 	// lessonN.xml of Resources: English and French text (and id) to the word's id.
