@@ -96,8 +96,11 @@ public class GameManager : MonoBehaviour
 
 	IEnumerator Check()
 	{
-		if(CheckIfRight())
+		// canClick stays false from a right answer until the next word is shown, so the word is
+		// rewarded once.
+		if(canClick && CheckIfRight())
 		{
+			canClick = false;
 			Common.CorrectAns(EngWord);
 			cliffRoute.AddCliff ();
 			audio.clip = Common.XMLData[ID].Audio;
@@ -211,11 +214,11 @@ public class GameManager : MonoBehaviour
 				{
 					Ray R = Camera.main.ScreenPointToRay(t.position);
 					RaycastHit Hit;
-					if(Physics.Raycast(R,out Hit,200))
+					if(Physics.Raycast(R,out Hit,200) || PrimaryObject != null)
 					{
 						if(PrimaryObject != null)
 						{
-							if(PrimaryObject.tag == Hit.collider.gameObject.tag)
+							if(Hit.collider != null && PrimaryObject.tag == Hit.collider.gameObject.tag)
 							{
 								SecondaryObjectPosition = Hit.collider.gameObject.transform.position;							
 								SecondaryObject = Hit.collider.gameObject;
@@ -223,8 +226,8 @@ public class GameManager : MonoBehaviour
 							}
 							else
 							{								
-								// A drop on a different tag sends the tile back to its own start
-								// place.
+								// A drop on a different tag, or where no collider is hit, sends the
+								// tile back to its own start place.
 								SecondaryObject = PrimaryObject;
 								SecondaryObjectPosition = PrimaryObjectPosition;
 							}

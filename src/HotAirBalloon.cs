@@ -207,9 +207,9 @@ public class HotAirBalloon : MonoBehaviour
 	{
 		canClick = false;
 		if(!Bool)
-			yield return null;
+			yield break;
 		iGUICountdown C = FindObjectOfType(typeof(iGUICountdown)) as iGUICountdown;
-		if(!C.enabled)
+		while(!C.enabled)
 		{
 			yield return null;
 		}
@@ -369,7 +369,8 @@ public class HotAirBalloon : MonoBehaviour
 	
 	IEnumerator ShootMoon(bool bSucc)
 	{
-		
+		// Clicks wait until the answered picture is gone.
+		canClick = false;
 		int total = int.Parse(txtTrail.text);
 		int hits = int.Parse(txtTile.text);
 		total ++;
@@ -416,7 +417,7 @@ public class HotAirBalloon : MonoBehaviour
 				qAnswer =  dict[Random.Range(0,dict.Count)];
 				audStore.playSound(qAnswer.engWord);
 				curWord.text = qAnswer.spanWord;
-				
+				canClick = true;
 			}
 			else
 			{

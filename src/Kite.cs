@@ -105,15 +105,15 @@ public class Kite : MonoBehaviour
 						if(hit.collider != trCol.collider) continue;
 						if(!Bool) return;
 						trBack.animation.Play("word_sel");
-						// The first click fills slot 0 and the second fills slot 1. Further clicks
-						// are ignored until ShootMoon clears both slots.
+						// The first click fills slot 0 and the second, on another word, fills slot 1.
+						// Further clicks are ignored until ShootMoon clears both slots.
 						if(wordSel[0] == null)
 						{
 							wordSel[0] = go;
 						}
 						else
 						{
-							if(wordSel[1] == null)
+							if(wordSel[1] == null && go != wordSel[0])
 							{
 								wordSel[1] = go;
 								curWord = wordSel[0].GetComponent(typeof(TextMesh)) as TextMesh; 
@@ -214,7 +214,7 @@ public class Kite : MonoBehaviour
 		if(!Bool)
 			yield return null;
 		iGUICountdown C = FindObjectOfType(typeof(iGUICountdown)) as iGUICountdown;
-		if(!C.enabled)
+		while(!C.enabled)
 		{
 			yield return null;
 		}
@@ -282,9 +282,9 @@ public class Kite : MonoBehaviour
 		newWord.transform.parent = GameObject.Find("Word").transform;
 		words.Add(newWord);
 		
-		// The spawn gap starts at 2 s, then becomes 3 minus 0.1 per word spawned, with a floor of
-		// 1 s. The 11th spawn gets 2.0 s.
-		if(delay<wordDelay) delay = 3-TimeInc;
+		// The spawn gap stays at wordDelay (2 s) until 3 minus 0.1 per word spawned falls below it,
+		// then follows that down to a floor of 1 s. The 11th spawn gets 2.0 s.
+		if(3-TimeInc<wordDelay) delay = 3-TimeInc;
 		if(delay<1) delay = 1;
 		TimeInc+=0.1f;
 		yield return new WaitForSeconds(delay);

@@ -48,7 +48,10 @@ public class GamesKiteHotAirLemmingTests
 		Assert.Equal(3, h.words.Count);
 		Harness.Tap(h.curWord.transform);
 		Assert.Equal("sound: " + Common.IDByName(h.qAnswer.engWord), Engine.Log.FindLast(l => l.StartsWith("sound:")));
-		Harness.Tap(h.words.Find(w => w.name == h.qAnswer.engWord).transform);
+		// The right picture tapped twice before it goes counts once.
+		Transform right = h.words.Find(w => w.name == h.qAnswer.engWord).transform;
+		Harness.Tap(right);
+		Harness.Tap(right);
 		Assert.True(h.score == 100 && h.txtTile.text == "1");
 		Harness.Run(1.5f);
 		Assert.Equal(2, h.words.Count);
@@ -97,6 +100,11 @@ public class GamesKiteHotAirLemmingTests
 			for (int i = 0; i < want.Count; i++)
 				if (l[i] != want[i])
 					Harness.Drag(want[i].qTr, l[i].qTr, () => g.PrimaryObject == null);
+			if (n == 1) // a tile dropped back on its place while the right word is rewarded counts no second time
+			{
+				Harness.Drag(l[0].qTr, l[0].qTr, () => g.PrimaryObject == null);
+				Harness.Run(3);
+			}
 			Assert.True(Harness.Until(() => g.score == 100 * n, 4) && (n > 1 || g.cliffRoute.cliffs.Count == 3));
 		}
 		Assert.True(Harness.Until(() => g.cliffRoute.lemming.transform.position.y < -2, 80));
