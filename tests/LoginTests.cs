@@ -157,6 +157,12 @@ public class LoginTests
 		Button(2, 0);
 		Assert.True(InGame());
 		Assert.Equal(id, PlayerPrefs.GetInt("PlayerUserID"));
+		// Already signed in to Facebook, the login pad's and the sign-up pad's button read the last name too.
+		Assert.Contains("FB API Data : playerann", Engine.Log);
+		Harness.Start("Login");
+		Button(0, 0);
+		Assert.True(InGame());
+		Assert.Contains("FB API Data : playerann", Engine.Log);
 	}
 
 	// Terms and privacy open from each pad and close with X.
