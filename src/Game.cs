@@ -258,7 +258,7 @@ public class Game : MonoBehaviour
 				scrollPosition.y += frameVelocity * Time.deltaTime;
 				scrollPosition.x += frameVelocity * Time.deltaTime;
 				// After N seconds, we've stopped.
-				if (t >= inertiaDuration)
+				if (t >= 1.0f)
 					scrollVelocity = 0.0f;
 			}
         	return;
@@ -621,7 +621,7 @@ public class Game : MonoBehaviour
 		GUI.SetNextControlName("RegistrationName");
 		l_strName = GUI.TextField(rectTB, l_strName, 25, TextField);
 		GUI.enabled = IsGUI;
-		GUI.enabled = !Common.IsFBLogin;
+		GUI.enabled &= !Common.IsFBLogin;
 		rectTB.y = temp.y + temp.height * 0.39f;
 		GUI.SetNextControlName("RegistrationEMail");
 		l_strEmail = GUI.TextField(rectTB, l_strEmail, 25, TextField);
@@ -1140,7 +1140,7 @@ public class Game : MonoBehaviour
 					if (Directory.Exists(Application.persistentDataPath + "/lesson" + (i + 1).ToString()))
 					{
 						string[] stuff = Directory.GetFiles(Application.persistentDataPath + "/lesson" + (i + 1).ToString() + "/images/", "*.png");
-						l_arrtexLessonIcon[i] = ES2.LoadImage(stuff[Random.Range(0, stuff.Length)]);
+						l_arrtexLessonIcon[i] = (stuff.Length > 0)?(ES2.LoadImage(stuff[Random.Range(0, stuff.Length)])):(UnLockIcon);
 					}
 					else
 					{
@@ -2044,6 +2044,10 @@ public class Game : MonoBehaviour
 	private void RequestBanner()
 	{
         string _sAdmodID = Common.GetStringValue(9);
+		if (bannerView != null)
+		{
+			bannerView.Destroy();
+		}
 		bannerView = new BannerView(_sAdmodID, AdSize.SmartBanner, AdPosition.Bottom);
 		bannerView.AdLoaded += HandleAdLoaded;
 		bannerView.AdFailedToLoad += HandleAdFailedToLoad;
@@ -2056,6 +2060,10 @@ public class Game : MonoBehaviour
 	private void RequestInterstitial()
 	{
         string _sAdmodID = Common.GetStringValue(10);
+		if (interstitial != null)
+		{
+			interstitial.Destroy();
+		}
 		interstitial = new InterstitialAd(_sAdmodID);
 		interstitial.AdLoaded += HandleInterstitialLoaded;
 		interstitial.AdFailedToLoad += HandleInterstitialFailedToLoad;

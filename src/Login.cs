@@ -235,7 +235,9 @@ public class Login : MonoBehaviour
         string TimeStamp = Currentms.ToString();
         l_strMail = TimeStamp + "@guest-mail.example";
         l_strName = "user" + TimeStamp.Substring(TimeStamp.Length - 4);
-        StartCoroutine(CallRegister(l_strName, l_strMail, "Guest", "french", "n", "y"));
+        byte[] Pass = new byte[10];
+        System.Security.Cryptography.RandomNumberGenerator.Create().GetBytes(Pass);
+        StartCoroutine(CallRegister(l_strName, l_strMail, "Guest", BitConverter.ToString(Pass).Replace("-", string.Empty), "n", "y"));
     }
 
     IEnumerator CallRegister(string UserName, string Email, string Name, string Password, string IsFacebook, string IsGuest = "n")
@@ -660,7 +662,7 @@ public class Login : MonoBehaviour
                 scrollViewVector.y += frameVelocity * Time.deltaTime;
                 scrollViewVector.x += frameVelocity * Time.deltaTime;
 
-                if (t >= inertiaDuration)
+                if (t >= 1.0f)
                     scrollVelocity = 0.0f;
             }
         }

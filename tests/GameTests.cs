@@ -110,6 +110,8 @@ public class GameTests
 	{
 		Harness.Hub();
 		Common.XPPoint = 300;
+		// An unfinished download left lesson 2's folder without pictures: the list offers it for download again.
+		Directory.CreateDirectory(Path.Combine(Harness.Data, "lesson2", "images"));
 		Harness.Tap("MenuLessons");
 		Harness.Press("Lesson - 2", 0.2f);
 		Assert.True(Harness.Has("Downloading Lesson"));

@@ -141,6 +141,14 @@ public class LoginTests
 		Assert.True(InGame());
 		Assert.EndsWith("@guest-mail.example", PlayerPrefs.GetString("Email"));
 		Assert.True(PlayerPrefs.GetInt("PlayerUserID") > 0);
+		// Each guest has a password of its own, and the saved one signs the guest in at the next start.
+		string password = PlayerPrefs.GetString("Password");
+		Engine.Load("Login");
+		Assert.True(InGame());
+		Harness.Start("Login");
+		Button(2, 0);
+		Assert.True(InGame());
+		Assert.NotEqual(password, PlayerPrefs.GetString("Password"));
 	}
 
 	[Fact]

@@ -35,6 +35,7 @@ namespace GoogleMobileAds.Api
 		public void LoadAd(AdRequest request) { client.LoadAd(request); }
 		public void Show() { client.ShowBannerView(); }
 		public void Hide() { client.HideBannerView(); }
+		public void Destroy() { client.DestroyBannerView(); }
 		void IAdListener.FireAdFailedToLoad(string message)
 		{
 			if (AdFailedToLoad != null) AdFailedToLoad(this, new AdFailedToLoadEventArgs { Message = message });
@@ -55,6 +56,7 @@ namespace GoogleMobileAds.Api
 		public void LoadAd(AdRequest request) { client.LoadAd(request); }
 		public bool IsLoaded() { return client.IsLoaded(); }
 		public void Show() { client.ShowInterstitial(); }
+		public void Destroy() { client.DestroyInterstitial(); }
 		void IAdListener.FireAdFailedToLoad(string message)
 		{
 			if (AdFailedToLoad != null) AdFailedToLoad(this, new AdFailedToLoadEventArgs { Message = message });
