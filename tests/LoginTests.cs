@@ -141,6 +141,14 @@ public class LoginTests
 		Assert.True(InGame());
 		Assert.EndsWith("@guest-mail.example", PlayerPrefs.GetString("Email"));
 		Assert.True(PlayerPrefs.GetInt("PlayerUserID") > 0);
+		// Each guest has a password of its own, and the saved one signs the guest in at the next start.
+		string password = PlayerPrefs.GetString("Password");
+		Engine.Load("Login");
+		Assert.True(InGame());
+		Harness.Start("Login");
+		Button(2, 0);
+		Assert.True(InGame());
+		Assert.NotEqual(password, PlayerPrefs.GetString("Password"));
 	}
 
 	[Fact]
@@ -157,6 +165,12 @@ public class LoginTests
 		Button(2, 0);
 		Assert.True(InGame());
 		Assert.Equal(id, PlayerPrefs.GetInt("PlayerUserID"));
+		// Already signed in to Facebook, the login pad's and the sign-up pad's button read the last name too.
+		Assert.Contains("FB API Data : playerann", Engine.Log);
+		Harness.Start("Login");
+		Button(0, 0);
+		Assert.True(InGame());
+		Assert.Contains("FB API Data : playerann", Engine.Log);
 	}
 
 	// Terms and privacy open from each pad and close with X.
