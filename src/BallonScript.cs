@@ -40,7 +40,7 @@ public class BallonScript : MonoBehaviour
 	string SetValid(string word){
 		if(Common.GetLanguageName().Equals("Arabic")){
 			print(word);
-			for(int i=0;i<word.Length;i++){
+			for(int i=0, n=word.Length;i<n;i++){
 				// A one-letter word is always changed, so it cannot pass through unaltered.
 				if(UnityEngine.Random.value>0.7f||word.Length==1){
 					int c = (int)word[i];
@@ -59,7 +59,7 @@ public class BallonScript : MonoBehaviour
 		}
 		else if(Common.GetLanguageName().Equals("Chinese")){
 			print(word);
-			for(int i=0;i<word.Length;i++){
+			for(int i=0, n=word.Length;i<n;i++){
 				if(UnityEngine.Random.value>0.7f||word.Length==1){
 					int c = (int)word[i];
 					int chineseChar;

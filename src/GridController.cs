@@ -420,6 +420,8 @@ public class GridController : MonoBehaviour
 				}
 				
 				IncCounter();
+				gridButtonPress = bubbleButtonPress = false;
+				flag = new bool[9];
 			}
 		}
 	}

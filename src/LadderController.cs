@@ -152,7 +152,8 @@ public class LadderController : MonoBehaviour {
 		
 		foreach (XPathNavigator node in nav.Select("//englishtext")) 
 		{
-			english[count++] = StringFormat(node.Value);
+			if(count < english.Length)
+				english[count++] = StringFormat(node.Value);
 		}
 		
 		for(int i=0;i<count;i++)

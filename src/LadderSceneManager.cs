@@ -32,7 +32,7 @@ public Transform Point3_4;
 private bool InTransition = false;
 
 public string S = string.Empty;
-public bool B = true;
+public bool B = false;
 private List<Vector3> MyRealDataList;
 private List<Vector3> MyCurrentDataList;
 [HideInInspector]
@@ -318,6 +318,12 @@ void Update ()
 								InTransition = true;
 								
 							}
+						}
+						else if(PrimaryObject != null)
+						{
+							SecondaryObject = PrimaryObject;
+							SecondaryObjectPosition = PrimaryObjectPosition;
+							InTransition = true;
 						}
 					}
 			}

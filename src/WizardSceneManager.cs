@@ -39,7 +39,7 @@ public class WizardSceneManager : MonoBehaviour {
 	bool HelpShown = false;
 	public GameObject HelpQuad;
 	public TextMesh ScoreBoard;
-	public bool B = true;
+	public bool B = false;
 
 	void Start()
     {
@@ -292,6 +292,12 @@ public class WizardSceneManager : MonoBehaviour {
 							// Blocks all touch handling until FinishMoving clears it.
 							InTransition = true;
 						}
+					}
+					else if(PrimaryObject!=null)
+					{
+						SecondaryObject = PrimaryObject;
+						SecondaryObjectPosition = PrimaryObjectPosition;
+						InTransition = true;
 					}
 				}
 			}

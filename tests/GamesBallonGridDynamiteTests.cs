@@ -70,6 +70,9 @@ public class GamesBallonGridDynamiteTests
 		Harness.Click(Tile(w[0]), 0.2f);
 		Harness.Press(w[0]);
 		Assert.True(Harness.Has("CORRECT!") && g.scoreText.text == "10");
+		// A bubble pressed before a new tile is chosen waits for the tile.
+		Harness.Press(w[1]);
+		Assert.False(Harness.Has("INCORRECT!"));
 		float left = Harness.Countdown().value;
 		Harness.Click(Tile(w[1], w[0]), 0.2f);
 		Harness.Press(w[1]);

@@ -219,6 +219,21 @@ public class OlderScreensTests
 		Assert.Equal(Math.Max(0, 100 - 10 * swaps), StaticController.score);
 	}
 
+	// A lesson with more English entries than French ones sets the board up from the French count.
+	[Fact]
+	public void LadderTakesALessonWithMoreEnglishEntries()
+	{
+		string res = Environment.GetEnvironmentVariable("LANGGAME_RESOURCES");
+		Harness.Start("Ladder", () =>
+		{
+			Directory.CreateDirectory(Harness.Data + "/res");
+			File.WriteAllText(Harness.Data + "/res/lesson6.xml", Resources.Load<TextAsset>("lesson6").text.Replace("</lesson>", "<word><englishtext>extra</englishtext></word></lesson>"));
+			Environment.SetEnvironmentVariable("LANGGAME_RESOURCES", Harness.Data + "/res");
+		});
+		Environment.SetEnvironmentVariable("LANGGAME_RESOURCES", res);
+		Assert.DoesNotContain(Engine.Log, l => l.Contains("IndexOutOfRange"));
+	}
+
 	[Fact]
 	public void QuestCompareShowsAnExpressionAndItsAnswer()
 	{
