@@ -204,8 +204,8 @@ namespace UnityEngine
 		public Texture texture;
 		Rect inset;
 		// As in Unity, a destroyed GUITexture's inset can be neither read nor set.
-		public Rect pixelInset { get { Live(); return inset; } set { Live(); inset = value; } }
-		void Live() { if (destroyed) throw new InvalidOperationException("The object of type 'GUITexture' has been destroyed but you are still trying to access it."); }
+		public Rect pixelInset { get { ThrowIfDestroyed(); return inset; } set { ThrowIfDestroyed(); inset = value; } }
+		void ThrowIfDestroyed() { if (destroyed) throw new InvalidOperationException("The object of type 'GUITexture' has been destroyed but you are still trying to access it."); }
 		internal override Rect Inset { get { return pixelInset; } }
 	}
 
