@@ -1,4 +1,4 @@
-// The Game scene's jobs (issue 6), each from a fresh sign-in (level 1, unpaid). Buttons without text are taken by
+// The Game scene's jobs, each from a fresh sign-in (level 1, unpaid). Buttons without text are taken by
 // their style or texture name (see GameBuilder); menu entries by their label, whose button covers the left half.
 using System.IO;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// Ballon, Grid and Dynamite (issue 7), entered with the hub's game button on lesson 6 (phrases of several words) at
+// Ballon, Grid and Dynamite, entered with the hub's game button on lesson 6 (phrases of several words) at
 // level 17 (Harness.Enter): a right answer, a wrong one and the end loading ScoreScene.
 using System.Collections.Generic;
 using UnityEngine;

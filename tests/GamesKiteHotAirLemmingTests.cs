@@ -1,4 +1,4 @@
-// Kite, HotAirBalloon and Lemming (issue 8), entered with the hub's game button on lesson 6 (phrases of several
+// Kite, HotAirBalloon and Lemming, entered with the hub's game button on lesson 6 (phrases of several
 // words) at the level each needs (Harness.Enter): a right answer, a wrong one and the end loading ScoreScene.
 using System.Collections.Generic;
 using UnityEngine;

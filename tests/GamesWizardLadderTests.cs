@@ -1,4 +1,4 @@
-// Wizard2 and Ladder2 (issue 9), entered with the hub's game button on lesson 5 (phrases of several words) at level 5,
+// Wizard2 and Ladder2, entered with the hub's game button on lesson 5 (phrases of several words) at level 5,
 // where Ladder opens without a purchase (Harness.Enter): a swap, a solved board (40 points, its four words credited)
 // and the countdown's end loading ScoreScene with the score.
 using UnityEngine;

@@ -1,4 +1,4 @@
-// The Login scene's jobs (issues 3 and 5): its builder from the host, driven through the engine and server stand-ins.
+// The Login scene's jobs: its builder from the host, driven through the engine and server stand-ins.
 // Unlabelled buttons (their labels are in the pad textures) are taken by their place among the on-screen buttons:
 // sign-up pad: 0 Facebook, 1 register, 2 guest, 3 terms, 4 privacy; registration: 0 close, 1 register, 2 terms,
 // 3 privacy; login: 0 close, 1 log in, 2 Facebook, 3 terms, 4 privacy.

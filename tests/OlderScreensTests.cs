@@ -1,4 +1,4 @@
-// Issue 11: the older screens (Menu, Test, Master, Loading, DataDownloader, AutoDownloader, Wizerd, Ladder) driven
+// The older screens (Menu, Test, Master, Loading, DataDownloader, AutoDownloader, Wizerd, Ladder) driven
 // from their scenes, and the public calls no scene makes, each through its own class on a bare stage.
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// ScoreScene's jobs (issue 10), each after games chosen in the hub of a fresh sign-in (lesson 1, unpaid). Buttons
+// ScoreScene's jobs, each after games chosen in the hub of a fresh sign-in (lesson 1, unpaid). Buttons
 // without text are taken by their style or texture name (see ScoreSceneBuilder).
 using UnityEngine;
 using Xunit;
