@@ -452,15 +452,15 @@ public class Common : MonoBehaviour
 	
 	public static string getWord()
 	{
-		string ss;
+		string Word;
 		do
 		{
 			int i=UnityEngine.Random.Range (0,XMLData.Count);
-			ss=XMLData[i].French;
+			Word=XMLData[i].French;
 		}
-		while(IsCompleted(ss) && UnityEngine.Random.value>=0.3f);
+		while(IsCompleted(Word) && UnityEngine.Random.value>=0.3f);
 		
-		return ss;
+		return Word;
 	}
 	
 	public static bool dragFlag;
@@ -485,11 +485,11 @@ public class Common : MonoBehaviour
 
 	public static int [] ImageIDInt()
 	{
-		int[] Str=new int[XMLData.Count];
-		for(int i=0;i<Str.Length;i++)
-			Str[i]=int.Parse(XMLData[i].ID);
+		int[] IDs=new int[XMLData.Count];
+		for(int i=0;i<IDs.Length;i++)
+			IDs[i]=int.Parse(XMLData[i].ID);
 		
-		return Str;
+		return IDs;
 	}
 	
 	public static string[] FrenchText()
@@ -512,20 +512,20 @@ public class Common : MonoBehaviour
 	
 	public static Texture2D[] Images()
 	{
-		Texture2D[] tt=new Texture2D[XMLData.Count];
-		for(int i=0;i<tt.Length;i++)
-			tt[i]=XMLData[i].Image;
+		Texture2D[] Textures=new Texture2D[XMLData.Count];
+		for(int i=0;i<Textures.Length;i++)
+			Textures[i]=XMLData[i].Image;
 		
-		return tt;
+		return Textures;
 	}
 	
 	public static AudioClip[] Clips()
 	{
-		AudioClip[] tt=new AudioClip[XMLData.Count];
-		for(int i=0;i<tt.Length;i++)
-			tt[i]=XMLData[i].Audio;
+		AudioClip[] AudioClips=new AudioClip[XMLData.Count];
+		for(int i=0;i<AudioClips.Length;i++)
+			AudioClips[i]=XMLData[i].Audio;
 		
-		return tt;
+		return AudioClips;
 	}
 
 	public static AudioClip ClipByID(string ID)
@@ -619,8 +619,8 @@ public class Common : MonoBehaviour
 			string XMLURL=URL_audio+LangName.ToLower()+"/lesson"+LessonNum[LessCounter]+".xml";
 			print (XMLURL);
 			string SaveAt=FilePath+"/lesson"+LessonNum[LessCounter]+".xml";
-			StreamReader ll;
-			string llstr;
+			StreamReader XMLReader;
+			string XMLText;
 
 			if(!File.Exists(SaveAt))
 			{
@@ -633,13 +633,13 @@ public class Common : MonoBehaviour
 			}
 			
 
-			ll=new StreamReader(SaveAt);
-			llstr=ll.ReadToEnd();
-			ll.Close();
+			XMLReader=new StreamReader(SaveAt);
+			XMLText=XMLReader.ReadToEnd();
+			XMLReader.Close();
 			
 			XmlDocument doc=new XmlDocument();
 			doc.XmlResolver=null;
-			doc.LoadXml(llstr);
+			doc.LoadXml(XMLText);
 			XPathNavigator navigator=doc.CreateNavigator();
 			XPathNodeIterator DataIterator=navigator.Select("//word");
 			int NodeCounter=0;
@@ -940,31 +940,31 @@ public class Common : MonoBehaviour
 	
 	public static string ConvertFun(string Enc)
 	{
-		string ss=string.Empty;
+		string Converted=string.Empty;
 		
 		foreach(char c in Enc.ToCharArray())
 		{
 			if(char.IsLetter(c) || char.IsDigit(c))
 			{
-				ss+=c;
+				Converted+=c;
 			}
 			else if(c=='/')
 			{
-				ss+="-";
+				Converted+="-";
 			}
 			else if(c=='+')
 			{
-				ss+="_";
+				Converted+="_";
 			}
 			else if(c=='=')
 			{
-				ss+=".";
+				Converted+=".";
 			}
 		}
 		
 		
 		
-		return ss;
+		return Converted;
 	}
 	
 	public static string Encrypt(string PlainText)
@@ -975,12 +975,12 @@ public class Common : MonoBehaviour
 		cipher.Mode=CipherMode.CBC;
 		cipher.Padding=PaddingMode.PKCS7;
 		
-		byte[] temp1=System.Convert.FromBase64String(keyStr);
+		byte[] keyBytes=System.Convert.FromBase64String(keyStr);
 		byte[] key=new byte[32];
-		Array.Copy(temp1,key,32);
-		byte[] temp2=new byte[]{1,2,3,4,5,6,6,5,4,3,2,1,7,7,7,7};
+		Array.Copy(keyBytes,key,32);
+		byte[] ivBytes=new byte[]{1,2,3,4,5,6,6,5,4,3,2,1,7,7,7,7};
 		byte[] iv=new byte[16];
-		Array.Copy(temp2,iv,16);
+		Array.Copy(ivBytes,iv,16);
 		
 		cipher.Key=key;
 		cipher.IV=iv;
@@ -999,12 +999,12 @@ public class Common : MonoBehaviour
 		cipher.Mode=CipherMode.CBC;
 		cipher.Padding=PaddingMode.PKCS7;
 		
-		byte[] temp1=System.Convert.FromBase64String(keyStr);
+		byte[] keyBytes=System.Convert.FromBase64String(keyStr);
 		byte[] key=new byte[32];
-		Array.Copy(temp1,key,32);
-		byte[] temp2=new byte[]{1,2,3,4,5,6,6,5,4,3,2,1,7,7,7,7};
+		Array.Copy(keyBytes,key,32);
+		byte[] ivBytes=new byte[]{1,2,3,4,5,6,6,5,4,3,2,1,7,7,7,7};
 		byte[] iv=new byte[16];
-		Array.Copy(temp2,iv,16);
+		Array.Copy(ivBytes,iv,16);
 		
 		cipher.Key=key;
 		cipher.IV=iv;
@@ -1447,13 +1447,13 @@ public class Common : MonoBehaviour
 
 	private static int[] Gamenew(string G)
 	{
-		string[] CurrLesson=G.Split(new char[]{'-'});
+		string[] Parts=G.Split(new char[]{'-'});
 
-		int[] GameArray=new int[CurrLesson.Length];
+		int[] GameArray=new int[Parts.Length];
 		
-		for(int counter=0;counter<CurrLesson.Length;counter++)
+		for(int counter=0;counter<Parts.Length;counter++)
 		{
-			GameArray[counter]=int.Parse(CurrLesson[counter]);
+			GameArray[counter]=int.Parse(Parts[counter]);
 		}
 		return GameArray;
 	}
@@ -1864,7 +1864,6 @@ public class Common : MonoBehaviour
 
 	public static void WrapWord(ref TextMesh T, string Word)
 	{
-		int Level=1;
 		int LCounter=0;
 		string[] Words=Word.Split(new char[]{' '});
 		string WordList=string.Empty;
