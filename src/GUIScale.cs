@@ -97,7 +97,7 @@ public class GUIScale : MonoBehaviour
             go.transform.localScale = new Vector3(0, 0, 1);
 
             GUITexture guit = go.AddComponent(typeof(GUITexture)) as GUITexture;
-            guit.texture = pTex as Texture;
+            guit.texture = pTex;
             // Inset centred on the position and at the texture's own pixel size.
             guit.pixelInset = new Rect(-pTex.width / 2, - pTex.height / 2, pTex.width, pTex.height);
 

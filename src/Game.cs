@@ -1176,7 +1176,7 @@ public class Game : MonoBehaviour
 		scrollArea.y = ActualScrollAreaSize.y;
 		scrollPosition.x = 0;
 		scrollPosition = GUI.BeginScrollView(ActualScrollAreaSize, scrollPosition, scrollArea, false, false);
-		float tempInt = 0.02f;
+		float lessonsTop = 0.02f;
 #region Special
 		if (!Common.IsPaid)
 		{
@@ -1197,13 +1197,13 @@ public class Game : MonoBehaviour
 			m_styleMenuLable.fontSize = Screen.width / 20;
 			GUI.Label(temp1, "	Unlock All Games & Lessons", m_styleMenuLable);
 			GUI.EndGroup();
-			tempInt = 0.17f;
+			lessonsTop = 0.17f;
 		}
 #endregion
 		for (int i = 0; i < 50; i++)
 		{
 #region Lessons
-			GUI.BeginGroup(Common.Rectangle(0.05f, tempInt + i * 0.15f, 0.9f, 0.15f));
+			GUI.BeginGroup(Common.Rectangle(0.05f, lessonsTop + i * 0.15f, 0.9f, 0.15f));
 			temp = Common.Rectangle(0f, 0f, 0.15f, 0);
 			temp.height = temp.width;
 			GUI.DrawTexture(temp, l_arrtexLessonIcon[i]);
@@ -1287,9 +1287,9 @@ public class Game : MonoBehaviour
 		Rect temp1 = Common.Rectangle(0, 0, 0, 0.1f);
 		temp1.width = temp1.height;
 		temp1.x = Screen.width - temp1.width;
-		GUIStyle ttemp = new GUIStyle();
-		ttemp.normal.background = (Texture2D)CloseButton;
-		if (GUI.Button(temp1, string.Empty, ttemp))
+		GUIStyle closeStyle = new GUIStyle();
+		closeStyle.normal.background = (Texture2D)CloseButton;
+		if (GUI.Button(temp1, string.Empty, closeStyle))
 		{
 			StartCoroutine(CloseAllApp());
 		}
@@ -1321,9 +1321,9 @@ public class Game : MonoBehaviour
 		temp1.width = temp1.height;
 		temp1.y = Screen.height * 0.035f - temp1.height / 2;
 		temp1.x = Screen.width - temp1.width * 0.9f;
-		GUIStyle ttemp = new GUIStyle();
-		ttemp.normal.background = (Texture2D)CloseButton;
-		if (GUI.Button(temp1, string.Empty, ttemp))
+		GUIStyle closeStyle = new GUIStyle();
+		closeStyle.normal.background = (Texture2D)CloseButton;
+		if (GUI.Button(temp1, string.Empty, closeStyle))
 		{
 			StartCoroutine(CloseIAP());
 		}
@@ -1921,9 +1921,9 @@ public class Game : MonoBehaviour
 	}
 	IEnumerator OpenProfile()
 	{
-		int[] Temp = Common.MastersData();
-		MasteredWord = Temp[0].ToString();
-		MasteredLesson = Temp[1].ToString();
+		int[] mastered = Common.MastersData();
+		MasteredWord = mastered[0].ToString();
+		MasteredLesson = mastered[1].ToString();
 		l_fProfileStates = 1;
 		l_boolProfileStates = true;
 		while (true)
