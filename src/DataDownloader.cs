@@ -17,20 +17,20 @@ public class DataDownloader : MonoBehaviour {
 	/// Polls progress every half second by starting itself again until the request reports
 	/// complete.
 	/// </summary>
-	IEnumerator TestDownload(WWW aa){
-		if(aa.progress==1){
+	IEnumerator TestDownload(WWW www){
+		if(www.progress==1){
 			string directory1 = Application.persistentDataPath+"/audios/4";
 			CreateDirectory(directory1);
-			Debug.Log(aa.progress);
-			aaa.text = aaa.text+aa.progress.ToString()+" ";
-			File.WriteAllBytes(directory1+"/3.mp3", aa.bytes);
+			Debug.Log(www.progress);
+			aaa.text = aaa.text+www.progress.ToString()+" ";
+			File.WriteAllBytes(directory1+"/3.mp3", www.bytes);
 			yield return 0;
 		}
-		else if(aa.progress<1){
-			Debug.Log(aa.progress);
-			aaa.text = aaa.text+aa.progress.ToString()+" ";
+		else if(www.progress<1){
+			Debug.Log(www.progress);
+			aaa.text = aaa.text+www.progress.ToString()+" ";
 			yield return new WaitForSeconds(0.5f);
-			StartCoroutine("TestDownload",aa);
+			StartCoroutine("TestDownload",www);
 		}
 	}
 
@@ -110,10 +110,10 @@ public class DataDownloader : MonoBehaviour {
 	/// <summary>
 	/// The parameter is the XML file path; every id element at any depth becomes one file name.
 	/// </summary>
-	string[] GetFileName(string directory){
+	string[] GetFileName(string xmlFileName){
 		XDocument xml;
 		try {
-			xml = XDocument.Load(directory);
+			xml = XDocument.Load(xmlFileName);
 		}
 		catch (System.Exception) {
 			// A lesson file that is missing or saved incomplete gives no names.

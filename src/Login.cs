@@ -128,7 +128,7 @@ public class Login : MonoBehaviour
         string l_strfbid = string.Empty;
         string tempemail = string.Empty;
         string l_strfirstname = string.Empty;
-        string l_strlastname = string.Empty;
+        string l_strfbusername = string.Empty;
         string[] strData = l_strFBReturn.Split('\"');
 
         for (int i = 0; i < strData.Length; i++)
@@ -139,23 +139,23 @@ public class Login : MonoBehaviour
             }
             else if (strData[i] == "email" && tempemail == string.Empty)
             {
-                tempemail = strData[i + 2].ToString();
+                tempemail = strData[i + 2];
             }
             else if (strData[i] == "first_name" && l_strfirstname == string.Empty)
             {
                 l_strfirstname = strData[i + 2];
             }
-            else if (strData[i] == "last_name" && l_strlastname == string.Empty)
+            else if (strData[i] == "last_name" && l_strfbusername == string.Empty)
             {
                 string[] strnames = strData[i + 2].Split('/');
                 string name = strnames[strnames.Length - 1];
-                l_strlastname = name.ToLower()+l_strfirstname.ToLower();
+                l_strfbusername = name.ToLower()+l_strfirstname.ToLower();
             }
         }
 
         if(tempemail == string.Empty)
         {
-            tempemail = l_strlastname+"@facebook.com";
+            tempemail = l_strfbusername+"@facebook.com";
         }
         else if (tempemail.Contains("u0040"))
         {
@@ -166,8 +166,8 @@ public class Login : MonoBehaviour
         Debug.Log("FB API Data : " + l_strfbid);
         Debug.Log("FB API Data : " + tempemail);
         Debug.Log("FB API Data : " + l_strfirstname);
-        Debug.Log("FB API Data : " + l_strlastname);
-        StartCoroutine(CallRegister(l_strlastname, tempemail, l_strfirstname, Common.GetEncryped(l_strfbid), "y", "n"));
+        Debug.Log("FB API Data : " + l_strfbusername);
+        StartCoroutine(CallRegister(l_strfbusername, tempemail, l_strfirstname, Common.GetEncryped(l_strfbid), "y", "n"));
     }
 
     #endregion
@@ -229,15 +229,15 @@ public class Login : MonoBehaviour
 
     void Guest()
     {
-        string l_strName, l_strMail;
+        string l_strGuestUserName, l_strMail;
         long Currentms = DateTime.UtcNow.Ticks - DateTime.Parse("01/01/1970 00:00:00").Ticks;
         Currentms = Currentms / 1000;
         string TimeStamp = Currentms.ToString();
         l_strMail = TimeStamp + "@guest-mail.example";
-        l_strName = "user" + TimeStamp.Substring(TimeStamp.Length - 4);
+        l_strGuestUserName = "user" + TimeStamp.Substring(TimeStamp.Length - 4);
         byte[] Pass = new byte[10];
         System.Security.Cryptography.RandomNumberGenerator.Create().GetBytes(Pass);
-        StartCoroutine(CallRegister(l_strName, l_strMail, "Guest", BitConverter.ToString(Pass).Replace("-", string.Empty), "n", "y"));
+        StartCoroutine(CallRegister(l_strGuestUserName, l_strMail, "Guest", BitConverter.ToString(Pass).Replace("-", string.Empty), "n", "y"));
     }
 
     IEnumerator CallRegister(string UserName, string Email, string Name, string Password, string IsFacebook, string IsGuest = "n")
@@ -514,8 +514,8 @@ public class Login : MonoBehaviour
             Debug.Log("Product list received");
         });
         
-        TextAsset filePath = Resources.Load("Achievements" + Common.LangName, typeof(TextAsset)) as TextAsset;
-        Common.LevelAchieve = filePath.text.Split(Environment.NewLine.ToCharArray());
+        TextAsset Achievements = Resources.Load("Achievements" + Common.LangName, typeof(TextAsset)) as TextAsset;
+        Common.LevelAchieve = Achievements.text.Split(Environment.NewLine.ToCharArray());
     }
 
     IEnumerator CopyFiles()

@@ -21,7 +21,7 @@ public class MasterScene : MonoBehaviour {
 		string[] ID;
 		int[] Num;
 		int numRows = 1;
-		string S = string.Empty;
+		string shownList = string.Empty;
 		
 		// Use this for initialization
 		void Start () {
@@ -136,8 +136,8 @@ public class MasterScene : MonoBehaviour {
 		
 		GUI.EndGroup();
 		
-		if(GUI.Button(Rectangle(.3f,.95f,.4f,.05f),S)){
-			if(S == "Current"){
+		if(GUI.Button(Rectangle(.3f,.95f,.4f,.05f),shownList)){
+			if(shownList == "Current"){
 				LoadMaster();
 			}else{
 				LoadCurrent();
@@ -160,7 +160,7 @@ public class MasterScene : MonoBehaviour {
 				Num[i] = Common.CompleteCounter(i);
 			}
 			
-			S = "Current";
+			shownList = "Current";
 		
 	}
 	
@@ -193,7 +193,7 @@ public class MasterScene : MonoBehaviour {
 		}
 			
 			
-		S = "Master";
+		shownList = "Master";
 	
 	}
 	
