@@ -62,8 +62,8 @@ public class BallonClicked : MonoBehaviour
         }
         Destroy(gameObject);
     }
-    private bool CheckWord(string Name)
+    private bool CheckWord(string word)
    {
-       return Common.CheckWord(Name.Replace("\n", " "));
+       return Common.CheckWord(word.Replace("\n", " "));
    }
 }

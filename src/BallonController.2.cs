@@ -19,7 +19,7 @@ public partial class BallonController : MonoBehaviour {
 			Common.dragFlag = true;
 			// Shrinks the balloon to 22% of its current size.
 			clicked.transform.localScale = (clicked.transform.localScale/100f)*22f;
-			DestroyBall d = clicked.AddComponent<DestroyBall>() as DestroyBall;
+			DestroyBall d = clicked.AddComponent<DestroyBall>();
 			d.clicked=clicked;
 			print("ddd");
 		}

@@ -54,7 +54,7 @@ public partial class BallonController : MonoBehaviour
         float scale = Screen.height / StaticController.myScreenHeight;
 
         // Centres a 204-unit design strip on screen, then adds the scaled design x offset.
-        tutorialBtX = Screen.width / 2f - (204f * scale) / 2f + tutorialBtX * (scale);
+        tutorialBtX = Screen.width / 2f - (StaticController.myScreenWidth * scale) / 2f + tutorialBtX * (scale);
         backX = Screen.width/2f - StaticController.myScreenWidth * scale / 2f + StaticController.backX * scale;
         backY = StaticController.backY * scale;
         backWidth = StaticController.backWidth * scale;
@@ -227,10 +227,10 @@ public partial class BallonController : MonoBehaviour
                 MyAudio.Play();
             }
             resultText.color = new Color(1, 0, 0, alfa);
-            iGUICountdown Time = FindObjectOfType(typeof(iGUICountdown)) as iGUICountdown;
+            iGUICountdown countdown = FindObjectOfType(typeof(iGUICountdown)) as iGUICountdown;
             // Takes 10 seconds off, or whatever is left if that is less, e.g. 7 gives 0 and 25
             // gives 15.
-            Time.value -= (Time.value < 10) ? Time.value : 10;
+            countdown.value -= (countdown.value < 10) ? countdown.value : 10;
         }
         else
         {
@@ -245,9 +245,6 @@ public partial class BallonController : MonoBehaviour
     }
     private void UpdateScore()
     {
-        float scale = Screen.height / StaticController.myScreenHeight;
-        float gap = 0.07f;
-        float h = 0.45f - (gap / scale);
         scoreText.text = "" + score;
     }
 }

@@ -12,14 +12,13 @@ public class BallonScript : MonoBehaviour
 	// Use this for initialization
 	void Start ()
 	{
-		GameObject obj = GameObject.FindWithTag ("DatabaseController");
 		// Roughly half the balloons get an altered word; name always keeps the unaltered word so a
 		// pick can be checked against it.
 		float ran = UnityEngine.Random.Range(0f,1f);
 		if(ran>0.5f){
 			string word = Common.getWord();
 			name = word;
-			SetWord(SetValid(word));
+			SetWord(AlterWord(word));
 		}
 		else{
 			string word = Common.getWord();
@@ -37,7 +36,7 @@ public class BallonScript : MonoBehaviour
 		transform.position = new Vector3(transform.position.x, transform.position.y+speed*Time.deltaTime, transform.position.z);
 	}
 
-	string SetValid(string word){
+	string AlterWord(string word){
 		if(Common.GetLanguageName().Equals("Arabic")){
 			print(word);
 			for(int i=0, n=word.Length;i<n;i++){

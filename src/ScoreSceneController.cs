@@ -399,30 +399,30 @@ public class ScoreSceneController : MonoBehaviour {
 
 
 	/// <summary>
-	/// Builds the score card rows. Wrong counts every appearance of a word id, correct or
-	/// incorrect, while WrongNew counts only correct ones. Correct collects each distinct id once,
+	/// Builds the score card rows. allCounts counts every appearance of a word id, correct or
+	/// incorrect, while correctCounts counts only correct ones. Correct collects each distinct id once,
 	/// in spite of its name.
 	/// </summary>
 	void GetInCorrect () {
 		Correct = new List<int> ();
 		S = new List<string> ();
 		
-		List<Dic> Wrong = new List<Dic> ();
-		List<DicNew> WrongNew = new List<DicNew> ();
+		List<Dic> allCounts = new List<Dic> ();
+		List<DicNew> correctCounts = new List<DicNew> ();
 
 		for (int i=0; i < StaticController.CorrectList.Count; i++) {
-			if (!Wrong.Exists(x => x.Key == StaticController.CorrectList[i])) {
-				Wrong.Add(new Dic(StaticController.CorrectList[i], 1));
-				WrongNew.Add(new DicNew(StaticController.CorrectList[i], 1));
+			if (!allCounts.Exists(x => x.Key == StaticController.CorrectList[i])) {
+				allCounts.Add(new Dic(StaticController.CorrectList[i], 1));
+				correctCounts.Add(new DicNew(StaticController.CorrectList[i], 1));
 				Correct.Add(StaticController.CorrectList[i]);
 			} else {
-				foreach (Dic element in Wrong) {
+				foreach (Dic element in allCounts) {
 					if (element.Key == StaticController.CorrectList[i]) {
 						element.Value += 1;
 					}
 				}
 				
-				foreach (DicNew element in WrongNew) {
+				foreach (DicNew element in correctCounts) {
 					if (element.Key == StaticController.CorrectList[i]) {
 						element.Value += 1;
 					}
@@ -430,13 +430,13 @@ public class ScoreSceneController : MonoBehaviour {
 			}
 		}
 
-		// Incorrect answers add to the total count only, never to WrongNew.
+		// Incorrect answers add to the total count only, never to correctCounts.
 		for (int i=0; i < StaticController.IncorrectList.Count; i++) {
-			if (!Wrong.Exists(x => x.Key == StaticController.IncorrectList[i])) {
-				Wrong.Add(new Dic(StaticController.IncorrectList[i], 1));
+			if (!allCounts.Exists(x => x.Key == StaticController.IncorrectList[i])) {
+				allCounts.Add(new Dic(StaticController.IncorrectList[i], 1));
 				Correct.Add(StaticController.IncorrectList[i]);
 			} else {
-				foreach (Dic element in Wrong) {
+				foreach (Dic element in allCounts) {
 					if (element.Key == StaticController.IncorrectList[i]) {
 						element.Value += 1;
 					}
@@ -444,36 +444,36 @@ public class ScoreSceneController : MonoBehaviour {
 			}
 		}
 		
-		foreach(Dic element in Wrong) {
+		foreach(Dic element in allCounts) {
 			print("All:\t" + element.Key + "\t" + element.Value);
 		}
 		
-		foreach(DicNew element in WrongNew) {
+		foreach(DicNew element in correctCounts) {
 			print("Correct:\t" + element.Key + "\t" + element.Value);
 		}
 		
-		// Both Correct and Wrong hold one entry per distinct id, so every row array is sized to
+		// Both Correct and allCounts hold one entry per distinct id, so every row array is sized to
 		// that count.
-		int by = Wrong.Count;
-		LessonEng  = new string[by];
-		LessonFrench  = new string[by];
-		ID = new string[by];
-		Num = new string[by];
-		Image = new Texture2D[by];
-		Clip = new AudioClip[by];
-		numRows = by;
+		int rowCount = allCounts.Count;
+		LessonEng  = new string[rowCount];
+		LessonFrench  = new string[rowCount];
+		ID = new string[rowCount];
+		Num = new string[rowCount];
+		Image = new Texture2D[rowCount];
+		Clip = new AudioClip[rowCount];
+		numRows = rowCount;
 
-		// Correct is sorted and Wrong is bubble-sorted by key, so that Wrong[i] and Correct[i]
+		// Correct is sorted and allCounts is bubble-sorted by key, so that allCounts[i] and Correct[i]
 		// refer to the same id in the loop below.
 		Correct.Sort();
 		
-		for (int write = 0; write < Wrong.Count; write++) {
-			for (int sort = 0; sort < Wrong.Count - 1; sort++) {
-				if (Wrong[sort].Key > Wrong[sort + 1].Key)
+		for (int write = 0; write < allCounts.Count; write++) {
+			for (int sort = 0; sort < allCounts.Count - 1; sort++) {
+				if (allCounts[sort].Key > allCounts[sort + 1].Key)
 				{
-					Dic temp = Wrong[sort + 1];
-					Wrong[sort + 1] = Wrong[sort];
-					Wrong[sort] = temp;
+					Dic temp = allCounts[sort + 1];
+					allCounts[sort + 1] = allCounts[sort];
+					allCounts[sort] = temp;
 				}
 			}
 		}
@@ -486,14 +486,14 @@ public class ScoreSceneController : MonoBehaviour {
 			Image [i] = Common.XMLData [Correct [i]].Image;
 			Clip [i] = Common.XMLData [Correct [i]].Audio;
 			
-			int KeyToSearch = Wrong [i].Key;
+			int KeyToSearch = allCounts [i].Key;
 			
-			if (WrongNew.Exists(x => x.Key == KeyToSearch)) {
-				foreach (DicNew element in WrongNew) {
+			if (correctCounts.Exists(x => x.Key == KeyToSearch)) {
+				foreach (DicNew element in correctCounts) {
 					if (element.Key == KeyToSearch) {
 						int Value = element.Value;
 						
-						int DictionaryValue = KeysFromValues (Wrong, Correct [i]);
+						int DictionaryValue = ValueForKey (allCounts, Correct [i]);
 						
 						// Shown as correct/total. For example, a word answered right twice and
 						// wrong once shows 2/3 and clears Mastered.
@@ -507,7 +507,7 @@ public class ScoreSceneController : MonoBehaviour {
 			} else {
 				// A word that was never answered correctly shows 0 over its total and prevents
 				// mastery.
-				Num [i] = "0/" + KeysFromValues (Wrong, Correct [i]);
+				Num [i] = "0/" + ValueForKey (allCounts, Correct [i]);
 
 				Mastered = false;
 			}
@@ -549,7 +549,7 @@ public class ScoreSceneController : MonoBehaviour {
 	/// <summary>
 	/// Returns the count stored for Key, or -1 when the key is absent.
 	/// </summary>
-	int KeysFromValues(List<Dic> Dict, int Key) {
+	int ValueForKey(List<Dic> Dict, int Key) {
 		foreach (Dic Element in Dict)	{
 			if (Element.Key == Key) {
 				return Element.Value;
@@ -1384,11 +1384,11 @@ public class ScoreSceneController : MonoBehaviour {
 	/// </summary>
 	void Scalling() {
 		// If both operands are integers, this division truncates.
-		float l_one = Screen.height/StaticController.myScreenHeight;
-		x = Screen.width / 2f - StaticController.myScreenWidth * l_one / 2f + x * l_one;
-		y = y * l_one;
-		height = height * l_one;
-		width = width * l_one;
+		float scale = Screen.height/StaticController.myScreenHeight;
+		x = Screen.width / 2f - StaticController.myScreenWidth * scale / 2f + x * scale;
+		y = y * scale;
+		height = height * scale;
+		width = width * scale;
 	}
 	
 	public static void ShowMoreGames () {
