@@ -36,7 +36,7 @@ public class Dynamite : MonoBehaviour {
     public List<GameObject> words = new List<GameObject>();
     public TextMesh curWord;
     public GameObject msgWord;
-    bool Bool = true;
+    bool gameRunning = true;
     public Ray ray;
     public RaycastHit hit;
     public LayerMask hitLayer;
@@ -114,9 +114,9 @@ public class Dynamite : MonoBehaviour {
                     if (bAnswered)
                         return;
 
-                    // Bool goes false once FinishthisGame runs, blocking answers while the score
+                    // gameRunning goes false once FinishthisGame runs, blocking answers while the score
                     // scene loads.
-                    if (!Bool)
+                    if (!gameRunning)
                         return;
 					
 					Transform child = hit.collider.transform.GetChild(0);
@@ -150,32 +150,32 @@ public class Dynamite : MonoBehaviour {
 			// recursive call.
 			HelpShown = !HelpShown;
 			HelpQuad.SetActive(HelpShown);
-			string pn = HelpShown?"Play":"Pause";
-			GameObject.Find("ControlPlay").GetComponent<Button>().ID = pn;
+			string buttonID = HelpShown?"Play":"Pause";
+			GameObject.Find("ControlPlay").GetComponent<Button>().ID = buttonID;
 			GameObject.Find("ControlPlay").SendMessage("SetID");
-			ButtonClick(pn);
+			ButtonClick(buttonID);
 		}
 		else if(ButtonName =="Play" || ButtonName=="Pause")
 		{
 			// Here "Play" means the game is paused: time stops, the countdown is off and the word
 			// buttons are hidden.
-			bool t = ButtonName=="Play"?false:true;
+			bool unpaused = ButtonName=="Play"?false:true;
 			Time.timeScale=ButtonName=="Play"?0:1;
 			
-			iGUICountdown C = FindObjectOfType(typeof(iGUICountdown)) as iGUICountdown;
-			C.enabled = t;
-			curWord.gameObject.SetActive(t);
+			iGUICountdown countdown = FindObjectOfType(typeof(iGUICountdown)) as iGUICountdown;
+			countdown.enabled = unpaused;
+			curWord.gameObject.SetActive(unpaused);
 			
 			GameObject[] gos;
 			gos = GameObject.FindGameObjectsWithTag("word");
 			foreach(GameObject go in gos)
 			{
-				go.GetComponent<BoxCollider>().enabled=t;
-				go.GetComponent<MeshRenderer>().enabled=t;;
+				go.GetComponent<BoxCollider>().enabled=unpaused;
+				go.GetComponent<MeshRenderer>().enabled=unpaused;;
 			}
 			
 			// Resuming also closes help if it is still open.
-			if(t && HelpQuad.activeSelf)
+			if(unpaused && HelpQuad.activeSelf)
 			{
 				HelpShown = !HelpShown;
 				HelpQuad.SetActive(HelpShown);
@@ -201,7 +201,7 @@ public class Dynamite : MonoBehaviour {
 
     public void FinishthisGame()
     {
-        Bool = false;
+        gameRunning = false;
         coil.StopFire();
         StartCoroutine(Wait());
     }
@@ -229,12 +229,12 @@ public class Dynamite : MonoBehaviour {
         }
 
         // These yields only delay a frame; the round is still built afterwards.
-        if (!Bool)
+        if (!gameRunning)
             yield return null;
 		
-		iGUICountdown C = FindObjectOfType(typeof(iGUICountdown)) as iGUICountdown;
+		iGUICountdown countdown = FindObjectOfType(typeof(iGUICountdown)) as iGUICountdown;
 		
-		if(!C.enabled)
+		if(!countdown.enabled)
 			yield return null;
 		
 		List<QuestWord> dict = new List<QuestWord>();
@@ -408,9 +408,9 @@ public class Dynamite : MonoBehaviour {
             audStore.OddClip("wrong");
             coil.StopFire();
 
-            iGUICountdown C = FindObjectOfType(typeof(iGUICountdown)) as iGUICountdown;
+            iGUICountdown countdown = FindObjectOfType(typeof(iGUICountdown)) as iGUICountdown;
             // Takes 10 seconds off the countdown without going below 0.
-            C.value -= C.value < 10 ? C.value : 10;
+            countdown.value -= countdown.value < 10 ? countdown.value : 10;
 
             foreach (GameObject go in words)
             {

@@ -40,7 +40,7 @@ public class GameManager : MonoBehaviour
 	bool HelpShown = false;
 	public GameObject HelpQuad;	
 	int ID;
-	string EngWord;
+	string answerWord;
 
 	public List<int> QuestOrder = new List<int>();
 	public QuestWord questWord = new QuestWord("spanish","english");
@@ -101,7 +101,7 @@ public class GameManager : MonoBehaviour
 		if(canClick && CheckIfRight())
 		{
 			canClick = false;
-			Common.CorrectAns(EngWord);
+			Common.CorrectAns(answerWord);
 			cliffRoute.AddCliff ();
 			audio.clip = Common.XMLData[ID].Audio;
 			audio.Play();
@@ -117,7 +117,7 @@ public class GameManager : MonoBehaviour
 	
 	void GameOver()
 	{
-		Common.IncorrectAns(EngWord);
+		Common.IncorrectAns(answerWord);
 		Common.CurrentGame = Common.GameName.Lemming;
 		StaticController.score = score;
 		StaticController.category  = "Spelling";
@@ -315,14 +315,12 @@ public class GameManager : MonoBehaviour
 		while(Common.IsCompleted(Common.XMLData[RandQuest].English) && (UnityEngine.Random.value >= 0.3f));
 		ID = RandQuest;
 		questText.text = IsEnglish ? Common.XMLData[RandQuest].French : Common.XMLData[RandQuest].English;
-		EngWord = IsEnglish ? Common.XMLData[RandQuest].English : Common.XMLData[RandQuest].French;
+		answerWord = IsEnglish ? Common.XMLData[RandQuest].English : Common.XMLData[RandQuest].French;
 		questText.renderer.enabled = false;
-		Vector3 startPoint = new Vector3(-(questWord.spanWord.Length/2)*0.35f,1,3);
 		#region Load Tiles
 		List<char> charList = new List<char>();
 		int indexC = 0;
 		int joinVal = 0;
-		string answerWord = IsEnglish ? Common.XMLData[RandQuest].English : Common.XMLData[RandQuest].French;
 		string RandomWord = string.Empty;
 		int Count = 0;
 		foreach(QuestLetter qL in questLetters)
@@ -522,9 +520,9 @@ public class GameManager : MonoBehaviour
 		{
 			checkAns += questLetters[i].qChar;
 		}
-		print(checkAns +"      :       " + EngWord);
+		print(checkAns +"      :       " + answerWord);
 		// The order of the tiles alone decides the answer; tiles hold letters only, so the answer's spaces are dropped.
-		if(checkAns == EngWord.Replace(" ",string.Empty))
+		if(checkAns == answerWord.Replace(" ",string.Empty))
 		{
 			return true;
 		}

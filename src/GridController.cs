@@ -277,14 +277,14 @@ public class GridController : MonoBehaviour
 		else if(ButtonName == "Play") 
 		{
 			IsPlay = false; 
-			iGUI.iGUICountdown v = FindObjectOfType(typeof(iGUI.iGUICountdown)) as iGUI.iGUICountdown;
-			v.enabled = IsPlay;
+			iGUI.iGUICountdown countdown = FindObjectOfType(typeof(iGUI.iGUICountdown)) as iGUI.iGUICountdown;
+			countdown.enabled = IsPlay;
 		}
 		else if(ButtonName == "Pause") 
 		{
 			IsPlay = true; 
-			iGUI.iGUICountdown v = FindObjectOfType(typeof(iGUI.iGUICountdown)) as iGUI.iGUICountdown;
-			v.enabled = IsPlay;			
+			iGUI.iGUICountdown countdown = FindObjectOfType(typeof(iGUI.iGUICountdown)) as iGUI.iGUICountdown;
+			countdown.enabled = IsPlay;			
 			
 			if(tutorial.activeSelf)
 			{
@@ -406,11 +406,11 @@ public class GridController : MonoBehaviour
 				else
 				{
 					Common.IncorrectAns(Word);
-					iGUI.iGUICountdown v = FindObjectOfType(typeof(iGUI.iGUICountdown)) as iGUI.iGUICountdown;
+					iGUI.iGUICountdown countdown = FindObjectOfType(typeof(iGUI.iGUICountdown)) as iGUI.iGUICountdown;
 
 					// A wrong answer costs 10 seconds on the countdown, but never drops it below
 					// zero.
-					v.value -= v.value < 10 ? v.value : 10;
+					countdown.value -= countdown.value < 10 ? countdown.value : 10;
 					print("Wrong");
 					if(Common.Sound == "y")
 					{

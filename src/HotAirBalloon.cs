@@ -111,8 +111,8 @@ public class HotAirBalloon : MonoBehaviour
 				}
 				else
 				{
-					// Once FinishthisGame has cleared Bool, picture clicks are ignored.
-					if(!Bool) return;
+					// Once FinishthisGame has cleared gameRunning, picture clicks are ignored.
+					if(!gameRunning) return;
 					// check answer
 					if(hit.collider.name == qAnswer.engWord)
 					{
@@ -145,20 +145,20 @@ public class HotAirBalloon : MonoBehaviour
 		}
 		else if ( ButtonName == "Play" || ButtonName == "Pause" )
 		{
-			bool BoolValue = ButtonName == "Play" ? false : true;
+			bool unpaused = ButtonName == "Play" ? false : true;
 			// "Play" sets timeScale to 0, so WaitForSeconds coroutines stall until play resumes.
 			Time.timeScale = ButtonName == "Play" ? 0 : 1; 
-			iGUICountdown temp = FindObjectOfType(typeof(iGUICountdown)) as iGUICountdown;
-			temp.enabled = BoolValue;
-			curWord.gameObject.SetActive(BoolValue);
+			iGUICountdown countdown = FindObjectOfType(typeof(iGUICountdown)) as iGUICountdown;
+			countdown.enabled = unpaused;
+			curWord.gameObject.SetActive(unpaused);
 			foreach(GameObject go in  GameObject.FindGameObjectsWithTag("word"))
 			{
-				go.GetComponent<BoxCollider>().enabled = BoolValue;
-				go.GetComponent<MeshRenderer>().enabled = BoolValue;
+				go.GetComponent<BoxCollider>().enabled = unpaused;
+				go.GetComponent<MeshRenderer>().enabled = unpaused;
 			}
 			// Resuming while help is still visible also hides the help, so HelpShown stays in step
 			// with the quad.
-			if(BoolValue && HelpQuad.activeSelf)
+			if(unpaused && HelpQuad.activeSelf)
 			{
 				HelpShown =! HelpShown;
 				HelpQuad.SetActive(HelpShown);	
@@ -186,7 +186,7 @@ public class HotAirBalloon : MonoBehaviour
 	
 	public void FinishthisGame()
 	{
-		Bool = false;
+		gameRunning = false;
 		StartCoroutine(Wait());
 	}
 	IEnumerator Wait()
@@ -206,31 +206,31 @@ public class HotAirBalloon : MonoBehaviour
 	IEnumerator CreateNewProb()
 	{
 		canClick = false;
-		if(!Bool)
+		if(!gameRunning)
 			yield break;
-		iGUICountdown C = FindObjectOfType(typeof(iGUICountdown)) as iGUICountdown;
-		while(!C.enabled)
+		iGUICountdown countdown = FindObjectOfType(typeof(iGUICountdown)) as iGUICountdown;
+		while(!countdown.enabled)
 		{
 			yield return null;
 		}
 
-		Balloon clondGo = FindObjectOfType(typeof(Balloon)) as Balloon;
+		Balloon balloon = FindObjectOfType(typeof(Balloon)) as Balloon;
 		// When txtTile shows wordCnt-1 hits, the balloon is released to float away for 3 s before
 		// the reset.
 		if(int.Parse(txtTile.text)==wordCnt-1)
 		{
-			clondGo.rigidbody.isKinematic = false;
-			clondGo.massCrate = 0.2f;
+			balloon.rigidbody.isKinematic = false;
+			balloon.massCrate = 0.2f;
 			yield return new WaitForSeconds(3f);
 		}
 
-		clondGo.rigidbody.isKinematic = true;
-		clondGo.massCrate = 0f;
-		clondGo.transform.position = new Vector3(-0.7f,-1.5f,3.5f);
-		clondGo.transform.localScale = new Vector3(0.2f,0.4f,0.4f);
-		clondGo.transform.GetChild(0).localScale = new Vector3(1,1.5f,1);
-		clondGo.transform.GetChild(0).localPosition = new Vector3(0,0.75f,0);
-		clondGo.massCrate = 0f;
+		balloon.rigidbody.isKinematic = true;
+		balloon.massCrate = 0f;
+		balloon.transform.position = new Vector3(-0.7f,-1.5f,3.5f);
+		balloon.transform.localScale = new Vector3(0.2f,0.4f,0.4f);
+		balloon.transform.GetChild(0).localScale = new Vector3(1,1.5f,1);
+		balloon.transform.GetChild(0).localPosition = new Vector3(0,0.75f,0);
+		balloon.massCrate = 0f;
 		
 		// nCur is clamped so that later rounds reuse the last entry of questOrder; an empty
 		// questOrder still throws here.
@@ -392,9 +392,9 @@ public class HotAirBalloon : MonoBehaviour
 		{
 			ticker.renderer.material.mainTexture = Resources.Load("wrong") as Texture2D;
 			audStore.OddClip("wrong");
-			iGUICountdown C = FindObjectOfType(typeof(iGUICountdown)) as iGUICountdown;
+			iGUICountdown countdown = FindObjectOfType(typeof(iGUICountdown)) as iGUICountdown;
 			// Each mistake takes 10 s off the countdown, but never below zero.
-			C.value -= (C.value<10)?C.value:10f;
+			countdown.value -= (countdown.value<10)?countdown.value:10f;
 		}
 			
 		
@@ -482,7 +482,7 @@ public class HotAirBalloon : MonoBehaviour
 	}
 	
 	
-	private bool Bool = true;
+	private bool gameRunning = true;
 	private bool HelpShown=false;
 	public GameObject HelpQuad;
 	string LevelNum;

@@ -103,7 +103,7 @@ public class Kite : MonoBehaviour
 						trBack = go.transform.Find("_word-back");
 						// Only the "_word-col" child of a word object counts as a hit.
 						if(hit.collider != trCol.collider) continue;
-						if(!Bool) return;
+						if(!gameRunning) return;
 						trBack.animation.Play("word_sel");
 						// The first click fills slot 0 and the second, on another word, fills slot 1.
 						// Further clicks are ignored until ShootMoon clears both slots.
@@ -157,15 +157,15 @@ public class Kite : MonoBehaviour
 		}
 		else if ( ButtonName == "Play" || ButtonName == "Pause" )
 		{
-			bool BoolValue = ButtonName == "Play" ? false : true;
+			bool unpaused = ButtonName == "Play" ? false : true;
 			Time.timeScale = ButtonName == "Play" ? 0 : 1; 
-			iGUICountdown temp = FindObjectOfType(typeof(iGUICountdown)) as iGUICountdown;
-			temp.enabled = BoolValue;
+			iGUICountdown countdown = FindObjectOfType(typeof(iGUICountdown)) as iGUICountdown;
+			countdown.enabled = unpaused;
 			foreach(GameObject go in  words)
 			{
-				go.SetActive(BoolValue);
+				go.SetActive(unpaused);
 			}
-			if(BoolValue && HelpQuad.activeSelf)
+			if(unpaused && HelpQuad.activeSelf)
 			{
 				HelpShown =! HelpShown;
 				HelpQuad.SetActive(HelpShown);	
@@ -191,7 +191,7 @@ public class Kite : MonoBehaviour
 	
 	public void FinishthisGame()
 	{
-		Bool = false;
+		gameRunning = false;
 		StartCoroutine(Wait());
 	}
 	IEnumerator Wait()
@@ -211,10 +211,10 @@ public class Kite : MonoBehaviour
 		bool bSet = false;
 		float delay = 2f;
 		canClick = false;
-		if(!Bool)
+		if(!gameRunning)
 			yield return null;
-		iGUICountdown C = FindObjectOfType(typeof(iGUICountdown)) as iGUICountdown;
-		while(!C.enabled)
+		iGUICountdown countdown = FindObjectOfType(typeof(iGUICountdown)) as iGUICountdown;
+		while(!countdown.enabled)
 		{
 			yield return null;
 		}
@@ -402,8 +402,8 @@ public class Kite : MonoBehaviour
 			wordSel[0].transform.Find("_word-col").collider.enabled = false;
 			wordSel[1].transform.Find("_word-col").collider.enabled = false;
 			// Removing Balloon should stop the upward force on the matched words.
-			Destroy(wordSel[0].GetComponent(typeof(Balloon)) as Balloon);
-			Destroy(wordSel[1].GetComponent(typeof(Balloon)) as Balloon);
+			Destroy(wordSel[0].GetComponent(typeof(Balloon)));
+			Destroy(wordSel[1].GetComponent(typeof(Balloon)));
 			words.Remove(wordSel[0]);
 			words.Remove(wordSel[1]);
 			yield return new WaitForSeconds(0.5f);
@@ -414,8 +414,8 @@ public class Kite : MonoBehaviour
 		else
 		{
 			audStore.OddClip("wrong");
-			iGUICountdown C = FindObjectOfType(typeof(iGUICountdown)) as iGUICountdown;
-			C.value -= (C.value<10)?C.value:10f;
+			iGUICountdown countdown = FindObjectOfType(typeof(iGUICountdown)) as iGUICountdown;
+			countdown.value -= (countdown.value<10)?countdown.value:10f;
 
 			yield return new WaitForSeconds(0.5f);
 		}
@@ -480,7 +480,7 @@ public class Kite : MonoBehaviour
 	
 	
 	
-	private bool Bool = true;
+	private bool gameRunning = true;
 	private bool HelpShown=false;
 	public GameObject HelpQuad;
 	string LevelNum;
