@@ -146,8 +146,8 @@ void ButtonClick(string ButtonName)
 		}
 		for(int i=1; i<=2; i++)
 		{
-			GameObject[] AllMovieClips = GameObject.FindGameObjectsWithTag("WizardRow"+i);
-			foreach(GameObject D in AllMovieClips)
+			GameObject[] Tiles = GameObject.FindGameObjectsWithTag("WizardRow"+i);
+			foreach(GameObject D in Tiles)
 			{
 				D.GetComponent<BoxCollider>().enabled = !GamePaused;
 			}
@@ -180,16 +180,16 @@ void ButtonClick(string ButtonName)
 IEnumerator MovePrimary()
 {
 	print("Prim");
-	int N = SecondaryObjectPosition.y > PrimaryObject.transform.position.y ? +1 : -1;
+	int Direction = SecondaryObjectPosition.y > PrimaryObject.transform.position.y ? +1 : -1;
 	Vector3 V = SecondaryObjectPosition;
 	V.y = PrimaryObject.transform.position.y;
 	while(true)
 	{
-		V.y += N*0.1f;
+		V.y += Direction*0.1f;
 		PrimaryObject.transform.position = V;
 		yield return new WaitForSeconds(Time.deltaTime);
 		
-		if(N * (SecondaryObjectPosition.y - V.y) <= 0.1f)
+		if(Direction * (SecondaryObjectPosition.y - V.y) <= 0.1f)
 			break;
 	}
 	PrimaryObject.transform.position = SecondaryObjectPosition;
@@ -199,16 +199,16 @@ IEnumerator MovePrimary()
 IEnumerator MoveSecondary()
 {
 	print("Seco");
-	int N = PrimaryObjectPosition.y > SecondaryObject.transform.position.y ? +1 : -1;
+	int Direction = PrimaryObjectPosition.y > SecondaryObject.transform.position.y ? +1 : -1;
 	Vector3 V = PrimaryObjectPosition;
 	V.y = SecondaryObject.transform.position.y;
 	while(true)
 	{
-		V.y += N*0.1f;
+		V.y += Direction*0.1f;
 		SecondaryObject.transform.position = V;
 		yield return new WaitForSeconds(Time.deltaTime);
 		
-		if(N * (PrimaryObjectPosition.y - V.y) <= 0.1f)
+		if(Direction * (PrimaryObjectPosition.y - V.y) <= 0.1f)
 			break;
 	}
 	SecondaryObject.transform.position = PrimaryObjectPosition;
@@ -239,8 +239,7 @@ void FinishMoving()
 void Update ()
 {
 	// Each solved set is worth 40 points, so 3 solved sets show 120.
-	int Sc = SolvedPuzzles*40;
-	ScoreBoard.text = Sc.ToString();
+	ScoreBoard.text = (SolvedPuzzles*40).ToString();
 	
 	if(!GamePaused)
 	{
@@ -287,8 +286,8 @@ void Update ()
 						if(PrimaryObject != null)
 						{
 							S = "Draging";
-							Vector3 T2 = Camera.main.ScreenToWorldPoint(T.position);
-							PrimaryObject.transform.position = new Vector3(T2.x,T2.y,PrimaryObject.transform.position.z);
+							Vector3 V = Camera.main.ScreenToWorldPoint(T.position);
+							PrimaryObject.transform.position = new Vector3(V.x,V.y,PrimaryObject.transform.position.z);
 						}
 					}
 
@@ -397,12 +396,12 @@ void SetData(string LesNum)
 		TempDataList.Add(Common.XMLData[l]);
 	}
 	
-	List<DataClass> MyTempDataList = new List<DataClass>();
-	List<DataClass> MyTempDataList1 = new List<DataClass>();
+	List<DataClass> chosenPack = new List<DataClass>();
+	List<DataClass> wholePack = new List<DataClass>();
 	
 	for(int i=0; i<TempDataList.Count; i++)
 	{
-		MyTempDataList1.Add(TempDataList[i]);
+		wholePack.Add(TempDataList[i]);
 	}
 	// Needs at least four lesson entries. A word already completed is redrawn with a 70% chance,
 	// so completed words still come up about 30% of the time.
@@ -411,12 +410,12 @@ void SetData(string LesNum)
 		int r;
 		do
 		{
-			r = UnityEngine.Random.Range(0,MyTempDataList1.Count);
+			r = UnityEngine.Random.Range(0,wholePack.Count);
 		}
-		while(Common.IsCompleted(MyTempDataList1[r].English) && UnityEngine.Random.value >= 0.3f);
+		while(Common.IsCompleted(wholePack[r].English) && UnityEngine.Random.value >= 0.3f);
 		
-		MyTempDataList.Add(MyTempDataList1[r]);
-		MyTempDataList1.RemoveAt(r);
+		chosenPack.Add(wholePack[r]);
+		wholePack.RemoveAt(r);
 	}
 	
 	// Keeps reshuffling the second column until at least one pair is out of line, so a new board
@@ -425,8 +424,8 @@ void SetData(string LesNum)
 	{
 		for(int n=0; n<4; n++)
 		{
-			MyDataset1[n].transform.FindChild("Text").GetComponent<TextMesh>().text=StringFormat(MyTempDataList[n].English);
-			MyDataset2[n].transform.FindChild("Text").GetComponent<TextMesh>().text=StringFormat(MyTempDataList[n].French);
+			MyDataset1[n].transform.FindChild("Text").GetComponent<TextMesh>().text=StringFormat(chosenPack[n].English);
+			MyDataset2[n].transform.FindChild("Text").GetComponent<TextMesh>().text=StringFormat(chosenPack[n].French);
 		}
 		RandomizeObjects(MyDataset2);
 		

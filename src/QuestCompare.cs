@@ -313,7 +313,6 @@ public class QuestCompare : MonoBehaviour
 		string lastOperand = operandStack.Pop();            
 		string firstOperand = operandStack.Pop();
 		// The colons keep adjacent multi-digit operands apart when the string is tokenized again.
-		string result = string.Format("{0}{1}{2}", operatorChar + ":", firstOperand + ":", lastOperand + ":");
-		return result;
+		return string.Format("{0}{1}{2}", operatorChar + ":", firstOperand + ":", lastOperand + ":");
 	}   
 }

@@ -105,8 +105,8 @@ public class WizardSceneManager : MonoBehaviour {
 			// "Play" means the control now offers play, so the game is paused.
 			GamePaused = ButtonName == "Play";
 			countdown1.enabled = !GamePaused;
-			TextMesh[] MyAll = FindObjectsOfType(typeof(TextMesh)) as TextMesh[];
-			foreach(TextMesh T in MyAll)
+			TextMesh[] AllTexts = FindObjectsOfType(typeof(TextMesh)) as TextMesh[];
+			foreach(TextMesh T in AllTexts)
 			{
 				if(T.name!="Score")
 				{
@@ -123,8 +123,8 @@ public class WizardSceneManager : MonoBehaviour {
 				}
 			}
 			// Picture tiles are hidden as well, not only the texts.
-			GameObject[] EventTexts = GameObject.FindGameObjectsWithTag("WizardRow3");
-				foreach(GameObject o in EventTexts)
+			GameObject[] PictureTiles = GameObject.FindGameObjectsWithTag("WizardRow3");
+				foreach(GameObject o in PictureTiles)
 				{
 				o.GetComponent<MeshRenderer>().enabled = !GamePaused; 
 				}
@@ -158,14 +158,14 @@ public class WizardSceneManager : MonoBehaviour {
 		// Slides along x in 0.1 steps, about one per frame, while y and z jump to the target at
 		// once. Example: going from x 2.0 to 0.5 takes about 15 steps, then the tile snaps
 		// exactly.
-		int N = SecondaryObjectPosition.x > PrimaryObject.transform.position.x ? 1 : -1;
+		int Direction = SecondaryObjectPosition.x > PrimaryObject.transform.position.x ? 1 : -1;
 		Vector3 V = SecondaryObjectPosition;
 		V.x = PrimaryObject.transform.position.x;
 		do{
-			V.x += N * 0.1f;
+			V.x += Direction * 0.1f;
 			PrimaryObject.transform.position = V;
 			yield return new WaitForSeconds(Time.deltaTime);
-		} while (N * (SecondaryObjectPosition.x - V.x) > 0.1f);
+		} while (Direction * (SecondaryObjectPosition.x - V.x) > 0.1f);
 		PrimaryObject.transform.position = SecondaryObjectPosition;
 		FinishMoving();
 	}
@@ -175,14 +175,14 @@ public class WizardSceneManager : MonoBehaviour {
 		print("Seco");
 		// Moves to the dragged tile's start, completing the swap. After a rejected drop both
 		// fields hold the same tile, so both loops return it to its start.
-		int N = PrimaryObjectPosition.x > SecondaryObject.transform.position.x ? 1 : -1;
+		int Direction = PrimaryObjectPosition.x > SecondaryObject.transform.position.x ? 1 : -1;
 		Vector3 V = PrimaryObjectPosition;
 		V.x = SecondaryObject.transform.position.x;
 		do{
-			V.x += N * 0.1f;
+			V.x += Direction * 0.1f;
 			SecondaryObject.transform.position = V;
 			yield return new WaitForSeconds(Time.deltaTime);
-		} while (N * (PrimaryObjectPosition.x - V.x) > 0.1f);
+		} while (Direction * (PrimaryObjectPosition.x - V.x) > 0.1f);
 		SecondaryObject.transform.position = PrimaryObjectPosition;
 		FinishMoving();
 	}
@@ -211,8 +211,7 @@ public class WizardSceneManager : MonoBehaviour {
 	void Update () 
 	{
 		// 40 points per solved puzzle, so 3 solved shows 120. This also runs while paused.
-		int Inte = SolvedPuzzles * 40;
-		ScoreBoard.text = Inte.ToString();
+		ScoreBoard.text = (SolvedPuzzles * 40).ToString();
 		if(GamePaused)
 		{
 			return;

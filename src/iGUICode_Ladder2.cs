@@ -70,10 +70,10 @@ public class iGUICode_Ladder2 : MonoBehaviour
     {
         // 40 points per solved puzzle, so 5 solved gives 200. The score is saved under the
         // "WizardScore" key and handed to StaticController before ScoreScene loads.
-        int N = manager.SolvedPuzzles * 40;
-        PlayerPrefs.SetInt("WizardScore", N);
+        int TotalScore = manager.SolvedPuzzles * 40;
+        PlayerPrefs.SetInt("WizardScore", TotalScore);
         Common.CurrentGame = Common.GameName.Ladder;
-        StaticController.score = N;
+        StaticController.score = TotalScore;
         StaticController.category = "WordRecall";
         Application.LoadLevel("ScoreScene");
     }
