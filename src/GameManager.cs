@@ -327,6 +327,9 @@ public class GameManager : MonoBehaviour
 		{
 			Destroy(qL.qTr.gameObject);
 		}
+		PrimaryObject = null;
+		SecondaryObject = null;
+		InTransition = false;
 		questLetters.Clear();
 		letPoses.Clear();
 		// Visible world width divided into 12 slots sets both tile spacing and tile scale, so

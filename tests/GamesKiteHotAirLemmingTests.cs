@@ -82,7 +82,7 @@ public class GamesKiteHotAirLemmingTests
 	{
 		GameManager g = Harness.Enter<GameManager>("Lemmings", "Lemming", 20, 6, true);
 		string word = "";
-		for (int n = 1; !word.Contains(" "); n++)
+		for (int n = 1; n <= 2 || !word.Contains(" "); n++)
 		{
 			Assert.True(Harness.Until(() => g.questText.renderer.enabled));
 			word = Common.XMLData.Find(d => d.English == g.questText.text).French;
@@ -91,10 +91,14 @@ public class GamesKiteHotAirLemmingTests
 			QuestLetter[] bad = null;
 			foreach (QuestLetter a in l)
 				foreach (QuestLetter b in l)
-					if (n == 1 && bad == null && a.qTr.tag == b.qTr.tag && a.qChar != b.qChar && string.Concat(l.ConvertAll(q => q == a ? b.qChar : q == b ? a.qChar : q.qChar)) != target)
+					if (n <= 2 && bad == null && a.qTr.tag == b.qTr.tag && a.qChar != b.qChar && string.Concat(l.ConvertAll(q => q == a ? b.qChar : q == b ? a.qChar : q.qChar)) != target)
 						bad = new[] { a, b };
-			if (bad != null)
+			if (bad != null) // the new word's tiles swap too
+			{
+				Vector3 at = bad[0].qTr.position;
 				Harness.Drag(bad[0].qTr, bad[1].qTr, () => g.PrimaryObject == null);
+				Assert.NotEqual(at, bad[0].qTr.position);
+			}
 			List<QuestLetter> want = Spell(new List<QuestLetter>(l), l, 0, target);
 			Assert.True(g.score == 100 * (n - 1) && want != null);
 			for (int i = 0; i < want.Count; i++)
@@ -103,6 +107,10 @@ public class GamesKiteHotAirLemmingTests
 			if (n == 1) // a tile dropped back on its place while the right word is rewarded counts no second time
 			{
 				Harness.Drag(l[0].qTr, l[0].qTr, () => g.PrimaryObject == null);
+				// a tile let go off its row late in the wait is still sliding back when the next word loads
+				Vector2 p = Harness.At(l[0].qTr);
+				Harness.Run(0.5f);
+				Engine.Drag(p.x, p.y, 470, 790);
 				Harness.Run(3);
 			}
 			Assert.True(Harness.Until(() => g.score == 100 * n, 4) && (n > 1 || g.cliffRoute.cliffs.Count == 3));
